@@ -1,0 +1,231 @@
+using System.Collections.Generic;
+using System.Reflection;
+using DataSheet;
+using VFS;
+
+/// <summary>
+/// Global UI texts keyed by ID, copied into named fields once loading finishes.
+/// </summary>
+public class GlobalStringData : DataSource
+{
+    private static GlobalStringData _instance = null;
+    static public GlobalStringData Instance()
+    {
+        if (_instance == null)
+        {
+            _instance = new GlobalStringData();
+        }
+
+        return _instance;
+    }
+
+    private Dictionary<int, GlobaStringTemplate> m_temp;
+
+    public override void Init()
+    {
+        url = "media/Data/Public_GlobalString.csv";
+        m_temp = new Dictionary<int, GlobaStringTemplate>();
+    }
+
+    public override void Load()
+    {
+        var txt = AssetBundleManager.Instance().GetText(url);
+
+        CSVFile csv = new CSVFile();
+        csv.LoadFromBuffer(txt);
+        csv.ParseHeader();
+        csv.Serialize(m_temp);
+
+        // The named fields read from m_temp, so this has to run after Serialize.
+        initString();
+    }
+
+    /// <summary>
+    /// Any ID missing from the CSV leaves its field null, since GetValue returns null.
+    /// </summary>
+    private void initString()
+    {
+        StrClickToContinue = GetValue(1);
+        StrSave = GetValue(2);
+        StrSellOut = GetValue(3);
+        StrTip = new List<string>();
+        StrTip.Add(GetValue(100));
+        StrTip.Add(GetValue(101));
+        StrTip.Add(GetValue(102));        
+        StrLvView = GetValue(200);
+        Lv1 = GetValue(300);
+        Lv2 = GetValue(301);
+        Lv3 = GetValue(302);
+        Lv4 = GetValue(303);
+        StrLvUpgrade = GetValue(310);
+        StrRole = GetValue(320);
+        StrPet = GetValue(330);
+        StrPetPhase01 = GetValue(331);
+        StrPetPhase02 = GetValue(332);
+        StrPetPhase03 = GetValue(333);
+        // The four stage maps share keys 330, 340 and 350, so one key fetches a name and its three
+        // phase texts.
+        _petStage.Add(330, StrPet);
+        _petStageLetter.Add(330, StrPetPhase01);
+        _petStageColon.Add(330, StrPetPhase02);
+        _petStageDollarSign.Add(330, StrPetPhase03);
+        StrEgg = GetValue(340);
+        StrEggPhase01 = GetValue(341);
+        StrEggPhase02 = GetValue(342);
+        StrEggPhase03 = GetValue(343);
+        _petStage.Add(340, StrEgg);
+        _petStageLetter.Add(340, StrEggPhase01);
+        _petStageColon.Add(340, StrEggPhase02);
+        _petStageDollarSign.Add(340, StrEggPhase03);
+        StrPiper = GetValue(350);
+        StrPiperPhase01 = GetValue(351);
+        StrPiperPhase02 = GetValue(352);
+        StrPiperPhase03 = GetValue(353);
+        _petStage.Add(350, StrPiper);
+        _petStageLetter.Add(350, StrPiperPhase01);
+        _petStageColon.Add(350, StrPiperPhase02);
+        _petStageDollarSign.Add(350, StrPiperPhase03);
+        StrWait = GetValue(1000);
+        STR_TELECUT_1 = GetValue(1001);
+        STR_TELECUT_2 = GetValue(1002);
+        STR_TELECUT_3 = GetValue(1003);
+        STR_TELECUT_4 = GetValue(1004);
+        STR_TELECUT_5 = GetValue(1005);
+        StrMR = GetValue(1006);
+        STR_STORY_1 = GetValue(1007);
+        StrMrs = GetValue(1008);
+        StrLady = GetValue(1009);
+        STR_STORY_2 = GetValue(1010);
+        STR_STORY_3 = GetValue(1011);
+        StrCow = GetValue(1012);
+        // IDs here are not in order: duck is 1016 while pig, sheep and chicken are 1013 to 1015.
+        StrDuck = GetValue(1016);
+        StrPig = GetValue(1013);
+        StrSheep = GetValue(1014);
+        StrChicken = GetValue(1015);
+        StrRobot = GetValue(1019);
+        STR_STORY_4 = GetValue(1020);
+        STR_STORY_5 = GetValue(1021);
+        STR_STORY_6 = GetValue(1022);
+        STR_STORY_7 = GetValue(1023);
+        // 321 sits apart from the story IDs around it; keep it in step with the CSV row.
+        StrNpc = GetValue(321);
+        StrDontHappen = GetValue(1024);
+        StrHappenNow = GetValue(1025);
+        StrKidnap = GetValue(1026);
+        STR_STORY_8 = GetValue(1027);
+        STR_STORY_9 = GetValue(1028);
+        STR_STORY_10 = GetValue(1029);
+        STR_STORY_11 = GetValue(1030);
+        StrFree = GetValue(1036);
+        StrCutePig = GetValue(1031);
+        STR_ROULETTE_7_AND_7 = GetValue(1032);
+        STR_ROULETTE_FOOD_LV1 = GetValue(1033);
+        STR_ROULETTE_ITEM_LV1 = GetValue(1034);
+        STR_ROULETTE_ReserveGift = GetValue(1035);
+        STR_ANTIADDICTION_USEDHOUR = GetValue(1037);
+        STR_PAYMENT_PROTOCOL = GetValue(1038);
+        STR_ANTIADDICTION_CONTENT_REST = GetValue(1039);
+        STR_ANTIADDICTION_CONTENT_UNDERRESTTIME = GetValue(1040);
+        STR_ANTIADDICTION_CONTENT = GetValue(1041);
+        STR_ANTIADDICTION_PLAYTIME = GetValue(1042);
+        STR_ACHIVE_NOTIFY = GetValue(1043);
+    }
+
+    /// <summary>
+    /// Returns null when the ID is absent, never an empty string.
+    /// </summary>
+    public string GetValue(int id)
+    {
+        GlobaStringTemplate temp;
+        if (m_temp.TryGetValue(id, out temp))
+        {
+            return temp.Text;
+        }
+        return null;
+    }
+    public string StrClickToContinue;
+    public string StrSave;
+    public string StrSellOut;
+    public List<string> StrTip;
+    public string StrLvView;
+    public string Lv1;
+    public string Lv2;
+    public string Lv3;
+    public string Lv4;
+    public string StrLvUpgrade;
+    public string StrRole;
+    public string StrPet;
+    public string StrPetPhase01;
+    public string StrPetPhase02;
+    public string StrPetPhase03;
+    public Dictionary<int, string> _petStage = new Dictionary<int, string>();
+    public Dictionary<int, string> _petStageLetter = new Dictionary<int, string>();
+    public Dictionary<int, string> _petStageColon = new Dictionary<int, string>();
+    public Dictionary<int, string> _petStageDollarSign = new Dictionary<int, string>();
+    public string StrEgg;
+    public string StrEggPhase01;
+    public string StrEggPhase02;
+    public string StrEggPhase03;
+    public string StrPiper;
+    public string StrPiperPhase01;
+    public string StrPiperPhase02;
+    public string StrPiperPhase03;
+    public string StrWait;
+    public string STR_TELECUT_1;
+    public string STR_TELECUT_2;
+    public string STR_TELECUT_3;
+    public string STR_TELECUT_4;
+    public string STR_TELECUT_5;
+    public string StrMR;
+    public string STR_STORY_1;
+    public string StrMrs;
+    public string StrLady;
+    public string STR_STORY_2;
+    public string STR_STORY_3;
+    public string StrCow;
+    public string StrDuck;
+    public string StrPig;
+    public string StrSheep;
+    public string StrChicken;
+    public string StrRobot;
+    public string STR_STORY_4;
+    public string STR_STORY_5;
+    public string STR_STORY_6;
+    public string STR_STORY_7;
+    public string StrNpc;
+    public string StrDontHappen;
+    public string StrHappenNow;
+    public string StrKidnap;
+    public string STR_STORY_8;
+    public string STR_STORY_9;
+    public string STR_STORY_10;
+    public string STR_STORY_11;
+    public string StrFree;
+    public string StrCutePig;
+    public string STR_ROULETTE_7_AND_7;
+    public string STR_ROULETTE_FOOD_LV1;
+    public string STR_ROULETTE_ITEM_LV1;
+    public string STR_ROULETTE_ReserveGift;
+    public string STR_ANTIADDICTION_USEDHOUR;
+    public string STR_PAYMENT_PROTOCOL;
+    public string STR_ANTIADDICTION_CONTENT_REST;
+    public string STR_ANTIADDICTION_CONTENT_UNDERRESTTIME;
+    public string STR_ANTIADDICTION_CONTENT;
+    public string STR_ANTIADDICTION_PLAYTIME;
+    public string STR_ACHIVE_NOTIFY;
+}
+
+/// <summary>
+/// CSV表内，平时关心的条目
+/// </summary>
+[Obfuscation(Exclude = true)]
+class GlobaStringTemplate
+{
+    public int ID;
+    public string Text;
+    public int key
+    {
+        get { return ID; }
+    }
+}

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using DataSheet;
+using VFS;
+
+/// <summary>
+/// Holds level-up rows for every job, both as the flat file order and grouped per job for lookup by
+/// job.
+/// </summary>
+public class RoleLevelUpData : DataSource
+{
+	public const int TYPE_FOR_QUEST = 1;		// 任务升级
+	public const int TYPE_FOR_MONEY = 2;		// 钻石或金币升级
+	public const int TYPE_FOR_STAGE = 3;		// 关卡升级
+
+	private static RoleLevelUpData instance = null;
+	private Dictionary<int, List<RoleLevelUp>> _dic;
+	private List<RoleLevelUp> _data;
+
+	public RoleLevelUpData()
+	{
+	}
+
+	public static RoleLevelUpData Instance()
+	{
+		if(instance == null)
+		{
+			instance = new RoleLevelUpData();
+		}
+		return instance;
+	}
+
+	public override void Init()
+	{
+		filename= "media/Data/Role_Levelup.csv";
+		_data = new List<RoleLevelUp>();
+		_dic = new Dictionary<int, List<RoleLevelUp>>();
+	}
+
+	public override void Load()
+	{
+		// GetText returns null when the package is not loaded yet; LoadFromBuffer then ignores it
+		// and ParseHeader fails, leaving the lists empty.
+		string text = AssetBundleManager.Instance().GetText(filename);
+
+		CSVFile file = new CSVFile();
+		file.LoadFromBuffer(text);
+		file.ParseHeader();
+		file.Serialize<RoleLevelUp>(_data);
+		foreach(RoleLevelUp item in _data)
+		{
+			int keyItem = item.Job;
+			List<RoleLevelUp> ids;
+			// TryGetValue leaves ids null for a missing key, which is what the check below relies
+			// on.
+			_dic.TryGetValue(keyItem, out ids);
+			if(ids == null)
+			{
+				_dic.Add(keyItem, new List<RoleLevelUp>());
+			}
+			_dic[keyItem].Add(item);
+		}
+	}
+
+	public List<RoleLevelUp> GetData()
+	{
+		return _data;
+	}
+
+	/// <summary>
+	/// Throws KeyNotFoundException when the table has no row for this job.
+	/// </summary>
+	public List<RoleLevelUp> GetDataByJob(int job)
+	{
+		return _dic[job];
+	}
+
+	/// <summary>
+	/// Returns the first row with matching level and type, or null after logging.
+	/// </summary>
+	public RoleLevelUp GetRoleUpTemp(int job, int level, int type)
+	{
+		List<RoleLevelUp> ids = GetDataByJob(job);
+		for(int i = 0; i < ids.Count; ++i)
+		{
+			var temp = ids[i];
+			if(temp.Level == level && temp.LevelUpType == type)
+				return temp;
+		}
+		DebugManager.Instance().Log("RoleLevelUpData.GetRoleUpTemp() 找不到模板表，job " + job + " level" + level + " type" + type);
+		return null;
+	}
+
+}
