@@ -4,7 +4,7 @@ using UnityEngine;
 /// Uses custom ISerializable so the named fields, not the runtime field layout, decide the saved
 /// format.
 /// </summary>
-[System.Runtime.Serialization.SerializableAttribute()]
+[System.Serializable]
 public class CDkeyRecord : System.Runtime.Serialization.ISerializable
 {
     //声明构造函数

@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using PathologicalGames;
 using VFS;
-using Multimedia;
 using UnityEngine;
 using System.Security.Cryptography;
 using Umeng;
-using DG.Tweening;
 
 /// <summary>
 /// Lazily created singleton for mall purchases: spends coins or gems locally, hands real-money

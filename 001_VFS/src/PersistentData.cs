@@ -8,11 +8,8 @@ using DataSheet;
 /// One level row of a character job. A job with no consume type is at its last level.
 /// </summary>
 [System.Reflection.Obfuscation(Exclude = true)]
-public class RoleTemplate
+public partial class RoleTemplate
 {
-		public int Job;
-		public int Level;
-		public string ResourceName;
 		public int Distance;
     	public float Speed;
 		public int ConsumeType1;

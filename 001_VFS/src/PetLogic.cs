@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PathologicalGames;
 using VFS;
-using Multimedia;
 using UnityEngine;
 using Umeng;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using VFS;
-using RS;
 
 /// <summary>
 /// Holds one quest map run at a time: m_mapData and m_questData are set by InitQuest and nulled by

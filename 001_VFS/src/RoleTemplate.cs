@@ -1,7 +1,7 @@
 using System.Reflection;
 
 [Obfuscation(Exclude=true)]
-public class RoleTemplate
+public partial class RoleTemplate
 {
 	public int Job;
 	public string Name;

@@ -344,11 +344,6 @@ namespace DataSheet
         }
     }
 
-    interface IDataInserter
-    {
-        bool Add(object obj);
-    }
-
     class ListInserter<T> : IDataInserter
     {
         public ListInserter(List<T> container, FieldInfo field = null)

@@ -1,0 +1,189 @@
+// Stand-in for the engine's Time, Input, Screen, Application, Debug, PlayerPrefs and Resources. One frame is
+// 1/60 s of game time scaled by Time.timeScale; keys come from the start's typed commands and last one frame;
+// PlayerPrefs live in a file under Application.persistentDataPath, written on Save() and at quit; Debug
+// prints to standard output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.NetworkInformation;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public const float FrameSeconds = 1f / 60f;
+        public static float timeScale = 1f;
+        public static float deltaTime { get; private set; }
+        public static float time { get; private set; }
+        public static float unscaledDeltaTime { get { return FrameSeconds; } }
+        public static float realtimeSinceStartup { get; private set; }
+        public static float fixedDeltaTime { get { return deltaTime; } }
+        public static int frameCount { get { return EngineLoop.FrameCount; } }
+        internal static void Advance()
+        {
+            deltaTime = FrameSeconds * timeScale;
+            time += deltaTime;
+            realtimeSinceStartup += FrameSeconds;
+        }
+        internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; realtimeSinceStartup = 0f; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319
+    }
+
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public Vector2 deltaPosition;
+        public TouchPhase phase;
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+        static readonly List<Touch> s_touches = new List<Touch>();
+        /// <summary>Holds a key down for the next frame (the start's "key NAME").</summary>
+        public static void PressKey(KeyCode key) { s_down.Add(key); }
+        /// <summary>Puts a touch on the screen for the next frame.</summary>
+        public static void AddTouch(Touch t) { s_touches.Add(t); }
+        internal static void EndFrame() { s_down.Clear(); s_touches.Clear(); }
+        public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
+        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetMouseButtonDown(int button) { return false; }
+        public static int touchCount { get { return s_touches.Count; } }
+        public static Touch GetTouch(int index) { return s_touches[index]; }
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+    }
+
+    public static class Screen
+    {
+        public static int width = 1280;
+        public static int height = 720;
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
+    }
+
+    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+
+    public static class Application
+    {
+        /// <summary>Where the bundles and tables are; the start sets it to the StreamingAssets copy beside the program.</summary>
+        public static string streamingAssetsPath = System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        /// <summary>Where the player's saved data goes; the start and each test set their own folder.</summary>
+        public static string persistentDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
+        public static string dataPath = AppContext.BaseDirectory;
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isEditor { get { return false; } }
+        public static int targetFrameRate = -1;
+        public static void Quit() { EngineLoop.Quit(); }
+        /// <summary>Read from this machine's own network interfaces.</summary>
+        public static NetworkReachability internetReachability
+        {
+            get
+            {
+                try
+                {
+                    bool up = NetworkInterface.GetAllNetworkInterfaces().Any(n => n.OperationalStatus == OperationalStatus.Up
+                        && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
+                    return up ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                }
+                catch (NetworkInformationException) { return NetworkReachability.NotReachable; }
+            }
+        }
+    }
+
+    public static class Debug
+    {
+        public static void Log(object message) { Console.WriteLine(message); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+        public static void LogException(Exception e) { EngineLoop.Report(e); }
+    }
+
+    public static class Resources
+    {
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+    }
+
+    /// <summary>Kept in the file PlayerPrefs.txt under Application.persistentDataPath: one "key\tvalue" line each, the value led by its kind (s, i or f).</summary>
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, string> s_values;
+        static string s_loadedFrom;
+
+        static string FilePath { get { return System.IO.Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+        static Dictionary<string, string> Values
+        {
+            get
+            {
+                if (s_values != null && s_loadedFrom == FilePath) return s_values;
+                s_loadedFrom = FilePath;
+                s_values = new Dictionary<string, string>();
+                if (File.Exists(s_loadedFrom))
+                    foreach (string line in File.ReadAllLines(s_loadedFrom))
+                    {
+                        int tab = line.IndexOf('\t');
+                        if (tab > 0) s_values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+                    }
+                return s_values;
+            }
+        }
+        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
+        static string Unescape(string s)
+        {
+            System.Text.StringBuilder b = new System.Text.StringBuilder();
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] != '\\' || i + 1 == s.Length) { b.Append(s[i]); continue; }
+                char n = s[++i];
+                b.Append(n == 't' ? '\t' : n == 'n' ? '\n' : n == 'r' ? '\r' : n);
+            }
+            return b.ToString();
+        }
+        internal static void Unload() { s_values = null; s_loadedFrom = null; }
+
+        public static void SetString(string key, string value) { Values[key] = "s" + value; }
+        public static void SetInt(string key, int value) { Values[key] = "i" + value; }
+        public static void SetFloat(string key, float value) { Values[key] = "f" + value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string defaultValue)
+        {
+            string v;
+            return Values.TryGetValue(key, out v) && v.StartsWith("s") ? v.Substring(1) : defaultValue;
+        }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int defaultValue)
+        {
+            string v; int r;
+            return Values.TryGetValue(key, out v) && v.StartsWith("i") && int.TryParse(v.Substring(1), out r) ? r : defaultValue;
+        }
+        public static float GetFloat(string key) { return GetFloat(key, 0f); }
+        public static float GetFloat(string key, float defaultValue)
+        {
+            string v; float r;
+            return Values.TryGetValue(key, out v) && v.StartsWith("f") && float.TryParse(v.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : defaultValue;
+        }
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { Values.Remove(key); }
+        public static void DeleteAll() { Values.Clear(); }
+        public static void Save()
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllLines(FilePath, Values.Select(kv => Escape(kv.Key) + "\t" + Escape(kv.Value)));
+        }
+    }
+}
