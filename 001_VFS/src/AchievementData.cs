@@ -26,14 +26,14 @@ public class AchievementData : DataSource
     /// </summary>
     public override void Init ()
     {
-        sourcePath = "media/Data/Achievement_Template.csv";
+        url = "media/Data/Achievement_Template.csv";
         _dataDic = new Dictionary<int, AchievementTemplate>();
     }
     
     public override void Load ()
     {
         CSVFile _tempConfigFile = new CSVFile();
-        _tempConfigFile.LoadFromBuffer(VFS.AssetBundleManager.Instance().GetText(sourcePath));
+        _tempConfigFile.LoadFromBuffer(VFS.AssetBundleManager.Instance().GetText(url));
         _tempConfigFile.ParseHeader();
         // Rows are added into the existing dictionary, so calling Load again adds to what was
         // loaded before.

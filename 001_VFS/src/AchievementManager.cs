@@ -231,7 +231,7 @@ public class AchievementManager : MonoBehaviour
     /// 4 gives 7. The stored value and both lists are saved only after all matching templates are
     /// checked.
     /// </summary>
-    public void NotifyAchievementChange(int ConditionID, int Value)
+    public void NotifyAchievementChange(int ConditionID, int Value = 1)
     {
         int CurValue = _achievementValues[ConditionID];
 
@@ -372,58 +372,58 @@ public class AchievementManager : MonoBehaviour
             if (item.IsMoney())
             {
                 CurValue = rd.GetMoney();
-                CurValue += item.item_num;
+                CurValue += item.m_count;
 
                 rd.UpdateMoney(CurValue);
-                SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().MoneyRewardText + item.item_num);
+                SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().MoneyRewardText + item.m_count);
 
                 if (Source > 0)
                 {
-                    Umeng.GA.Bonus(item.item_num, (Umeng.GA.BonusSource)Source);
+                    Umeng.GA.Bonus(item.m_count, (Umeng.GA.BonusSource)Source);
                 }
             }
             else if (item.IsSmoney())
             {
                 CurValue = rd.GetSmoney();
-                CurValue += item.item_num;
+                CurValue += item.m_count;
 
                 rd.UpdateSmoney(CurValue);
-                SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().SmoneyRewardText + item.item_num);
+                SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().SmoneyRewardText + item.m_count);
 
                 if (Source > 0)
                 {
-                    Umeng.GA.Bonus(item.item_num, (Umeng.GA.BonusSource)Source);
+                    Umeng.GA.Bonus(item.m_count, (Umeng.GA.BonusSource)Source);
                 }
             }
             else if (item.IsItem())
             {
-                CurValue = rd.GetItemCount(item.ID);
-                CurValue += item.item_num;
+                CurValue = rd.GetItemCount(item.m_id);
+                CurValue += item.m_count;
 
-                ItemTemplate t_item = ItemData.Instance().GetTemplate(item.ID);
-                rd.UpdateItem(item.ID, CurValue);
-                SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().ItemRewardText + t_item.Name + "X" + item.item_num);
+                ItemTemplate t_item = ItemData.Instance().GetTemplate(item.m_id);
+                rd.UpdateItem(item.m_id, CurValue);
+                SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().ItemRewardText + t_item.Name + "X" + item.m_count);
                 if (Source > 0)
                 {
-                    Umeng.GA.Bonus("item" + item.ID, item.item_num, t_item.Price, (Umeng.GA.BonusSource)Source);
+                    Umeng.GA.Bonus("item" + item.m_id, item.m_count, t_item.Price, (Umeng.GA.BonusSource)Source);
                 }
             }
             else if (item.IsRole())
             {
-                PlayerSelectLogic.Instance().RoleUnlockSuccess(item.ID);
+                PlayerSelectLogic.Instance().RoleUnlockSuccess(item.m_id);
 
                 if (Source > 0)
                 {
-                    Umeng.GA.Bonus("role" + item.ID, 1, 0, (Umeng.GA.BonusSource)Source);
+                    Umeng.GA.Bonus("role" + item.m_id, 1, 0, (Umeng.GA.BonusSource)Source);
                 }
             }
             else if (item.IsPet())
             {
-                PetLogic.Instance().PetBuySuccess(item.ID);
+                PetLogic.Instance().PetBuySuccess(item.m_id);
 
                 if (Source > 0)
                 {
-                    Umeng.GA.Bonus("pet" + item.ID, 1, 0, (Umeng.GA.BonusSource)Source);
+                    Umeng.GA.Bonus("pet" + item.m_id, 1, 0, (Umeng.GA.BonusSource)Source);
                 }
             }
         }

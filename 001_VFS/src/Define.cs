@@ -15,6 +15,7 @@ public enum AoIType
     mainPlatform = 0,
     obstacle,
     platform,
+    ground,
 };
 
 public enum DeadType

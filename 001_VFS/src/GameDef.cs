@@ -217,4 +217,120 @@ public class GameDef
 	public static int	UI_ID_32 = 32;
 	public static int	UI_ID_33 = 33;
 	public static int	UI_ID_34 = 34;
+
+	//runner layers; the runner's ground ray looks at layer 8 only
+	public const int	LAYER_GROUND = 8;
+	public const int	LAYER_CHARACTER = 9;
+	public const int	LAYER_BOSS = 12;
+	public const int	LAYER_OBSTACLE = 14;
+	public const int	ࣉ = 12;
+
+	//runner children and particles, looked up by name
+	public static string	CHILD_COLLECTIONGOLD = "Gold";
+	public static string	CHILD_MAGNET = "Magnet";
+	public static string	CHILD_SHEIELD = "Sheild";
+	public static string	CHILD_SHEILDBREAK = "Sheild_Break";
+	public static string	CHILD_SKATEBOARDFLY = "SkateboardFly";
+	public static string	CHILD_GLIDE = "Glide";
+	public static string	CHILD_RIDE_PARENT = "RidePoint";
+	public static string	PARTICLE_SPEEDUP = "SpeedUp";
+	public static string	PARTICLE_WOUND = "Wound";
+	public static string	PARTICLEBuff = "Buff";
+	public static string	PARTICLERingRed = "RingRed";
+
+	//clip names of pets, track items and the boss
+	public static string	ACTION_RUN = "Run";
+	public static string	ACTION_IDLE = "Idle";
+	public static string	ANIM_OBSTACLE_FLY = "Fly";
+	public static string	ANIM_OBSTACLE_JUMP = "Jump";
+	public static string	TIWAIN = "TiWaIn";
+	public static string	TIWABOSS = "TiWaBoss";
+	public static string	qia = "qia";
+	public static string	nk = "nk";
+	public static string	nl = "nl";
+	public static string	nm = "nm";
+	public static string	np = "np";
+	public static string	ࠚ = "ࠚ";
+	public static string	ࡃ = "ࡃ";
+	public static string	ࡦ = "ࡦ";
+	public static string	ࡶ = "ࡶ";
+	public static string	ࢃ = "ࢃ";
+	public static string	ࣈ = "ࣈ";
+
+	//camera config ids
+	public const int	CAMARE_CONFIG_LOBBY = 1;
+	public const int	CAMARE_CONFIG_OPENING = 2;
+	public const int	CAMERA_FORWARD = 3;
+	public const int	CAMERA_HEIGHT = 4;
+	public const int	CAMERAPOSITION = 5;
+
+	//scenes (sky boxes 0 to 3) and preload groups
+	public const int	PLAY_SCENE = 1;
+	public const int	AMBIENT_TYPE_CITY = 1;
+	public const int	AMBIENT_TYPE_OCEAN = 2;
+	public const int	SCENE_KEY_DESSERT = 3;
+	public const int	PLATFORM_MAP_GROUP_CITY = 1;
+	public const int	SCENE_GROUP_DESSERT = 3;
+
+	//map types of the map resource table
+	public const int	GAME_TYPE_BOSS = 2;
+	public const int	MAP_TYPE_SISTER = 3;
+	public const int	MAP_TYPE_JUMP = 4;
+	public const int	MAP_TYPE_PIG = 5;
+	public const int	MapType_Quest = MAP_TYPE_SISTER;
+	public const int	MapType_Jump = MAP_TYPE_JUMP;
+
+	//trigger ids: buffs take ItemType ids, other effects EffectID ids
+	public const int	TYPE_CONTROL_GOLD = EffectID.effectaddscore;
+	public const int	TYPE_CONTROL_MAGIC = EffectID.effectgetflybox;
+	public const int	TYPE_HIT_TRAP = EffectID.effecthit;
+	public const int	TYPE_JUMP_OBSTACLE = EffectID.effectchangejump;
+	public const int	TYPE_NPC_EFFECT = EffectID.effectplayernpcbroken;
+	public const int	TYPE_QUEST_ITEM = EffectID.effectquestgetitem;
+	public const int	TYPE_SPEED_EFFECT = ItemType.speedup;
+	public const int	TYPE_DOUBLE_EFFECT = ItemType.doubleprice;
+	public const int	TYPE_FLY_EFFECT = ItemType.fly;
+	public const int	TYPE_IMMMUNE_EFFECT = ItemType.immune;
+	public const int	TYPE_INVINCIBLE_WALK_EFFECT = ItemType.invincible;
+	public const int	TYPE_MAGNETISM_EFFECT = ItemType.magnet;
+	public const int	TYPE_RIDE_EFFECT = ItemType.ride;
+	public const int	TYPE_HIGHJUMP_EFFFECT = (int)NpcType.jump;
+
+	//background music, index into the scene's background clips
+	public const int	DefaultBackgroundMusic = 0;
+	public const int	AUDIO_BATTLEBG = 1;
+	public const int	AUDIO_USEBG = 2;
+
+	//sound effects, index into the scene's effect clips
+	public const int	SOUND_LOGIN_CLICK = 0;
+	public const int	OPEN_WINDOW = 1;
+	public const int	DIALOG_COMMON_COOLBUTTON_ON = 2;
+	public const int	DialogOpenAudio = 3;
+	public const int	CALLPET_AUDIO = 4;
+	public const int	SOUND_JUMP = 5;
+	public const int	SOUND_JUMP_SPRING = 6;
+	public const int	SOUND_SLIDE = 7;
+	public const int	SOUND_SWITCH_TRACK = 8;
+	public const int	SOUND_DIE = 9;
+	public const int	SOUND_OPENING_FX = 10;
+	public const int	SOUND_TAKE_OFF_WITH_FLAY = 11;
+	public const int	SOUND_TAKE_OFF_WITH_SKATEBOARD = 12;
+	public const int	AUDIO_BATTLESTART = 13;
+	public const int	AUDIO_DROPSHIELD = 14;
+	public const int	AUDIO_HURT = 15;
+	public const int	AUDIO_RESULT = 16;
+	public const int	AUDIO_OBSTACLE_FLY = 17;
+	public const int	AUDIO_OBSTACLE_MAGICBOX = 18;
+	public const int	AUDIO_OBSTACLE_NPC = 19;
+	public const int	op = 20;
+	public const int	oq = 21;
+	public const int	ࠍ = 22;
+	public const int	ࢁ = 23;
+	public const int	taibg = 24;
+	//effects played on the layered source
+	public const int	LayeredEffectAudio1 = AUDIO_OBSTACLE_FLY;
+	public const int	LayeredEffectAudio2 = AUDIO_OBSTACLE_MAGICBOX;
+	public const int	LayeredEffectAudio3 = AUDIO_OBSTACLE_NPC;
+	public const int	LayeredEffectAudio4 = op;
+	public const int	LayeredEffectAudio5 = oq;
 }

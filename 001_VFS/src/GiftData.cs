@@ -22,14 +22,14 @@ public class GiftData	: DataSource
 
     public override void Init()
     {
-        resPath = "media/Data/Item_Gift.csv";
+        url = "media/Data/Item_Gift.csv";
         _tableGift = new Dictionary<int, GiftTemplate>();
     }
 
     public override void Load()
     {
         CSVFile csv = new CSVFile();
-        csv.LoadFromBuffer(AssetBundleManager.Instance().GetText(resPath));
+        csv.LoadFromBuffer(AssetBundleManager.Instance().GetText(url));
         csv.ParseHeader();
         csv.Serialize(_tableGift, null);
     }

@@ -25,13 +25,13 @@ public class GuideTriggerData : DataSource
 
 	public override void Init()
 	{
-		filename= "media/Data/Guide_TriggerData.csv";
+		url= "media/Data/Guide_TriggerData.csv";
 		_data = new Dictionary<int, GuideTriggerTemplate>();
 	}
 
 	public override void Load()
 	{
-		String text = AssetBundleManager.Instance().GetText(filename);
+		String text = AssetBundleManager.Instance().GetText(url);
 		
 		CSVFile file = new CSVFile();
 		file.LoadFromBuffer(text);

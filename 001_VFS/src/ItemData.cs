@@ -28,13 +28,13 @@ public class ItemData : DataSource
     }
     public override void Init()
     {
-        resPath = "media/Data/Item_Template.csv";
+        url = "media/Data/Item_Template.csv";
         itemData = new Dictionary<int, ItemTemplate>();
     }
     public override void Load()
     {
         CSVFile csv = new CSVFile();
-        csv.LoadFromBuffer(AssetBundleManager.Instance().GetText(resPath));
+        csv.LoadFromBuffer(AssetBundleManager.Instance().GetText(url));
         csv.ParseHeader();
         csv.Serialize(itemData, null);
     }

@@ -153,7 +153,7 @@ public class LootData : DataSource
 		
 		public override void Init ()
 		{
-				m_source = "media/Data/Loot_Template.csv";
+				url = "media/Data/Loot_Template.csv";
 				m_GuideLoot = new List<LootTemplate>();
 
 				m_loot = new Dictionary<int, List<LootTemplate>> ();
@@ -170,7 +170,7 @@ public class LootData : DataSource
 
 		public override void Load ()
 		{			
-				string text = VFS.AssetBundleManager.Instance().GetText(m_source) ; 			
+				string text = VFS.AssetBundleManager.Instance().GetText(url) ; 			
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);
 				mCsvFile.ParseHeader ();				

@@ -38,7 +38,7 @@ public class MapBuildData : DataSource
 		
 		public override void Init ()
 		{
-				m_source = "media/Data/Map_Building.csv";
+				url = "media/Data/Map_Building.csv";
 			 
 			
 				m_MapResource = new  Dictionary<int, MapBuildTemplate> ();
@@ -47,7 +47,7 @@ public class MapBuildData : DataSource
 		public override void Load ()
 		{	
 
-				string text = VFS.AssetBundleManager.Instance().GetText(m_source) ; 
+				string text = VFS.AssetBundleManager.Instance().GetText(url) ; 
 	 					
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);

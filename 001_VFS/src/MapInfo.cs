@@ -11,17 +11,19 @@ public class MapInfo
 {
     public List<MapConfigTemplate> m_baseItemList = new List<MapConfigTemplate>();//地形
 
-    public MapConfigTemplate m_PlatformItem;//跑道
+    public MapConfigTemplate mapTemplate;//跑道
 
     public List<MapConfigTemplate> m_subPlatform = new List<MapConfigTemplate>();//副路
 
-    public Vector3 m_position;
+    public Vector3 _distanceVector;
 
     public float m_posX;//扭距
 
-    public float m_speedZ;
+    public float _mapSpeed;
 
-    public int m_mapTemplateID;//模版id
+    public float abr;
+
+    public int _mapIndex;//模版id
 
     public void AddBaseItem(MapConfigTemplate item)
     {
@@ -34,7 +36,7 @@ public class MapInfo
     {
          
         // Replaces any runway already set; a segment holds only one.
-        m_PlatformItem = item;
+        mapTemplate = item;
     }
 
     public void AddSubPlatform(MapConfigTemplate item)
@@ -49,6 +51,6 @@ public class MapInfo
     /// </summary>
     public bool IsGuideEndMap()
     {
-        return (m_mapTemplateID == GlobalValueData.Instance().GuideEndMapID);
+        return (_mapIndex == GlobalValueData.Instance().GuideEndMapID);
     }
 }

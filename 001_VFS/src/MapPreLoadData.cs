@@ -41,7 +41,7 @@ public class MapPreLoadData : DataSource
 		
 		public override void Init ()
 		{
-				m_source = "media/Data/Public_PreLoad.csv";
+				url = "media/Data/Public_PreLoad.csv";
 				m_preLoad = new  List<MapPreLoadTemplate> ();
 				m_resource = new Dictionary<int, List<MapPreLoadTemplate>>();
 
@@ -60,7 +60,7 @@ public class MapPreLoadData : DataSource
 		public override void Load ()
 		{	
 
-				string text = VFS.AssetBundleManager.Instance().GetText(m_source) ; 
+				string text = VFS.AssetBundleManager.Instance().GetText(url) ; 
 	 					
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);

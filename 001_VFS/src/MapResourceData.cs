@@ -70,7 +70,7 @@ public class MapResourceData : DataSource
 		
 		public override void Init ()
 		{
-				m_source = "media/Data/Map_Resource.csv";
+				url = "media/Data/Map_Resource.csv";
 				m_resource = new  List<MapResourceTemplate> ();
 		
 				m_groupResource = new Dictionary<int, List<MapResourceTemplate>>();
@@ -85,7 +85,7 @@ public class MapResourceData : DataSource
 
 		public override void Load ()
 		{			
-				string text = VFS.AssetBundleManager.Instance().GetText(m_source) ; 		
+				string text = VFS.AssetBundleManager.Instance().GetText(url) ; 		
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);
 				mCsvFile.ParseHeader ();				

@@ -25,14 +25,14 @@ public class NpcData:DataSource
 
     public override void Init()
     {
-        resPath = "media/Data/NPC_Template.csv";
+        url = "media/Data/NPC_Template.csv";
         m_dict = new Dictionary<int, NpcTemplate>();
     }
 
     public override void Load()
     {
         CSVFile csv = new CSVFile();
-        csv.LoadFromBuffer(AssetBundleManager.Instance().GetText(resPath));
+        csv.LoadFromBuffer(AssetBundleManager.Instance().GetText(url));
         csv.ParseHeader();
         csv.Serialize(m_dict, null);
     }

@@ -206,6 +206,8 @@ public class RoleData : DataSource
 		Dictionary<int, List<RoleTemplate>> m_role;
 
 		public List<int> m_roleKey;  // 编辑器里面的列表用
+		public List<int> JobList { get { return m_roleKey; } }
+		public List<int> RoleOrder { get { return m_roleKey; } }
 
 		List<RoleTemplate> m_guideTemplate;
 
@@ -219,14 +221,14 @@ public class RoleData : DataSource
 		
 		public override void Init ()
 		{
-				m_source = "media/Data/Role_Template.csv";
+				url = "media/Data/Role_Template.csv";
 				m_guideTemplate = new  List<RoleTemplate> ();
 				m_role = new Dictionary<int, List<RoleTemplate>> ();
 		}
 
 		public override void Load ()
 		{			
-				string text = VFS.AssetBundleManager.Instance().GetText(m_source) ; 			
+				string text = VFS.AssetBundleManager.Instance().GetText(url) ; 			
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);
 				mCsvFile.ParseHeader ();				
@@ -291,6 +293,8 @@ public class PetData : DataSource
 		Dictionary<int, List<PetTemplate>> m_pet;
 
 		public List<int> m_petKey;  // 编辑器里面的列表用
+		public List<int> PetIDList { get { return m_petKey; } }
+		public List<int> PetIndexArray { get { return m_petKey; } }
 
 		List<PetTemplate> m_GuideStage;
 
@@ -304,14 +308,14 @@ public class PetData : DataSource
 		
 		public override void Init ()
 		{
-				m_source = "media/Data/Pet_Template.csv";
+				url = "media/Data/Pet_Template.csv";
 				m_GuideStage = new  List<PetTemplate> ();
 				m_pet = new Dictionary<int, List<PetTemplate>> ();
 		}
 
 		public override void Load ()
 		{			
-				string text = VFS.AssetBundleManager.Instance().GetText(m_source) ; 			
+				string text = VFS.AssetBundleManager.Instance().GetText(url) ; 			
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);
 				mCsvFile.ParseHeader ();				

@@ -525,22 +525,22 @@ public class PlayLogic : LogicBase
     void LootAwardAdd(LootAward la, bool bshowsystemnotic)
     {
         string output = string.Empty;
-        switch (la.LootType)
+        switch (la.type)
         {
             case LootType.money:
-                curCoinCount += la.Count;
-                output = GlobalStringData.Instance().Gold + "X" + la.Count;
+                curCoinCount += la.count;
+                output = GlobalStringData.Instance().Gold + "X" + la.count;
                 break;
             case LootType.diamond:                
                 int curDiamond = RoleDataManager.Instance().GetSmoney();
-                RoleDataManager.Instance().UpdateSmoney(curDiamond + la.Count);
-                output = GlobalStringData.Instance().Diamond + "X" + la.Count;
+                RoleDataManager.Instance().UpdateSmoney(curDiamond + la.count);
+                output = GlobalStringData.Instance().Diamond + "X" + la.count;
                 break;
             case LootType.slotitem:                
                 int count = RoleDataManager.Instance().GetItemCount(la.id);
                 ItemTemplate it = ItemData.Instance().GetTemplate(la.id);
-                RoleDataManager.Instance().UpdateItem(la.id, count + la.Count);
-                output = GlobalStringData.Instance().Item + it.Name + "X" + la.Count;
+                RoleDataManager.Instance().UpdateItem(la.id, count + la.count);
+                output = GlobalStringData.Instance().Item + it.Name + "X" + la.count;
                 break;
         }
         InitPlayMainDialogInfo();
@@ -1312,7 +1312,7 @@ public class PlayLogic : LogicBase
         {
             if (_NextDistanceLoot.IsMagicBox())
             {
-                curBox += _NextDistanceLoot.Count;
+                curBox += _NextDistanceLoot.count;
             }
             else
             {

@@ -1241,7 +1241,7 @@ public class PlayerController
                 AdjustColliderForSlide();
                 // Records the slide length on _cd. The slide itself is ended by the timer in
                 // Update.
-                _cd.CoolTime = slideCnt;
+                _cd.m_duration = slideCnt;
             }
             else
             {
@@ -1252,8 +1252,8 @@ public class PlayerController
     }
     private IEnumerator Co_SlideIEnumerator()
     {
-        _cd.StartTime = Time.time;
-        yield return new WaitForSeconds(_cd.CoolTime);
+        _cd.m_beginTime = Time.time;
+        yield return new WaitForSeconds(_cd.m_duration);
         yield return new WaitForSeconds(_playerAnimation.runTransitionTime);
         EndSlide(false, false);
     }

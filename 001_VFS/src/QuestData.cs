@@ -79,7 +79,7 @@ public class QuestData : DataSource
 		
 		public override void Init ()
 		{
-				m_source = "media/Data/Quest_Template.csv";
+				url = "media/Data/Quest_Template.csv";
 				 
 				 
 				m_Quest = new Dictionary<int, QuestTemplate> ();
@@ -87,7 +87,7 @@ public class QuestData : DataSource
 
 		public override void Load ()
 		{	
-				string text = VFS.AssetBundleManager.Instance().GetText(m_source) ; 
+				string text = VFS.AssetBundleManager.Instance().GetText(url) ; 
 	
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);

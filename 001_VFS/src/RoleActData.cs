@@ -45,7 +45,7 @@ public class RoleActData : DataSource
 
     public override void Init()
     {
-        m_source = "media/Data/Role_Act.csv";
+        url = "media/Data/Role_Act.csv";
         m_guideTemplate = new List<RoleActTemplate>();
         m_acts = new Dictionary<int, List<RoleActTemplate>>();
         m_totalWeight = new Dictionary<int, int>();
@@ -56,7 +56,7 @@ public class RoleActData : DataSource
 
     public override void Load()
     {
-        string text = VFS.AssetBundleManager.Instance().GetText(m_source);
+        string text = VFS.AssetBundleManager.Instance().GetText(url);
         CSVFile mCsvFile = new CSVFile();
         mCsvFile.LoadFromBuffer(text);
         mCsvFile.ParseHeader();

@@ -681,9 +681,10 @@ public class RoleDataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Works on int values, using each key byte shifted right by 3; nothing in this class calls it.
+    /// Works on int values, using each key byte shifted right by 3, so values below 32 stay below
+    /// 32 and applying it twice restores them: the check part of the CD-key codes.
     /// </summary>
-    public static void XorWithKey(ref List<int> data, int length)
+    public static void WorkTypeSort(ref List<int> data, int length)
     {
         for (int i = 0; i < length; i++)
         {

@@ -31,7 +31,7 @@ public class RoleLevelUpData : DataSource
 
 	public override void Init()
 	{
-		filename= "media/Data/Role_Levelup.csv";
+		url= "media/Data/Role_Levelup.csv";
 		_data = new List<RoleLevelUp>();
 		_dic = new Dictionary<int, List<RoleLevelUp>>();
 	}
@@ -40,7 +40,7 @@ public class RoleLevelUpData : DataSource
 	{
 		// GetText returns null when the package is not loaded yet; LoadFromBuffer then ignores it
 		// and ParseHeader fails, leaving the lists empty.
-		string text = AssetBundleManager.Instance().GetText(filename);
+		string text = AssetBundleManager.Instance().GetText(url);
 
 		CSVFile file = new CSVFile();
 		file.LoadFromBuffer(text);

@@ -49,6 +49,15 @@ public class SpecialOp
     public const int FLAG_ALL_PET = 1;
     const int FLAG_NUM = 3;
 
+    /// <summary>
+    /// Offers that PopupSingle shows alone.
+    /// </summary>
+    public class POPUP_TYPE
+    {
+        public const int ROLE = FLAG_ALL_ROLE;
+        public const int ROLE_VIP = FLAG_VIP;
+    }
+
 #region 参数
 
     bool   _sops_Popup;

@@ -12,6 +12,15 @@ public class SystemNoticeManager : MonoBehaviour
 
 	public delegate void BuyConfirmFun(bool bYes);
 
+	/// <summary>
+	/// Button layouts of the notice dialog (UISystemNoticeDialog.SetButtonCount).
+	/// </summary>
+	public class SYSNOTICE_TYPE
+	{
+		public const int TIP = 1;
+		public const int OKCANCEL = 2;
+	}
+
 	private static SystemNoticeManager s_noticeinstance;
 	public static SystemNoticeManager Instance()
 	{ return s_noticeinstance; }
@@ -42,7 +51,7 @@ public class SystemNoticeManager : MonoBehaviour
                (m_noticeDialog2 != null && m_noticeDialog2.gameObject.activeSelf);
 	}
 	
-	public void ShowNotice(string info, BuyConfirmFun bcf, int coin_icon_count = 1 /*金币或豆之类的*/)
+	public void ShowNotice(string info, BuyConfirmFun bcf = null, int coin_icon_count = 1 /*金币或豆之类的*/)
 	{
 		m_confirm = bcf;
         // Runs the text through the formatter with an empty parameter.

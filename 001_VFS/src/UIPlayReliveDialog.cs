@@ -133,17 +133,17 @@ public class UIPlayReliveDialog : MonoBehaviour {
 	        if (temp.IsMagicBox())
 	        {
 	            _SpriteIcon.spriteName = "MagicBox";            
-	            _LabelNextGoal.text = LootTemplate.GetName(temp.LootType, temp.LootID, temp.LootCount);
+	            _LabelNextGoal.text = LootTemplate.GetName(temp.type, temp.id, temp.count);
 	        }
 	        else if (temp.IsItem())
 	        {
 	            _SpriteIcon.spriteName = temp.GetIcon();
-	            _LabelNextGoal.text = LootTemplate.GetName(temp.LootType, temp.LootID, temp.LootCount);
+	            _LabelNextGoal.text = LootTemplate.GetName(temp.type, temp.id, temp.count);
 	        }
 	        else
 	        {
 	            _SpriteIcon.spriteName = temp.GetIcon();
-				_LabelNextGoal.text = LootTemplate.GetName(temp.LootType, temp.LootID, temp.LootCount);
+				_LabelNextGoal.text = LootTemplate.GetName(temp.type, temp.id, temp.count);
 	        }
 	        // Remaining distance to the next loot, which may be zero or negative if already
 	        // passed.

@@ -22,6 +22,54 @@ namespace VFS
 		public event AssetBundleLoadProgress progressHandle;
 		public event AssetBundleLoadComplete completeHandle;
 
+		/// <summary>
+		/// Asset path of the next download, relative to Config.aci.
+		/// </summary>
+		public string _url;
+
+		public AssetBundle _lastbundle
+		{
+			get { return bundle; }
+		}
+
+		public string _asset
+		{
+			get { return text; }
+		}
+
+		public byte[] _bytes
+		{
+			get { return data; }
+		}
+
+		/// <summary>
+		/// Loads Config.aci + _url through WWW, hands on its text and bytes and, for a bundle file,
+		/// its AssetBundle, then raises completeHandle. A failed load hands on nothing, with WWW's
+		/// error logged, so the queue goes on.
+		/// </summary>
+		public System.Collections.IEnumerator DownloadAssetBundle()
+		{
+			string url = _url;
+			Reset();
+			assetName = url;
+			bundle = null;
+			text = null;
+			data = null;
+			www = new WWW(Config.aci + url);
+			yield return www;
+			if (string.IsNullOrEmpty(www.error)) {
+				data = www.bytes;
+				text = www.text;
+				bundle = www.assetBundle;
+			} else {
+				DebugManager.Instance().Log(www.error);
+			}
+			isDone = true;
+			if (completeHandle != null) {
+				completeHandle();
+			}
+		}
+
 		public string AssetName
 		{
 			get { return assetName; }
