@@ -137,7 +137,7 @@ namespace UnityEngine
         static void Apply(GameObject g, string token)
         {
             int eq = token.IndexOf('=');
-            if (eq > 0)
+            if (eq > 0 && (token.IndexOf('(') < 0 || token.IndexOf('(') > eq))
             {
                 string key = token.Substring(0, eq), value = token.Substring(eq + 1);
                 if (key == "layer") g.layer = int.Parse(value);
