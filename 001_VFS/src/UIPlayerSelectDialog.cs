@@ -20,6 +20,8 @@ public class UIPlayerSelectDialog : MonoBehaviour {
     UISprite _SpriteVIP;
     UILabel _LabelCost;
     UISprite _SpriteCostIcon;
+    UILabel _LabelCost2;
+    UISprite _SpriteCostIcon2;
     UISprite _SpriteNotice;
     UILabel _LabelNotice;
     UILabel _LabelMoney;
@@ -46,6 +48,10 @@ public class UIPlayerSelectDialog : MonoBehaviour {
         _LabelCost = t.GetComponent<UILabel>();
         t = this.transform.FindChild("BtnLevelUp/SpriteCostIcon");
         _SpriteCostIcon = t.GetComponent<UISprite>();
+        t = this.transform.FindChild("BtnLevelUp/LabelCost2");
+        _LabelCost2 = t.GetComponent<UILabel>();
+        t = this.transform.FindChild("BtnLevelUp/SpriteCostIcon2");
+        _SpriteCostIcon2 = t.GetComponent<UISprite>();
         t = this.transform.FindChild("BtnLevelUp/SpriteNotice");
         _SpriteNotice = t.GetComponent<UISprite>();
         t = this.transform.FindChild("BtnLevelUp/SpriteNotice/LabelNotice");
@@ -80,8 +86,8 @@ public class UIPlayerSelectDialog : MonoBehaviour {
     }
 
     /// <summary>
-    /// A locked role shows its first star's template and the unlock cost; an unlocked one the cost
-    /// of its next star, hidden at the top star.
+    /// A locked role shows its first star's template and the unlock cost, with the second currency
+    /// that unlocking falls back to; an unlocked one the cost of its next star, hidden at the top star.
     /// </summary>
     public void InitInfo()
     {
@@ -100,6 +106,14 @@ public class UIPlayerSelectDialog : MonoBehaviour {
         {
             _LabelCost.text = levelUp.ConsumeValue1.ToString();
             _SpriteCostIcon.spriteName = RoleLevelUp.GetConsumeIcon(levelUp.ConsumeType1, levelUp.ConsumeID1);
+        }
+        bool second = role.IsLock() && levelUp != null && levelUp.ConsumeType2 > 0;
+        _LabelCost2.gameObject.SetActive(second);
+        _SpriteCostIcon2.gameObject.SetActive(second);
+        if (second)
+        {
+            _LabelCost2.text = levelUp.ConsumeValue2.ToString();
+            _SpriteCostIcon2.spriteName = RoleLevelUp.GetConsumeIcon(levelUp.ConsumeType2, levelUp.ConsumeID2);
         }
 
         int notice = role.GetNoticeCount();
