@@ -183,6 +183,10 @@ public class PetLogic : LogicBase
 			DebugManager.Instance().Log("PetLogic.ShowPetInfo()找不到对应的宠物实例" + curPetIndex);
 			return;
 		}
+
+		// A hatch that ran out while the dialog was closed or another pet was shown ends here.
+		if(petInst.HatchOverCheck())
+			RoleDataManager.Instance().SavePetInst();
 		
 		_petDialog.InitInfo(petInst); 
 		
