@@ -179,6 +179,7 @@ public class ScreenTests
         Assert.Contains("Reward: coins 500", Info(game));
         game.Do("click " + Gift + "PanelItem0");
         Assert.Equal(1500, Role(game).GetMoney());
+        Assert.Equal(0, Role(game).GetItemCount(1)); // the 30-point gift is not reached
 
         game = Restart(game);
         Open(game, "LoginSelectDialog(Clone)/BtnAchievement", item);
