@@ -17,11 +17,12 @@ public class UILoginGiftDialog : MonoBehaviour {
 
         _ListLabelName = new List<UILabel>();
         _ListSpriteToday = new List<UISprite>();
-        t = this.transform.FindChild("PanelGift");
-        for (int i = 0; i < t.childCount; i++)
+        for (int i = 0; i < GlobalValueData.Instance().loginpacks.Count; i++)
         {
-            _ListLabelName.Add(t.FindChild("Gift" + i + "/LabelName").GetComponent<UILabel>());
-            _ListSpriteToday.Add(t.FindChild("Gift" + i + "/SpriteToday").GetComponent<UISprite>());
+            t = this.transform.FindChild("PanelGift/Gift" + i + "/LabelName");
+            _ListLabelName.Add(t.GetComponent<UILabel>());
+            t = this.transform.FindChild("PanelGift/Gift" + i + "/SpriteToday");
+            _ListSpriteToday.Add(t.GetComponent<UISprite>());
         }
         InitInfo();
     }
@@ -33,15 +34,10 @@ public class UILoginGiftDialog : MonoBehaviour {
     {
         List<int> packs = GlobalValueData.Instance().loginpacks;
         int today = Mathf.Min(RoleDataManager.Instance().GetTodayGiftCount(), packs.Count - 1);
-        for (int i = 0; i < _ListLabelName.Count; i++)
+        for (int i = 0; i < packs.Count; i++)
         {
-            bool hasPack = i < packs.Count;
-            _ListLabelName[i].gameObject.SetActive(hasPack);
-            _ListSpriteToday[i].gameObject.SetActive(hasPack && i == today);
-            if (hasPack)
-            {
-                _ListLabelName[i].text = ItemData.Instance().GetTemplate(packs[i]).Name;
-            }
+            _ListLabelName[i].text = ItemData.Instance().GetTemplate(packs[i]).Name;
+            _ListSpriteToday[i].gameObject.SetActive(i == today);
         }
     }
 
