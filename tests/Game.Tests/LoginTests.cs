@@ -195,6 +195,7 @@ public class LoginTests
     [Fact]
     public void PaidVIPGivesOneDailyGiftAndAPaidNovicePackLeavesTheScreen()
     {
+        // The store takes payments for this test (the game still asks for a network interface first).
         GameSession game = new GameSession();
         game.Type("EasyStoreKit").GetMethod("SetPaymentsForTest").Invoke(null, new object[] { true });
         BootPastGift(game);
