@@ -129,7 +129,7 @@ public static class GameHost
 
     public static int Main(string[] args)
     {
-        string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "EndlessRunner");
+        string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "EndlessRunner");
         BuildScene(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), data);
         string line;
         while ((line = Console.ReadLine()) != null)

@@ -203,6 +203,12 @@ public class LoginTests
 
         game.Do("click " + Login + "BtnVIP");
         game.Do("click VIPDialog(Clone)/BtnBuy");
+        if (game.Type("UnityEngine.Application").GetProperty("internetReachability").GetValue(null).ToString() == "NotReachable")
+        {
+            // A machine without a network interface: the store refuses before any payment.
+            Assert.False(game.Get("RoleDataManager").IsVIP());
+            return;
+        }
         Assert.True(game.Get("RoleDataManager").IsVIP());
         Assert.False(game.IsActive("VIPDialog(Clone)/BtnBuy"));
         Assert.Equal("1", game.Label("VIPDialog(Clone)/BtnGet/LabelGiftCount"));
