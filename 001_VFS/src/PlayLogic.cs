@@ -497,8 +497,6 @@ public class PlayLogic : LogicBase
         int moneyget = GetBaseCoin() + GetExCoin();
         AchievementManager.Instance().NotifyAchievementChange(AchievementType.Gold, moneyget);//获得金币总计
 
-        // Coin bonuses are added to the saved money here.
-        RoleDataManager.Instance().UpdateMoney(moneyget + RoleDataManager.Instance().GetMoney());
         _LootList.Clear();
         // Number of loot rolls, from the boxes collected and the box-rate bonuses.
         int magicboxlootrate = LootMagicBoxOpen();
@@ -511,6 +509,9 @@ public class PlayLogic : LogicBase
         {
             LootAwardAdd(_LootList[i], false);
         }
+        // Coin bonuses and the loot coins, which LootAwardAdd put into curCoinCount, are added to
+        // the saved money here.
+        RoleDataManager.Instance().UpdateMoney(GetBaseCoin() + GetExCoin() + RoleDataManager.Instance().GetMoney());
         UpdateResultView();
         _CurRole.AddExp(Score);
         Debug.Log("经验积分:exp" + Score);
