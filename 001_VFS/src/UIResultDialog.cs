@@ -11,7 +11,9 @@ public class UIResultDialog : MonoBehaviour {
     UIButton _BtnHome;
     UILabel _LabelDistance;
     UILabel _LabelScore;
+    UILabel _LabelScoreBonus;
     UILabel _LabelCoin;
+    UILabel _LabelCoinBonus;
     UILabel _LabelLevel;
     UISlider _ProgressExp;
     List<UISprite> _ListLootIcon;
@@ -31,8 +33,12 @@ public class UIResultDialog : MonoBehaviour {
         _LabelDistance = t.GetComponent<UILabel>();
         t = this.transform.FindChild("SpriteInfo/LabelScore");
         _LabelScore = t.GetComponent<UILabel>();
+        t = this.transform.FindChild("SpriteInfo/LabelScoreBonus");
+        _LabelScoreBonus = t.GetComponent<UILabel>();
         t = this.transform.FindChild("SpriteInfo/LabelCoin");
         _LabelCoin = t.GetComponent<UILabel>();
+        t = this.transform.FindChild("SpriteInfo/LabelCoinBonus");
+        _LabelCoinBonus = t.GetComponent<UILabel>();
         t = this.transform.FindChild("SpriteRole/LabelLevel");
         _LabelLevel = t.GetComponent<UILabel>();
         t = this.transform.FindChild("SpriteRole/ProgressExp");
@@ -48,12 +54,17 @@ public class UIResultDialog : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Score and coins are shown with their bonuses in, and the bonuses on their own beside them.
+    /// </summary>
     public void ShowResultInfo()
     {
         PlayLogic play = PlayLogic.Instance();
         _LabelDistance.text = play.GetCurDistance().ToString() + "M";
         _LabelScore.text = (play.GetBaseScore() + play.GetExScore()).ToString();
+        _LabelScoreBonus.text = "+" + play.GetExScore().ToString();
         _LabelCoin.text = (play.GetBaseCoin() + play.GetExCoin()).ToString();
+        _LabelCoinBonus.text = "+" + play.GetExCoin().ToString();
 
         List<LootAward> loots = play.GetLootAwards();
         for (int i = 0; i < _ListLootIcon.Count; i++)
