@@ -107,6 +107,20 @@ public class RunTests
     }
 
     [Fact]
+    public void APitInTheLaneEndsTheRunWithADropDeath()
+    {
+        // Map_2's track has a pit (DeathBox) in the left lane, 15 units past the segment's start.
+        GameSession game = PastGuide();
+        Func<dynamic> pit = () => game.Type("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { "Track_02(Clone)" });
+        Assert.True(game.FramesUntil(() => (object)pit() != null && (float)pit().transform.position.z < 8f));
+        game.Do("key A");
+        UntilRelive(game);
+        Assert.True(Runner(game).GetComponent(game.Type("UnityEngine.Animation")).IsPlaying("Act_Drop_01"));
+        Assert.NotEqual("shengming0", Sprite(game, Hud + "PanelLife/SpriteLife"));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
     public void KeysChangeLaneJumpAndSlide()
     {
         GameSession game = PastGuide();
