@@ -55,6 +55,20 @@ sealed class GameSession
 
     public string UI() { return Do("ui"); }
 
+    /// <summary>Frames until the login screen shows; fails the test when it never does.</summary>
+    public GameSession ToLogin()
+    {
+        Xunit.Assert.True(FramesUntil(() => IsActive("LoginSelectDialog(Clone)/BtnStart")));
+        return this;
+    }
+
+    /// <summary>The player quits and starts the game again on the same save, up to the login screen.</summary>
+    public GameSession Restart()
+    {
+        Do("quit");
+        return new GameSession(DataDir).ToLogin();
+    }
+
     /// <summary>Runs frames until the condition holds (checked each frame); false when it never did.</summary>
     public bool FramesUntil(Func<bool> condition, int maxFrames = 3000)
     {

@@ -15,9 +15,7 @@ public class LoginTests
 
     static GameSession Boot(GameSession game = null)
     {
-        game = game ?? new GameSession();
-        Assert.True(game.FramesUntil(() => game.IsActive(Login + "BtnStart")));
-        return game;
+        return (game ?? new GameSession()).ToLogin();
     }
 
     /// <summary>Boots to the login screen and takes the daily gift when it is offered.</summary>
@@ -26,12 +24,6 @@ public class LoginTests
         game = Boot(game);
         if (game.IsActive(Gift + "BtnGet")) game.Do("click " + Gift + "BtnGet");
         return game;
-    }
-
-    static GameSession Restart(GameSession game)
-    {
-        game.Do("quit");
-        return new GameSession(game.DataDir);
     }
 
     static dynamic Value(GameSession game, string path, string component, string member)
@@ -79,7 +71,7 @@ public class LoginTests
         Assert.Equal(1, game.Get("RoleDataManager").GetItemCount(1));
 
         // A restart within the same day (the clock has not passed midnight): the gift stays taken.
-        game = Boot(Restart(game));
+        game = game.Restart();
         game.Do("frames 30");
         Assert.False(game.IsActive(Gift + "BtnGet"));
         Assert.Equal(1, game.Get("RoleDataManager").GetItemCount(1));
@@ -223,7 +215,7 @@ public class LoginTests
         Assert.Equal(0, game.ErrorCount);
 
         // Owned offers stay owned: VIP shows its gift state, taken for today; no novice button.
-        game = BootPastGift(Restart(game));
+        game = BootPastGift(game.Restart());
         Assert.False(game.IsActive(Login + "BtnNovice"));
         game.Do("click " + Login + "BtnVIP");
         Assert.False(game.IsActive("VIPDialog(Clone)/BtnBuy"));
@@ -239,7 +231,7 @@ public class LoginTests
             .Invoke(null, new object[] { "VIPLASTTIME", DateTime.Now.Date.AddDays(-1).Ticks });
         int money = game.Get("RoleDataManager").GetMoney();
 
-        game = Boot(Restart(game));
+        game = game.Restart();
         Assert.True(game.IsActive(Gift + "PanelGift/Gift4/SpriteToday"));
         Assert.False(game.IsActive(Gift + "PanelGift/Gift0/SpriteToday"));
         game.Do("click " + Gift + "BtnGet");

@@ -16,8 +16,7 @@ public class RunTests
     /// <summary>A fresh save on its first visit to character select, where the guide shows Start.</summary>
     static GameSession AtSelect()
     {
-        GameSession game = new GameSession();
-        Assert.True(game.FramesUntil(() => game.IsActive("LoginSelectDialog(Clone)/BtnStart")));
+        GameSession game = new GameSession().ToLogin();
         game.Do("click LoginSelectDialog(Clone)/BtnStart");
         Assert.True(game.FramesUntil(() => game.IsActive(Tutorial + "BtnStart(Clone)")));
         return game;
@@ -40,15 +39,6 @@ public class RunTests
         game.Do("key Space");
         Assert.True(game.FramesUntil(() => game.IsActive(Tutorial + "TextureEnd")));
         return game;
-    }
-
-    /// <summary>The same save after a quit, booted to the login screen.</summary>
-    static GameSession Restart(GameSession game)
-    {
-        game.Do("quit");
-        GameSession again = new GameSession(game.DataDir);
-        Assert.True(again.FramesUntil(() => again.IsActive("LoginSelectDialog(Clone)/BtnStart")));
-        return again;
     }
 
     static void UntilRelive(GameSession game)
@@ -167,7 +157,7 @@ public class RunTests
         Assert.NotEqual(score, game.Label(Hud + "SpriteScoreInfo/Label"));
         Assert.Equal(0, game.ErrorCount);
 
-        Assert.Equal(2, Restart(game).Get("RoleDataManager").GetItemCount(1));
+        Assert.Equal(2, game.Restart().Get("RoleDataManager").GetItemCount(1));
     }
 
     [Fact]
@@ -238,7 +228,7 @@ public class RunTests
         Assert.NotEqual("0", game.Label(Result + "SpriteRole/LabelLevel"));
         Assert.Equal(0, game.ErrorCount);
 
-        Assert.Equal(1000 + coins, Restart(game).Get("RoleDataManager").GetMoney());
+        Assert.Equal(1000 + coins, game.Restart().Get("RoleDataManager").GetMoney());
     }
 
     [Fact]

@@ -12,18 +12,9 @@ public class ScreenTests
     const string Gift = "AchievementGiftDialog(Clone)/";
     const string Set = "SystemSetDialog(Clone)/";
 
-    static GameSession Login(string dataDir = null)
+    static GameSession Login()
     {
-        GameSession game = new GameSession(dataDir);
-        Assert.True(game.FramesUntil(() => game.IsActive("LoginSelectDialog(Clone)/BtnStart")));
-        return game;
-    }
-
-    /// <summary>The player quits and starts the game again on the same save.</summary>
-    static GameSession Restart(GameSession game)
-    {
-        game.Do("quit");
-        return Login(game.DataDir);
+        return new GameSession().ToLogin();
     }
 
     /// <summary>Clicks, then runs frames until the path shows.</summary>
@@ -64,7 +55,7 @@ public class ScreenTests
         Assert.False(game.IsActive(Row + "3"));
         Assert.Equal(0, game.ErrorCount);
 
-        game = Restart(game);
+        game = game.Restart();
         Open(game, "LoginSelectDialog(Clone)/BtnMall", Row + "0/BtnBuy");
         Assert.Equal("700", game.Label(Mall + "SpriteMoneyInfo/LabelMoney"));
         Assert.Equal("Owned: 1", game.Label(Row + "3/LabelOwn"));
@@ -122,7 +113,7 @@ public class ScreenTests
         Assert.True(game.IsActive(Pet + "SpriteInfo/BtnHide"));
         Assert.Equal(0, game.ErrorCount);
 
-        game = Restart(game);
+        game = game.Restart();
         Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnClose");
         Open(game, "SystemNoticeDialog2(Clone)/BtnClose", Pet + "SpriteInfo/BtnHide");
         Assert.Equal("1/3", game.Label(Pet + "LabelHatchTime"));
@@ -181,7 +172,7 @@ public class ScreenTests
         Assert.Equal(1500, Role(game).GetMoney());
         Assert.Equal(0, Role(game).GetItemCount(1)); // the 30-point gift is not reached
 
-        game = Restart(game);
+        game = game.Restart();
         Open(game, "LoginSelectDialog(Clone)/BtnAchievement", item);
         Open(game, "AchievementDialog(Clone)/BtnGet", Gift + "PanelItem0");
         game.Do("click " + Gift + "PanelItem0");
@@ -202,7 +193,7 @@ public class ScreenTests
         Open(game, Set + "BtnAbout", "SystemGameInfoDialog(Clone)/LabelDisclaimer");
         Assert.Equal("For entertainment only. All characters are fictional.", game.Label("SystemGameInfoDialog(Clone)/LabelDisclaimer"));
 
-        game = Restart(game);
+        game = game.Restart();
         Assert.True(game.Get("AudioManager").GetBGMMute());
         Assert.True(game.Get("AudioManager").GetEffectMute());
         Open(game, "LoginSelectDialog(Clone)/BtnSetting", Set + "BtnBG");
@@ -236,7 +227,7 @@ public class ScreenTests
         Assert.Equal(30, Role(game).GetSmoney());
         Assert.Equal("This code has already been used.", Redeem(game, "TYDU58K4"));
 
-        game = Restart(game);
+        game = game.Restart();
         Open(game, "LoginSelectDialog(Clone)/BtnActivity", "ActivityDialog(Clone)/BtnCDKey");
         Open(game, "ActivityDialog(Clone)/BtnCDKey", "CDKeyDialog(Clone)/BtnGet");
         Assert.Equal("This code has already been used.", Redeem(game, "TYDU58K4"));

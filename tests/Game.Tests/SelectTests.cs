@@ -14,8 +14,7 @@ public class SelectTests
 
     static void ToSelect(GameSession game)
     {
-        Assert.True(game.FramesUntil(() => game.IsActive("LoginSelectDialog(Clone)/BtnStart")));
-        game.Do("frames 10");
+        game.ToLogin().Do("frames 10");
         if (game.IsActive("LoginGiftDialog(Clone)/BtnGet")) game.Do("click LoginGiftDialog(Clone)/BtnGet");
         game.Do("click LoginSelectDialog(Clone)/BtnStart");
         Assert.True(game.FramesUntil(() => game.IsActive(Dlg + "SpriteRoleInfo/LabelName")));
@@ -175,7 +174,7 @@ public class SelectTests
     {
         GameSession game = Returning();
         game.Do("click " + Dlg + "BtnBack");
-        Assert.True(game.FramesUntil(() => game.IsActive("LoginSelectDialog(Clone)/BtnStart")));
+        game.ToLogin();
         Assert.Equal("GAMESTEP_LOGIN", Step(game));
         Assert.False(game.IsActive("PlayerSelectDialog(Clone)"));
         ToSelect(game);
