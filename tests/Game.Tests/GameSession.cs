@@ -103,6 +103,14 @@ sealed class GameSession
     /// <summary>Script exceptions the engine stand-in caught so far.</summary>
     public int ErrorCount { get { return ((System.Collections.IList)Type("UnityEngine.EngineLoop").GetField("Errors").GetValue(null)).Count; } }
 
+    /// <summary>Whether the notice dialog shows the store's refusal: no payments on this device, or no network.</summary>
+    public bool ShowsStoreRefusal()
+    {
+        dynamic strings = Get("GlobalStringData");
+        string text = Label("SystemNoticeDialog(Clone)/LabelNotice");
+        return IsActive("SystemNoticeDialog(Clone)/LabelNotice") && (text == strings.NotUnlockPrompt || text == strings.Notice_NetUnavailable);
+    }
+
     /// <summary>The object at a path under GUIRoot (e.g. "LoginSelectDialog(Clone)/BtnStart"), or null.</summary>
     public dynamic Find(string path)
     {

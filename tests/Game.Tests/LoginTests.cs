@@ -81,9 +81,7 @@ public class LoginTests
     /// <summary>The store here answers unpaid: no payments on this device, or no network.</summary>
     static void AssertStoreFailureNotice(GameSession game)
     {
-        Assert.True(game.FramesUntil(() => game.IsActive(Notice + "LabelNotice"), 10));
-        dynamic strings = game.Get("GlobalStringData");
-        Assert.Contains(game.Label(Notice + "LabelNotice"), new string[] { strings.NotUnlockPrompt, strings.Notice_NetUnavailable });
+        Assert.True(game.FramesUntil(() => game.ShowsStoreRefusal(), 10));
     }
 
     [Fact]

@@ -24,8 +24,6 @@ public class ScreenTests
         Assert.True(game.FramesUntil(() => game.IsActive(shows), 120), shows);
     }
 
-    /// <summary>The store's answers when it takes no payment: no payments on this device, or no network.</summary>
-    static readonly string[] Unpaid = { "Purchases are not available on this device.", "No network connection. Please try again later." };
 
     static dynamic Role(GameSession game) { return game.Get("RoleDataManager"); }
 
@@ -74,7 +72,7 @@ public class ScreenTests
         Assert.Equal("10", game.Label(Mall + "SpriteSmoneyInfo/LabelSmoney"));
 
         Open(game, Row + "4/BtnBuy", Notice + "LabelNotice");
-        Assert.Contains(game.Label(Notice + "LabelNotice"), Unpaid);
+        Assert.True(game.ShowsStoreRefusal());
         game.Do("frames 30");
         Assert.Equal(6000, Role(game).GetMoney());
         Assert.Equal(10, Role(game).GetSmoney());
@@ -248,7 +246,7 @@ public class ScreenTests
 
         Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnOK");
         Open(game, "SystemNoticeDialog2(Clone)/BtnOK", Notice + "LabelNotice");
-        Assert.Contains(game.Label(Notice + "LabelNotice"), Unpaid);
+        Assert.True(game.ShowsStoreRefusal());
         Assert.False(game.IsActive(Pet + "BtnClose"));
         Assert.False(Role(game).GetPetInst(1).GetStatus);
 

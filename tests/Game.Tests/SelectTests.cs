@@ -187,7 +187,7 @@ public class SelectTests
     {
         GameSession game = Returning();
         game.Do("click " + Dlg + "BtnUnlockAll");
-        Assert.Equal("Purchases are not available on this device.", game.Label(Notice + "LabelNotice"));
+        Assert.True(game.ShowsStoreRefusal());
         Assert.True(game.IsActive(Dlg + "BtnUnlockAll"));
         Assert.False(game.Get("RoleDataManager").IsUnlockAllRole());
         Assert.Equal("1000", game.Label(Dlg + "SpriteMoneyInfo/LabelMoney"));
