@@ -16,15 +16,9 @@ public class EventDelegate
     [SerializeField] MonoBehaviour mTarget;
     [SerializeField] string mMethodName;
     [NonSerialized] Callback mCallback;
-    public bool oneShot;
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { Set(call); }
-    public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
-
-    public MonoBehaviour target { get { return mTarget; } }
-    public string methodName { get { return mMethodName; } }
-    public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
     void Set(Callback call)
     {
@@ -60,21 +54,17 @@ public class EventDelegate
             d.Execute();
             if (i >= list.Count) break;
             if (list[i] != d) continue;
-            if (d.oneShot) { list.RemoveAt(i); continue; }
             i++;
         }
     }
-    public static bool IsValid(List<EventDelegate> list) { return list != null && list.Exists(d => d != null && d.isValid); }
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         if (list == null) return null;
         foreach (EventDelegate d in list) if (d != null && d.Is(callback)) return d;
-        EventDelegate n = new EventDelegate(callback) { oneShot = oneShot };
+        EventDelegate n = new EventDelegate(callback);
         list.Add(n);
         return n;
     }
-    public static void Add(List<EventDelegate> list, EventDelegate ev) { if (list != null && ev != null && !list.Contains(ev)) list.Add(ev); }
     public static void Set(List<EventDelegate> list, Callback callback) { if (list != null) { list.Clear(); list.Add(new EventDelegate(callback)); } }
     public static bool Remove(List<EventDelegate> list, Callback callback)
     {
@@ -93,27 +83,22 @@ public class UIWidget : MonoBehaviour
     public int width = 100;
     public int height = 100;
     public float alpha { get { return color.a; } set { color.a = value; } }
-    public virtual void MakePixelPerfect() { }
 }
 
 public class UILabel : UIWidget
 {
     [SerializeField] string mText = "";
-    public int fontSize = 20;
     public string text { get { return mText; } set { mText = value ?? ""; } }
 }
 
 public class UISprite : UIWidget
 {
     [SerializeField] string mSpriteName = "";
-    public float fillAmount = 1f;
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
 }
 
 public class UITexture : UIWidget
 {
-    public Texture mainTexture;
-    public Material material;
 }
 
 public class UIPanel : MonoBehaviour
@@ -126,12 +111,10 @@ public class UIRoot : MonoBehaviour
 {
     public enum Scaling { PixelPerfect, FixedSize, FixedSizeOnMobiles, Flexible, Constrained, ConstrainedOnMobiles }
     public Scaling scalingStyle = Scaling.Flexible;
-    public int manualHeight = 720;
 }
 
 public class UIButton : MonoBehaviour
 {
-    public static UIButton current;
     public List<EventDelegate> onClick = new List<EventDelegate>();
     [SerializeField] bool mEnabled = true;
     [SerializeField] string mNormalSprite = "";
@@ -151,10 +134,7 @@ public class UIButton : MonoBehaviour
     void OnClick()
     {
         if (!isEnabled) return;
-        UIButton prev = current;
-        current = this;
         EventDelegate.Execute(onClick);
-        current = prev;
     }
 }
 
@@ -176,7 +156,6 @@ public class UIToggle : MonoBehaviour
     static readonly List<UIToggle> s_all = new List<UIToggle>();
     /// <summary>Toggles of one group other than 0 are exclusive: turning one on turns the others off.</summary>
     public int group;
-    public bool optionCanBeNone;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [SerializeField] bool mValue;
 
@@ -189,7 +168,7 @@ public class UIToggle : MonoBehaviour
         set
         {
             if (mValue == value) return;
-            if (!value && group != 0 && !optionCanBeNone && !s_all.Exists(t => t != this && t.group == group && t.mValue)) return;
+            if (!value && group != 0 && !s_all.Exists(t => t != this && t.group == group && t.mValue)) return;
             if (value && group != 0)
                 foreach (UIToggle t in s_all.ToArray()) if (t != this && t.group == group && t.mValue && t != null) t.value = false;
             mValue = value;
@@ -205,42 +184,13 @@ public class UIToggle : MonoBehaviour
 public class UISlider : UIWidget
 {
     [SerializeField] float mValue = 1f;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-    public float value
-    {
-        get { return mValue; }
-        set
-        {
-            float v = Mathf.Clamp01(value);
-            if (v == mValue) return;
-            mValue = v;
-            EventDelegate.Execute(onChange);
-        }
-    }
-    public float sliderValue { get { return value; } set { this.value = value; } }
+    public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
     [SerializeField] string mValue = "";
-    public string defaultText = "";
-    public UILabel label;
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
-    public List<EventDelegate> onChange = new List<EventDelegate>();
-    public string value
-    {
-        get { return mValue; }
-        set
-        {
-            if (mValue == (value ?? "")) return;
-            mValue = value ?? "";
-            UIInput prev = current;
-            current = this;
-            EventDelegate.Execute(onChange);
-            current = prev;
-        }
-    }
+    public string value { get { return mValue; } set { mValue = value ?? ""; } }
 }
 
 public class UIGrid : MonoBehaviour
@@ -277,7 +227,6 @@ public class UIScrollView : MonoBehaviour
     public void SetDragAmount(float x, float y, bool updateScrollbars) { dragAmount = new Vector2(Mathf.Clamp01(x), Mathf.Clamp01(y)); }
     public void UpdateScrollbars() { }
     public void UpdateScrollbars(bool recalculateBounds) { }
-    public void ResetPosition() { dragAmount = Vector2.zero; }
     public void UpdatePosition() { }
 }
 
@@ -296,9 +245,6 @@ public class UITextList : MonoBehaviour
 
 public class UISpriteAnimation : MonoBehaviour
 {
-    public int framesPerSecond = 30;
-    public string namePrefix = "";
-    public bool loop = true;
     [NonSerialized] bool mActive = true;
     public bool isPlaying { get { return enabled && mActive; } }
     public void Play() { mActive = true; enabled = true; }
@@ -309,7 +255,6 @@ public class UISpriteAnimation : MonoBehaviour
 public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
-    public static UITweener current;
     public Style style = Style.Once;
     public float duration = 1f;
     public float delay;
@@ -320,7 +265,6 @@ public abstract class UITweener : MonoBehaviour
     [NonSerialized] float mDirection = 1f;
     [NonSerialized] float mDelayLeft = -1f;
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); } }
 
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
@@ -331,7 +275,6 @@ public abstract class UITweener : MonoBehaviour
         mDelayLeft = delay;
         Update();
     }
-    public void Toggle() { Play(mDirection < 0); }
     public void ResetToBeginning()
     {
         mFactor = mDirection < 0 ? 1f : 0f;
@@ -339,10 +282,7 @@ public abstract class UITweener : MonoBehaviour
         Sample(mFactor, false);
     }
     public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void SetOnFinished(EventDelegate del) { onFinished.Clear(); onFinished.Add(del); }
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del) { onFinished.Remove(del); }
 
     void Update()
     {
@@ -365,10 +305,7 @@ public abstract class UITweener : MonoBehaviour
         Sample(mFactor, finished);
         if (!finished) return;
         enabled = false;
-        UITweener prev = current;
-        current = this;
         EventDelegate.Execute(onFinished);
-        current = prev;
     }
 
     public void Sample(float factor, bool isFinished) { OnUpdate(Mathf.Clamp01(factor), isFinished); }

@@ -82,13 +82,6 @@ namespace UnityEngine
             Scene.Compact();
         }
 
-        /// <summary>Sends a message to every script of the scene (OnApplicationPause, OnApplicationFocus, ...).</summary>
-        public static void SendToAll(string message, object value)
-        {
-            foreach (Component c in Scene.s_components.ToArray())
-                if (c is MonoBehaviour && !c.m_destroyed && c.m_go.activeInHierarchy) CallMethod(c, message, value, true);
-        }
-
         /// <summary>What Application.Quit does at the end of its frame: OnApplicationQuit, then the prefs file.</summary>
         public static void Quit()
         {
@@ -274,7 +267,6 @@ namespace UnityEngine
             foreach (InvokeEntry e in s_invokes) if (e.owner == m && (method == null || e.method == method)) e.cancelled = true;
             s_invokes.RemoveAll(e => e.cancelled);
         }
-        internal static bool IsInvoking(MonoBehaviour m, string method) { return s_invokes.Exists(e => e.owner == m && e.method == method && !e.cancelled); }
         static void RunInvokes()
         {
             foreach (InvokeEntry e in s_invokes.ToArray())

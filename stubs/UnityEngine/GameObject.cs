@@ -55,7 +55,6 @@ namespace UnityEngine
                 if (now) EngineLoop.Activate(this); else EngineLoop.Deactivate(this);
             }
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -164,11 +163,6 @@ namespace UnityEngine
                 }
                 if (ok && (!fromRoot || t.m_parent == null)) return g;
             }
-            return null;
-        }
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject g in Scene.Objects()) if (g.activeInHierarchy && g.tag == tag) return g;
             return null;
         }
     }

@@ -10,12 +10,10 @@ namespace UnityEngine
 {
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public WrapMode wrapMode;
     }
 
     public class AnimationState
@@ -27,10 +25,8 @@ namespace UnityEngine
         public WrapMode wrapMode;
         public float speed = 1f;
         public float time;
-        public float weight;
         public int layer;
         public bool enabled;
-        public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
     }
 
     public class Animation : Behaviour, IEnumerable
@@ -38,7 +34,6 @@ namespace UnityEngine
         [SerializeField] List<AnimationClip> m_clips = new List<AnimationClip>();
         [NonSerialized] Dictionary<string, AnimationState> m_states;
         public WrapMode wrapMode;
-        public bool playAutomatically = true;
 
         Dictionary<string, AnimationState> States
         {
@@ -46,26 +41,21 @@ namespace UnityEngine
             {
                 if (m_states != null) return m_states;
                 m_states = new Dictionary<string, AnimationState>();
-                foreach (AnimationClip c in m_clips) m_states[c.name] = new AnimationState { m_clip = c, wrapMode = c.wrapMode };
+                foreach (AnimationClip c in m_clips) m_states[c.name] = new AnimationState { m_clip = c };
                 return m_states;
             }
         }
-        public AnimationClip clip { get { return m_clips.Count > 0 ? m_clips[0] : null; } }
-        public int GetClipCount() { return m_clips.Count; }
         public void AddClip(AnimationClip c, string newName)
         {
             c.name = newName;
             m_clips.Add(c);
-            if (m_states != null) m_states[newName] = new AnimationState { m_clip = c, wrapMode = c.wrapMode };
+            if (m_states != null) m_states[newName] = new AnimationState { m_clip = c };
         }
         public AnimationState this[string name] { get { AnimationState s; return States.TryGetValue(name, out s) ? s : null; } }
         public IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
-        /// <summary>The clip name last started, for a reader of the state.</summary>
-        public string playingClip { get; private set; }
 
         public bool isPlaying { get { foreach (AnimationState s in States.Values) if (s.enabled) return true; return false; } }
         public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
-        public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
         public bool Play(string name, PlayMode mode)
         {
@@ -75,19 +65,13 @@ namespace UnityEngine
                 if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) { o.enabled = false; o.time = 0; }
             if (!s.enabled) s.time = 0;
             s.enabled = true;
-            s.weight = 1f;
-            playingClip = name;
             return true;
         }
         public void CrossFade(string name) { Play(name, PlayMode.StopSameLayer); }
         public void CrossFade(string name, float fadeLength) { Play(name, PlayMode.StopSameLayer); }
         public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
-        public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
-        public AnimationState CrossFadeQueued(string name) { Play(name); return this[name]; }
         public void Stop() { foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0; } }
         public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-        public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0; }
-        public void Sample() { }
 
         /// <summary>Moves the playing clips on by one frame; a clip that plays once stops at its end.</summary>
         internal void Advance(float dt)
@@ -108,16 +92,10 @@ namespace UnityEngine
         public float speed = 1f;
         public void SetBool(string name, bool value) { m_params[name] = value; }
         public void SetFloat(string name, float value) { m_params[name] = value; }
-        public void SetInteger(string name, int value) { m_params[name] = value; }
-        public void SetTrigger(string name) { m_params[name] = true; }
-        public bool GetBool(string name) { object v; return m_params.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public float GetFloat(string name) { object v; return m_params.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public void Play(string stateName) { m_params["@state"] = stateName; }
     }
 
     public class AudioClip : Object
     {
-        public float length = 1f;
     }
 
     public class AudioSource : Behaviour
@@ -125,50 +103,23 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public bool playOnAwake = true;
-        public float volume = 1f;
-        public float pitch = 1f;
-        public float minDistance = 1f;
         public float maxDistance = 500f;
         [NonSerialized] bool m_playing;
         public bool isPlaying { get { return m_playing; } }
         public void Play() { m_playing = clip != null; }
         public void Stop() { m_playing = false; }
-        public void Pause() { m_playing = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public class ParticleSystem : Component
     {
-        public bool loop = true;
-        public float duration = 1f;
-        public bool playOnAwake = true;
         [NonSerialized] bool m_playing;
         public bool isPlaying { get { return m_playing; } }
-        public bool isStopped { get { return !m_playing; } }
         public void Play() { m_playing = true; }
-        public void Play(bool withChildren) { m_playing = true; }
         public void Stop() { m_playing = false; }
-        public void Stop(bool withChildren) { m_playing = false; }
-        public void Pause() { m_playing = false; }
-        public void Clear() { }
-        public void Simulate(float t) { }
     }
-
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
-        public bool orthographic;
-        public float orthographicSize = 5f;
-        public Color backgroundColor = Color.black;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         /// <summary>The first active camera tagged MainCamera, as in the engine.</summary>
         public static Camera main
         {
@@ -180,73 +131,37 @@ namespace UnityEngine
             }
         }
         public Matrix4x4 cameraToWorldMatrix { get { return Matrix4x4.TRS(transform.position, transform.rotation, new Vector3(1, 1, -1)); } }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
     }
-
-    public class Texture : Object
-    {
-        public int width = 1, height = 1;
-    }
-    public class Texture2D : Texture { }
 
     public class Shader : Object
     {
         static readonly Dictionary<string, object> s_globals = new Dictionary<string, object>();
-        public static Shader Find(string name) { return new Shader { name = name }; }
         public static void SetGlobalVector(string name, Vector4 v) { s_globals[name] = v; }
         public static void SetGlobalMatrix(string name, Matrix4x4 m) { s_globals[name] = m; }
-        public static void SetGlobalFloat(string name, float f) { s_globals[name] = f; }
-        public static void SetGlobalColor(string name, Color c) { s_globals[name] = c; }
-        /// <summary>What a script last published under this name.</summary>
-        public static object GetGlobal(string name) { object v; return s_globals.TryGetValue(name, out v) ? v : null; }
     }
 
     public class Material : Object
     {
-        public Shader shader;
-        public Color color = Color.white;
-        public Texture mainTexture;
         public int renderQueue = 2000;
-        public Material() { }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; renderQueue = source.renderQueue; }
-        public Material(Shader s) { shader = s; }
-        public void SetColor(string name, Color c) { if (name == "_Color") color = c; }
-        public void SetFloat(string name, float f) { }
-        public void SetTexture(string name, Texture t) { if (name == "_MainTex") mainTexture = t; }
     }
 
     public class Renderer : Component
     {
-        [SerializeField] bool m_enabled = true;
         public Material sharedMaterial = new Material();
-        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-        public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
-        public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { if (value.Length > 0) sharedMaterial = value[0]; } }
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-        public bool isVisible { get { return m_enabled && gameObject.activeInHierarchy; } }
     }
-    public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
 
     public static class RenderSettings
     {
-        public static bool fog;
-        public static FogMode fogMode = FogMode.ExponentialSquared;
         public static Color fogColor = Color.grey;
         public static float fogDensity = 0.01f;
         public static float fogStartDistance;
         public static float fogEndDistance = 300f;
         public static Color ambientLight = Color.grey;
-        public static Material skybox;
     }
 
     public static class GUI
     {
         public static bool Button(Rect position, string text) { return false; }
-        public static void Label(Rect position, string text) { }
     }
 
     public class AndroidJavaObject : IDisposable
@@ -269,7 +184,6 @@ namespace UnityEngine
             return default(T);
         }
         public IntPtr GetRawObject() { return IntPtr.Zero; }
-        public IntPtr GetRawClass() { return IntPtr.Zero; }
         public void Dispose() { }
     }
 

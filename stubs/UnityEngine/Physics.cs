@@ -26,25 +26,17 @@ namespace UnityEngine
         }
     }
 
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-    }
-
     public struct RaycastHit
     {
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
     public class Collider : Component
     {
         [SerializeField] bool m_enabled = true;
-        public bool isTrigger;
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
@@ -87,14 +79,6 @@ namespace UnityEngine
         internal override Vector3 LocalSize { get { return size; } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        internal override Vector3 LocalCenter { get { return center; } }
-        internal override Vector3 LocalSize { get { return Vector3.one * (radius * 2f); } }
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center = Vector3.zero;
@@ -113,31 +97,14 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : Collider { }
-
     public class Rigidbody : Component
     {
-        public bool isKinematic;
-        public bool useGravity = true;
-        public bool detectCollisions = true;
-        public float mass = 1f;
-        public Vector3 velocity;
-        bool m_sleeping;
-        public void WakeUp() { m_sleeping = false; }
-        public void Sleep() { m_sleeping = true; }
-        public bool IsSleeping() { return m_sleeping; }
-        public void AddForce(Vector3 force) { velocity += force / mass; }
+        /// <summary>Nothing is simulated, so nothing sleeps.</summary>
+        public void WakeUp() { }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~4;
-
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(origin, direction, out h, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit h; return Raycast(origin, direction, out h, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers); }
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, DefaultRaycastLayers); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
             hit = new RaycastHit();

@@ -17,16 +17,12 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledDeltaTime { get { return FrameSeconds; } }
-        public static float realtimeSinceStartup { get; private set; }
-        public static float fixedDeltaTime { get { return deltaTime; } }
-        public static int frameCount { get { return EngineLoop.FrameCount; } }
         internal static void Advance()
         {
             deltaTime = FrameSeconds * timeScale;
             time += deltaTime;
-            realtimeSinceStartup += FrameSeconds;
         }
-        internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; realtimeSinceStartup = 0f; }
+        internal static void Reset() { timeScale = 1f; deltaTime = 0f; time = 0f; }
     }
 
     public enum KeyCode
@@ -37,32 +33,21 @@ namespace UnityEngine
         UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
-        public TouchPhase phase;
     }
 
     public static class Input
     {
         static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-        static readonly List<Touch> s_touches = new List<Touch>();
         /// <summary>Holds a key down for the next frame (the start's "key NAME").</summary>
         public static void PressKey(KeyCode key) { s_down.Add(key); }
-        /// <summary>Puts a touch on the screen for the next frame.</summary>
-        public static void AddTouch(Touch t) { s_touches.Add(t); }
-        internal static void EndFrame() { s_down.Clear(); s_touches.Clear(); }
+        internal static void EndFrame() { s_down.Clear(); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static int touchCount { get { return s_touches.Count; } }
-        public static Touch GetTouch(int index) { return s_touches[index]; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        /// <summary>The start types keys; a click goes to the UI kit, so no finger is on the screen.</summary>
+        public static int touchCount { get { return 0; } }
+        public static Touch GetTouch(int index) { throw new ArgumentOutOfRangeException("index", "no touch on the screen"); }
     }
 
     public static class Screen
@@ -87,7 +72,6 @@ namespace UnityEngine
         public static string dataPath = AppContext.BaseDirectory;
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
         public static int targetFrameRate = -1;
         public static void Quit() { EngineLoop.Quit(); }
         /// <summary>Read from this machine's own network interfaces.</summary>
@@ -109,9 +93,7 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { EngineLoop.Report(e); }
     }
 
     public static class Resources
@@ -119,7 +101,7 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
-    /// <summary>Kept in the file PlayerPrefs.txt under Application.persistentDataPath: one "key\tvalue" line each, the value led by its kind (s, i or f).</summary>
+    /// <summary>Kept in the file PlayerPrefs.txt under Application.persistentDataPath: one "key\tvalue" line each.</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, string> s_values;
@@ -156,30 +138,14 @@ namespace UnityEngine
         }
         internal static void Unload() { s_values = null; s_loadedFrom = null; }
 
-        public static void SetString(string key, string value) { Values[key] = "s" + value; }
-        public static void SetInt(string key, int value) { Values[key] = "i" + value; }
-        public static void SetFloat(string key, float value) { Values[key] = "f" + value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue)
+        public static void SetString(string key, string value) { Values[key] = value ?? ""; }
+        public static string GetString(string key)
         {
             string v;
-            return Values.TryGetValue(key, out v) && v.StartsWith("s") ? v.Substring(1) : defaultValue;
-        }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue)
-        {
-            string v; int r;
-            return Values.TryGetValue(key, out v) && v.StartsWith("i") && int.TryParse(v.Substring(1), out r) ? r : defaultValue;
-        }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            string v; float r;
-            return Values.TryGetValue(key, out v) && v.StartsWith("f") && float.TryParse(v.Substring(1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : defaultValue;
+            return Values.TryGetValue(key, out v) ? v : "";
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
