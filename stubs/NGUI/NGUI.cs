@@ -1,5 +1,5 @@
 // Stand-in for the NGUI UI kit (global namespace): widgets keep their state (label text, sprite name,
-// texture, slider and toggle values, input text, button state, panel alpha); a click is the "OnClick"
+// slider and toggle values, input text, button state, panel alpha); a click is the "OnClick"
 // message, which a button answers by running its onClick delegates, a listener its onClick, a toggle by
 // switching (one on per group); EventDelegate lists; NGUITools.AddChild; tweens move their value with the
 // frames and run onFinished at the end. Nothing is drawn.

@@ -1,5 +1,5 @@
 // Stand-in for the engine's animation, audio, particles, cameras and rendering: state only. A clip that
-// plays, its time and wrap mode, isPlaying, mute and a camera's fields are kept and read back; nothing is
+// plays, its time and wrap mode, isPlaying, mute and the main camera are kept and read back; nothing is
 // drawn or heard. Also the immediate-mode GUI (no button is ever pressed) and the Android Java bridge (no
 // Java runs here: each call is printed and does nothing).
 using System;
