@@ -3,7 +3,8 @@ using Xunit;
 /// <summary>
 /// Character select and star-up, played from the login screen. A new player has 1000 coins and 20 gems;
 /// roles: Kid (job 1, unlocked, star 1), Skater (job 2, unlock 3000 coins or 15 gems to star 2, then 2000
-/// coins), Star (job 3, VIP only). The right arrow steps the index down: Kid, Star, Skater.
+/// coins), Star (job 3, VIP only), then jobs 4 to 8 (Surfer ... Dancer). The right arrow steps the index
+/// down: Kid, Dancer, Pirate ...
 /// </summary>
 public class SelectTests
 {
@@ -73,19 +74,28 @@ public class SelectTests
     {
         GameSession game = Returning();
         game.Do("click " + Dlg + "BtnRight");
-        Assert.Equal("Star", game.Label(Dlg + "SpriteRoleInfo/LabelName"));
-        Assert.True(game.IsActive(Dlg + "SpriteRoleInfo/SpriteLock"));
-        Assert.True(game.IsActive(Dlg + "SpriteRoleInfo/SpriteVIP"));
+        Assert.Equal("Dancer", game.Label(Dlg + "SpriteRoleInfo/LabelName"));
         game.Do("frames 30");
         game.Do("click " + Dlg + "BtnLeft");
-        Assert.Equal("Star", game.Label(Dlg + "SpriteRoleInfo/LabelName"));
+        Assert.Equal("Dancer", game.Label(Dlg + "SpriteRoleInfo/LabelName"));
         game.Do("frames 45");
         game.Do("click " + Dlg + "BtnLeft");
         Assert.Equal("Kid", game.Label(Dlg + "SpriteRoleInfo/LabelName"));
+        ToStar(game);
+        Assert.True(game.IsActive(Dlg + "SpriteRoleInfo/SpriteLock"));
+        Assert.True(game.IsActive(Dlg + "SpriteRoleInfo/SpriteVIP"));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    /// <summary>From Kid, two steps left, an interval apart, to the VIP role.</summary>
+    static void ToStar(GameSession game)
+    {
         game.Do("frames 45");
         game.Do("click " + Dlg + "BtnLeft");
         Assert.Equal("Skater", game.Label(Dlg + "SpriteRoleInfo/LabelName"));
-        Assert.Equal(0, game.ErrorCount);
+        game.Do("frames 45");
+        game.Do("click " + Dlg + "BtnLeft");
+        Assert.Equal("Star", game.Label(Dlg + "SpriteRoleInfo/LabelName"));
     }
 
     [Fact]
@@ -101,7 +111,6 @@ public class SelectTests
         Assert.Equal("2", game.Label(Dlg + "SpriteRoleInfo/LabelStar"));
         Assert.Equal("1000", game.Label(Dlg + "SpriteMoneyInfo/LabelMoney"));
         Assert.Equal("5", game.Label(Dlg + "SpriteSmoneyInfo/LabelSmoney"));
-        Assert.False(game.IsActive(Dlg + "BtnUnlockAll"));
         game.Do("quit");
 
         GameSession again = new GameSession(game.DataDir);
@@ -156,7 +165,7 @@ public class SelectTests
     public void StartWithALockedRoleAsksToBuyIt()
     {
         GameSession game = Returning();
-        game.Do("click " + Dlg + "BtnRight");
+        ToStar(game);
         game.Do("click " + Dlg + "BtnStart");
         Assert.Equal("This role is locked. Unlock it now?", game.Label(Notice + "LabelNotice"));
         Assert.Equal("GAMESTEP_ROLESELECT", Step(game));
@@ -192,6 +201,42 @@ public class SelectTests
         Assert.False(game.Get("RoleDataManager").IsUnlockAllRole());
         Assert.Equal("1000", game.Label(Dlg + "SpriteMoneyInfo/LabelMoney"));
         Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void PaidUnlockAllAndAllPetsUnlockEveryRoleButVIPAndEveryPetAndKeepThem()
+    {
+        GameSession game = Returning();
+        game.Type("EasyStoreKit").GetMethod("SetPaymentsForTest").Invoke(null, new object[] { true });
+        dynamic role = game.Get("RoleDataManager");
+        game.Do("click " + Dlg + "BtnUnlockAll");
+        if (game.Type("UnityEngine.Application").GetProperty("internetReachability").GetValue(null).ToString() == "NotReachable")
+        {
+            // A machine without a network interface: the store refuses before any payment.
+            Assert.True(game.ShowsStoreRefusal());
+            return;
+        }
+        Assert.True(game.FramesUntil(() => role.IsUnlockAllRole(), 30));
+        Assert.Equal(8, game.Get("RoleData").JobList.Count);
+        Assert.False(game.IsActive(Dlg + "BtnUnlockAll"));
+        Assert.True(role.GetRoleInstBuyIndex(2).IsLock());
+
+        game.Do("click " + Dlg + "BtnBack");
+        game.ToLogin();
+        game.Do("click LoginSelectDialog(Clone)/BtnMall");
+        Assert.True(game.FramesUntil(() => game.IsActive("MallDialog(Clone)/TabGroup/TabItem2")));
+        game.Do("click MallDialog(Clone)/TabGroup/TabItem2");
+        string row = "MallDialog(Clone)/PanelCommon/ScrollView/Grid/MallItem2/";
+        Assert.Equal("All Pets", game.Label(row + "LabelName"));
+        game.Do("click " + row + "BtnBuy");
+        Assert.True(game.FramesUntil(() => role.IsUnlockAllPet(), 30));
+        Assert.Equal(8, game.Get("PetData").PetIDList.Count);
+        Assert.Equal(0, game.ErrorCount);
+
+        role = game.Restart().Get("RoleDataManager");
+        Assert.True(role.IsUnlockAllRole());
+        Assert.True(role.IsUnlockAllPet());
+        Assert.True(role.GetRoleInstBuyIndex(2).IsLock());
     }
 
     [Fact]
