@@ -22,7 +22,7 @@ public class SelectTests
     }
 
     /// <summary>A player past the first visit (whose guide shows only Start): the guide run was begun, the game closed and opened again.</summary>
-    static GameSession Returning()
+    internal static GameSession Returning()
     {
         GameSession first = new GameSession();
         ToSelect(first);
