@@ -103,6 +103,9 @@ sealed class GameSession
     /// <summary>Script exceptions the engine stand-in caught so far.</summary>
     public int ErrorCount { get { return ((System.Collections.IList)Type("UnityEngine.EngineLoop").GetField("Errors").GetValue(null)).Count; } }
 
+    /// <summary>Whether this machine has no network interface, so the store refuses before any payment.</summary>
+    public bool NoNetwork { get { return Type("UnityEngine.Application").GetProperty("internetReachability").GetValue(null).ToString() == "NotReachable"; } }
+
     /// <summary>Whether the notice dialog shows the store's refusal: no payments on this device, or no network.</summary>
     public bool ShowsStoreRefusal()
     {

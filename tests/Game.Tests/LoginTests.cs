@@ -193,7 +193,7 @@ public class LoginTests
 
         game.Do("click " + Login + "BtnVIP");
         game.Do("click VIPDialog(Clone)/BtnBuy");
-        if (game.Type("UnityEngine.Application").GetProperty("internetReachability").GetValue(null).ToString() == "NotReachable")
+        if (game.NoNetwork)
         {
             // A machine without a network interface: the store refuses before any payment.
             Assert.False(game.Get("RoleDataManager").IsVIP());

@@ -210,7 +210,7 @@ public class SelectTests
         game.Type("EasyStoreKit").GetMethod("SetPaymentsForTest").Invoke(null, new object[] { true });
         dynamic role = game.Get("RoleDataManager");
         game.Do("click " + Dlg + "BtnUnlockAll");
-        if (game.Type("UnityEngine.Application").GetProperty("internetReachability").GetValue(null).ToString() == "NotReachable")
+        if (game.NoNetwork)
         {
             // A machine without a network interface: the store refuses before any payment.
             Assert.True(game.ShowsStoreRefusal());
