@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using DataSheet;
 using Xunit;
 
@@ -24,7 +25,10 @@ public class CSVFileTests
     public void HeaderNamesMapCellsOntoFieldsOfEachType()
     {
         List<Row> rows = new List<Row>();
-        Assert.True(Load("ID,Speed,Name,Unknown\r\n1,2.5,\"a, \"\"b\"\"\",x\r\n\r\n2,3\n").Serialize(rows));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Assert.True(Load("ID,Speed,Name,Unknown\r\n1,2.5,\"a, \"\"b\"\"\",x\r\n\r\n2,3\n").Serialize(rows)); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal(2, rows.Count);
         Assert.Equal(1, rows[0].ID);
         Assert.Equal(2.5f, rows[0].Speed);
@@ -40,6 +44,10 @@ public class CSVFileTests
         Assert.False(Load("ID,Name\n1,a\nx,b\n3,c\n").Serialize(rows));
         Assert.Single(rows);
         Assert.Equal("a", rows[0].Name);
+
+        rows.Clear();
+        Assert.False(Load("ID,Name\n1,a\n2,b,\n3,c\n").Serialize(rows));
+        Assert.Single(rows);
     }
 
     [Fact]

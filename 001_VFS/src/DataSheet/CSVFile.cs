@@ -187,8 +187,10 @@ namespace DataSheet
 
         public bool OnEndOfColumn(string field)
         {
-            // A row with more columns than the header throws here. Columns with no matching field
+            // A row with more columns than the header fails. Columns with no matching field
             // are skipped.
+            if (m_index >= m_fields.Count)
+                return false;
             FieldInfo info = m_fields[m_index++];
             if (info == null)
                 return true;
@@ -515,9 +517,8 @@ namespace DataSheet
             }
 			else if(type.IsAssignableFrom(typeof(float)))
 			{
-				// float.TryParse follows the current culture, so the decimal separator depends on
-				// the device locale.
-				if(!float.TryParse(value, out value_float))
+				// The tables use '.' as the decimal point whatever the device locale.
+				if(!float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value_float))
 					return false;
 				info.SetValue(obj, value_float);
 			}
