@@ -272,6 +272,8 @@ namespace VFS
 					//开始下载
 					manger.LoadQueue(new AssetBundleLoadProgress(_Load));
 				}
+				else
+					_Load( 1 );
 			}
 			else
 				_Load( 1 );
@@ -304,11 +306,15 @@ namespace VFS
 			}
 		}
 		/// <summary>
-		/// Dropped batches go back to no pool and get no callback.
+		/// Dropped batches go back to no pool and get no callback. A batch still loading stays at the
+		/// head without its callback, so that the end of its load starts the next batch.
 		/// </summary>
 		public void Clear()
 		{
-			Assets.Clear ();
+			int keep = manger && manger.IsLoading () ? 1 : 0;
+			if (keep == 1)
+				Assets[0].helper = null;
+			Assets.RemoveRange (keep, Assets.Count - keep);
 		}
 	}
 }
