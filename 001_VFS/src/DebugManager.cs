@@ -40,6 +40,8 @@ public class DebugManager : MonoBehaviour
 			InitDebugDialog();
 		}
 		IsDebug = true;
+		if (!debugDialog)
+			return;
 		debugDialog.AddText("初次显示log");
 		debugDialog.gameObject.SetActive(true);
 	}

@@ -47,9 +47,12 @@ public class LoadingManager : MonoBehaviour {
     /// </summary>
     public void ShowLoadingDialog(bool isLevelLoad) {
         // The dialog is built lazily on first show. If its asset bundle is not loaded yet,
-        // CreateLoadingDialog leaves the field null and the next line fails.
+        // CreateLoadingDialog leaves the field null and nothing is shown.
         if (m_LoadingDialog == null) {
             CreateLoadingDialog();
+            if (m_LoadingDialog == null) {
+                return;
+            }
         }
         m_LoadingDialog.InitInfo(isLevelLoad);      // 初始化进度条界面
         m_LoadingDialog.gameObject.SetActive(true); // 显示进度条界面

@@ -10,7 +10,7 @@ public class SystemSetManager : MonoBehaviour
   private UICDKeyDialog _uiCDKeyDialog = null;
 
   private string _systemSetDialogUrl;
-  private string _gameInfoUrl;
+  private string _gameInfoUrl = "media/UI/SystemGameInfoDialog.dat";
   private string _cdKeyUrl;
   
   private static char[] cdchars = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789".ToCharArray();
@@ -112,7 +112,8 @@ public class SystemSetManager : MonoBehaviour
     {
       LoadSystemInfoResource();
     }
-    _uiGameInfoDialog.gameObject.SetActive(true);
+    if (_uiGameInfoDialog != null)
+      _uiGameInfoDialog.gameObject.SetActive(true);
   }
 
   public void ShowCDKeyDialog()
