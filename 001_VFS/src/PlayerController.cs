@@ -957,11 +957,11 @@ public class PlayerController
             if (_openingMoved)
             {
                 // Opening walk towards the origin. Begin runs once the runner is within 0.1 units
-                // of it.
+                // of it or has stepped past it.
                 _currentPos = _transform.position;
                 _currentPos.z += Time.deltaTime * 4;
                 _currentPos.x += Time.deltaTime * 4 * _openingRateZ;
-                if (Vector3.Distance(_currentPos, Vector3.zero) < 0.1f)
+                if (Vector3.Distance(_currentPos, Vector3.zero) < 0.1f || _currentPos.z >= 0)
                 {
                     _openingMoved = false;
                     Begin();

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -59,6 +60,11 @@ public class RunTests
     static dynamic Runner(GameSession game)
     {
         return game.Get("PlayerController").GetTransform();
+    }
+
+    static FieldInfo Field(GameSession game, string type, string name)
+    {
+        return game.Type(type).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
     }
 
     [Fact]
@@ -351,6 +357,23 @@ public class RunTests
         game.Do("click " + Hud + "PanelLife/BtnStop");
         Assert.False(game.IsActive("PlayStopDialog(Clone)"));
         UntilRelive(game);
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void TheOpeningWalkEndsAtALowFrameRate()
+    {
+        GameSession game = AtSelect();
+        game.Do("click " + Tutorial + "BtnStart(Clone)");
+        dynamic player = game.Get("PlayerController");
+        Assert.True(game.FramesUntil(() => (bool)Field(game, "PlayerController", "_openingMoved").GetValue(player)));
+        // Frames of 75 ms step the walk 0.3 units at a time.
+        FieldInfo timeScale = game.Type("UnityEngine.Time").GetField("timeScale");
+        timeScale.SetValue(null, 4.5f);
+        bool ended = game.FramesUntil(() => !(bool)Field(game, "PlayerController", "_isInOpening").GetValue(player), 60);
+        timeScale.SetValue(null, 1f);
+        Assert.True(ended);
+        Assert.True(game.FramesUntil(() => game.IsActive(Tutorial + "TextureUp")));
         Assert.Equal(0, game.ErrorCount);
     }
 }
