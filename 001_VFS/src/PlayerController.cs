@@ -976,7 +976,7 @@ public class PlayerController
             // logic are skipped.
             if (!_isGounding)
             {
-                _currentPos.y += 0.5f * _fallingAcc * _fallingTime * _fallingTime;
+                _currentPos.y += _fallingAcc * _fallingTime * Time.deltaTime;
                 if (_currentPos.y <= _rayHitFootY)
                 {
                     _currentPos.y = _rayHitFootY;
@@ -1059,9 +1059,9 @@ public class PlayerController
         }
         else if (!_isGounding && !_isFly)
         {
-            // The fall offset grows with the accumulated _fallingTime every frame until the runner
-            // reaches ground.
-            _currentPos.y += 0.5f * _fallingAcc * _fallingTime * _fallingTime;
+            // The fall speed grows with the accumulated _fallingTime, and each frame moves the
+            // runner by that speed until it reaches ground.
+            _currentPos.y += _fallingAcc * _fallingTime * Time.deltaTime;
             if (_currentPos.y <= _rayHitFootY)
             {
                 _currentPos.y = _rayHitFootY;

@@ -376,4 +376,21 @@ public class RunTests
         Assert.True(game.FramesUntil(() => game.IsActive(Tutorial + "TextureUp")));
         Assert.Equal(0, game.ErrorCount);
     }
+
+    [Fact]
+    public void ARunnerAboveTheGroundFallsAsGravityPulls()
+    {
+        // Gravity is 16 units/s/s (a 2-unit jump peaks in 0.5 s), so a 4-unit drop takes about 0.71 s.
+        GameSession game = PastGuide();
+        dynamic player = game.Get("PlayerController");
+        Field(game, "PlayerController", "_currentPos").SetValue(player, Activator.CreateInstance(game.Type("UnityEngine.Vector3"), 0f, 4f, 0f));
+        game.Do("frames 1");
+        int frames = 1;
+        while ((float)Runner(game).position.y > 0f && frames < 120)
+        {
+            game.Do("frames 1");
+            frames++;
+        }
+        Assert.InRange(frames, 38, 48);
+    }
 }
