@@ -689,7 +689,7 @@ public class PlayerController
         _idleActionCheckTimer = 0;
         // The slide is forced to end without a run animation, and the ground is sampled so the
         // death fall in Update knows where to stop.
-        EndSlide(false, true);
+        EndSlide(true, true);
         CheckGround();
     }
     public void StartFly(string prefabName, int cmh)

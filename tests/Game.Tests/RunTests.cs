@@ -393,4 +393,19 @@ public class RunTests
         }
         Assert.InRange(frames, 38, 48);
     }
+
+    [Fact]
+    public void ADeathMidSlideEndsTheSlide()
+    {
+        GameSession game = PastGuide();
+        dynamic player = game.Get("PlayerController");
+        // Sliding again every frame keeps the slide short of its time when the hit comes.
+        Assert.True(game.FramesUntil(() =>
+        {
+            if (player.getState() == 0) game.Do("key S");
+            return player.getState() == -1;
+        }, 8000));
+        Assert.Equal(2f, (float)Runner(game).GetComponent(game.Type("UnityEngine.CapsuleCollider")).height);
+        Assert.Equal(0, game.ErrorCount);
+    }
 }
