@@ -40,6 +40,7 @@ public class AnimationController : MonoBehaviour {
 
 	public int _animationCount=20;	
 	private Dictionary< int , float > _morphWeightTable=new Dictionary<int , float>();
+	private Dictionary< string , float > _pausedSpeeds=new Dictionary<string , float>();
 	private string runActName="Act_Run_01";
 	private float runAnimSpeed;
 	public float runTransitionTime=0.2f;
@@ -487,8 +488,8 @@ public class AnimationController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Scales all playback to 0 or 1, which overwrites per-clip configured speeds on the legacy
-	/// path.
+	/// Scales all playback to 0 or 1. On the legacy path a pause keeps each clip's own speed, which
+	/// the resume gives back.
 	/// </summary>
 	public void PauseGame(bool isPaused){
 		float speed;
@@ -508,7 +509,16 @@ public class AnimationController : MonoBehaviour {
 		{
 			foreach(AnimationState action in _animaiton)            
 			{
-				action.speed = speed;
+				float before;
+				if (isPaused && !_pausedSpeeds.ContainsKey(action.name))
+				{
+					_pausedSpeeds.Add(action.name, action.speed);
+				}
+				action.speed = !isPaused && _pausedSpeeds.TryGetValue(action.name, out before) ? before : speed;
+			}
+			if (!isPaused)
+			{
+				_pausedSpeeds.Clear();
 			}
 		}
 	}

@@ -408,4 +408,17 @@ public class RunTests
         Assert.Equal(2f, (float)Runner(game).GetComponent(game.Type("UnityEngine.CapsuleCollider")).height);
         Assert.Equal(0, game.ErrorCount);
     }
+
+    [Fact]
+    public void PauseAndResumeKeepTheRunnersAnimationSpeed()
+    {
+        GameSession game = GuidePause();
+        dynamic player = game.Get("PlayerController");
+        dynamic run = Runner(game).GetComponent(game.Type("UnityEngine.Animation"))["Act_Run_01"];
+        player._playerAnimation.setRunSpeed(1.5f);
+        player.Pause(true);
+        Assert.Equal(0f, (float)run.speed);
+        player.Pause(false);
+        Assert.Equal(1.5f, (float)run.speed);
+    }
 }
