@@ -53,6 +53,10 @@ public class DistortController
     
     public void reset() {       
         this._isCross=false;
+        this.isCross_z=false;
+        this.isCross_y=false;
+        this._uz=0;
+        this._uy=0;
 
         this._dz=0;
         this._dd=0;
@@ -88,14 +92,14 @@ public class DistortController
     }
     /// <summary>
     /// Integer targets are scaled: z over 1000, y over 2000, e.g. 500 gives 0.5 and 0.25. Only the
-    /// axes that changed restart easing.
+    /// axes that changed restart easing; an axis still easing goes on.
     /// </summary>
     public void CrossFade(int z,int y)
     {        
         if (this._uz == z && this._uy == y)
             return;
-        this.isCross_z = !(this._uz == z);
-        this.isCross_y = !(this._uy == y);
+        this.isCross_z = this.isCross_z || !(this._uz == z);
+        this.isCross_y = this.isCross_y || !(this._uy == y);
         this._uz = z;
         this._uy = y;
         this.z_G = z/1000f;

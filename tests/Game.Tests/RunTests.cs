@@ -421,4 +421,26 @@ public class RunTests
         player.Pause(false);
         Assert.Equal(1.5f, (float)run.speed);
     }
+
+    [Fact]
+    public void TheTrackDistortionEasesToEachNewTarget()
+    {
+        GameSession game = new GameSession().ToLogin();
+        dynamic distort = game.Get("DistortController");
+        Func<string, float> value = name => (float)Field(game, "DistortController", name).GetValue(distort);
+        distort.Init();
+        distort.CrossFade(0, 1000);
+        distort.Update();
+        float y = value("_dd");
+        Assert.True(y > 0f);
+        // A map that changes only z leaves y easing on.
+        distort.CrossFade(500, 1000);
+        distort.Update();
+        Assert.True(value("_dd") > y);
+        // After a reset (a new run) the same targets ease in again.
+        distort.reset();
+        distort.CrossFade(500, 1000);
+        distort.Update();
+        Assert.True(value("_dz") > 0f && value("_dd") > 0f);
+    }
 }
