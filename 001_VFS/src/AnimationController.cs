@@ -154,9 +154,9 @@ public class AnimationController : MonoBehaviour {
 		
 		if (!useMecanim)
 		{
-			// Plays the fixed run clip but takes its fade time from the special-run entry, so that
-			// id must have a loaded clip.
-			_animaiton.CrossFade(runActName, _morphWeightTable[ACT_SPECRUN_01], PlayMode.StopAll);
+			// Plays the fixed run clip with the run entry's fade time, so that id must have a loaded
+			// clip.
+			_animaiton.CrossFade(runActName, _morphWeightTable[ACT_RUN_01], PlayMode.StopAll);
 		}
 	}
 
@@ -345,10 +345,10 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_OPEN_TURN_01), _morphWeightTable[ACT_OPEN_TURN_01], PlayMode.StopAll);
-			// Picks the random name a second time; if the type has several clips, the wait length
-			// may belong to a clip other than the one playing.
-			StartCoroutine(ExecAfter(_animaiton[GetRandomActName(ACT_OPEN_TURN_01)].length));
+			// The wait is the length of the clip that plays.
+			string actName = GetRandomActName(ACT_OPEN_TURN_01);
+			_animaiton.CrossFade(actName, _morphWeightTable[ACT_OPEN_TURN_01], PlayMode.StopAll);
+			StartCoroutine(ExecAfter(_animaiton[actName].length));
 
 		}
 	}

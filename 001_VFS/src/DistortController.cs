@@ -43,9 +43,9 @@ public class DistortController
         this._dz=0;
         this._dd=0;
         
-        // Both rates divide by tz, so a zero tz gives infinite rates.
+        // Each rate divides by its own axis factor, so a zero ty or tz gives an infinite rate.
         this.z_d1=0.0005f/z_bl;
-        this.y_d1=0.002f/z_bl;
+        this.y_d1=0.002f/y_bl;
 
         Shader.SetGlobalVector ("_Distort", new Vector4 (0, 0, 0, 0));
 
