@@ -40,6 +40,7 @@ public class AnimationController : MonoBehaviour {
 
 	public int _animationCount=20;	
 	private Dictionary< int , float > _morphWeightTable=new Dictionary<int , float>();
+	private Dictionary< string , float > _pausedSpeeds=new Dictionary<string , float>();
 	private string runActName="Act_Run_01";
 	private float runAnimSpeed;
 	public float runTransitionTime=0.2f;
@@ -153,9 +154,9 @@ public class AnimationController : MonoBehaviour {
 		
 		if (!useMecanim)
 		{
-			// Plays the fixed run clip but takes its fade time from the special-run entry, so that
-			// id must have a loaded clip.
-			_animaiton.CrossFade(runActName, _morphWeightTable[ACT_SPECRUN_01], PlayMode.StopAll);
+			// Plays the fixed run clip with the run entry's fade time, so that id must have a loaded
+			// clip.
+			_animaiton.CrossFade(runActName, _morphWeightTable[ACT_RUN_01], PlayMode.StopAll);
 		}
 	}
 
@@ -344,10 +345,10 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_OPEN_TURN_01), _morphWeightTable[ACT_OPEN_TURN_01], PlayMode.StopAll);
-			// Picks the random name a second time; if the type has several clips, the wait length
-			// may belong to a clip other than the one playing.
-			StartCoroutine(ExecAfter(_animaiton[GetRandomActName(ACT_OPEN_TURN_01)].length));
+			// The wait is the length of the clip that plays.
+			string actName = GetRandomActName(ACT_OPEN_TURN_01);
+			_animaiton.CrossFade(actName, _morphWeightTable[ACT_OPEN_TURN_01], PlayMode.StopAll);
+			StartCoroutine(ExecAfter(_animaiton[actName].length));
 
 		}
 	}
@@ -487,8 +488,8 @@ public class AnimationController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Scales all playback to 0 or 1, which overwrites per-clip configured speeds on the legacy
-	/// path.
+	/// Scales all playback to 0 or 1. On the legacy path a pause keeps each clip's own speed, which
+	/// the resume gives back.
 	/// </summary>
 	public void PauseGame(bool isPaused){
 		float speed;
@@ -508,7 +509,16 @@ public class AnimationController : MonoBehaviour {
 		{
 			foreach(AnimationState action in _animaiton)            
 			{
-				action.speed = speed;
+				float before;
+				if (isPaused && !_pausedSpeeds.ContainsKey(action.name))
+				{
+					_pausedSpeeds.Add(action.name, action.speed);
+				}
+				action.speed = !isPaused && _pausedSpeeds.TryGetValue(action.name, out before) ? before : speed;
+			}
+			if (!isPaused)
+			{
+				_pausedSpeeds.Clear();
 			}
 		}
 	}

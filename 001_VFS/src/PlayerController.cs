@@ -689,7 +689,7 @@ public class PlayerController
         _idleActionCheckTimer = 0;
         // The slide is forced to end without a run animation, and the ground is sampled so the
         // death fall in Update knows where to stop.
-        EndSlide(false, true);
+        EndSlide(true, true);
         CheckGround();
     }
     public void StartFly(string prefabName, int cmh)
@@ -957,11 +957,11 @@ public class PlayerController
             if (_openingMoved)
             {
                 // Opening walk towards the origin. Begin runs once the runner is within 0.1 units
-                // of it.
+                // of it or has stepped past it.
                 _currentPos = _transform.position;
                 _currentPos.z += Time.deltaTime * 4;
                 _currentPos.x += Time.deltaTime * 4 * _openingRateZ;
-                if (Vector3.Distance(_currentPos, Vector3.zero) < 0.1f)
+                if (Vector3.Distance(_currentPos, Vector3.zero) < 0.1f || _currentPos.z >= 0)
                 {
                     _openingMoved = false;
                     Begin();
@@ -976,7 +976,7 @@ public class PlayerController
             // logic are skipped.
             if (!_isGounding)
             {
-                _currentPos.y += 0.5f * _fallingAcc * _fallingTime * _fallingTime;
+                _currentPos.y += _fallingAcc * _fallingTime * Time.deltaTime;
                 if (_currentPos.y <= _rayHitFootY)
                 {
                     _currentPos.y = _rayHitFootY;
@@ -1059,9 +1059,9 @@ public class PlayerController
         }
         else if (!_isGounding && !_isFly)
         {
-            // The fall offset grows with the accumulated _fallingTime every frame until the runner
-            // reaches ground.
-            _currentPos.y += 0.5f * _fallingAcc * _fallingTime * _fallingTime;
+            // The fall speed grows with the accumulated _fallingTime, and each frame moves the
+            // runner by that speed until it reaches ground.
+            _currentPos.y += _fallingAcc * _fallingTime * Time.deltaTime;
             if (_currentPos.y <= _rayHitFootY)
             {
                 _currentPos.y = _rayHitFootY;

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -59,6 +60,11 @@ public class RunTests
     static dynamic Runner(GameSession game)
     {
         return game.Get("PlayerController").GetTransform();
+    }
+
+    static FieldInfo Field(GameSession game, string type, string name)
+    {
+        return game.Type(type).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
     }
 
     [Fact]
@@ -352,5 +358,89 @@ public class RunTests
         Assert.False(game.IsActive("PlayStopDialog(Clone)"));
         UntilRelive(game);
         Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void TheOpeningWalkEndsAtALowFrameRate()
+    {
+        GameSession game = AtSelect();
+        game.Do("click " + Tutorial + "BtnStart(Clone)");
+        dynamic player = game.Get("PlayerController");
+        Assert.True(game.FramesUntil(() => (bool)Field(game, "PlayerController", "_openingMoved").GetValue(player)));
+        // Frames of 75 ms step the walk 0.3 units at a time.
+        FieldInfo timeScale = game.Type("UnityEngine.Time").GetField("timeScale");
+        timeScale.SetValue(null, 4.5f);
+        bool ended = game.FramesUntil(() => !(bool)Field(game, "PlayerController", "_isInOpening").GetValue(player), 60);
+        timeScale.SetValue(null, 1f);
+        Assert.True(ended);
+        Assert.True(game.FramesUntil(() => game.IsActive(Tutorial + "TextureUp")));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void ARunnerAboveTheGroundFallsAsGravityPulls()
+    {
+        // Gravity is 16 units/s/s (a 2-unit jump peaks in 0.5 s), so a 4-unit drop takes about 0.71 s.
+        GameSession game = PastGuide();
+        dynamic player = game.Get("PlayerController");
+        Field(game, "PlayerController", "_currentPos").SetValue(player, Activator.CreateInstance(game.Type("UnityEngine.Vector3"), 0f, 4f, 0f));
+        game.Do("frames 1");
+        int frames = 1;
+        while ((float)Runner(game).position.y > 0f && frames < 120)
+        {
+            game.Do("frames 1");
+            frames++;
+        }
+        Assert.InRange(frames, 38, 48);
+    }
+
+    [Fact]
+    public void ADeathMidSlideEndsTheSlide()
+    {
+        GameSession game = PastGuide();
+        dynamic player = game.Get("PlayerController");
+        // Sliding again every frame keeps the slide short of its time when the hit comes.
+        Assert.True(game.FramesUntil(() =>
+        {
+            if (player.getState() == 0) game.Do("key S");
+            return player.getState() == -1;
+        }, 8000));
+        Assert.Equal(2f, (float)Runner(game).GetComponent(game.Type("UnityEngine.CapsuleCollider")).height);
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void PauseAndResumeKeepTheRunnersAnimationSpeed()
+    {
+        GameSession game = GuidePause();
+        dynamic player = game.Get("PlayerController");
+        dynamic run = Runner(game).GetComponent(game.Type("UnityEngine.Animation"))["Act_Run_01"];
+        player._playerAnimation.setRunSpeed(1.5f);
+        player.Pause(true);
+        Assert.Equal(0f, (float)run.speed);
+        player.Pause(false);
+        Assert.Equal(1.5f, (float)run.speed);
+    }
+
+    [Fact]
+    public void TheTrackDistortionEasesToEachNewTarget()
+    {
+        GameSession game = new GameSession().ToLogin();
+        dynamic distort = game.Get("DistortController");
+        Func<string, float> value = name => (float)Field(game, "DistortController", name).GetValue(distort);
+        distort.Init();
+        distort.CrossFade(0, 1000);
+        distort.Update();
+        float y = value("_dd");
+        Assert.True(y > 0f);
+        // A map that changes only z leaves y easing on.
+        distort.CrossFade(500, 1000);
+        distort.Update();
+        Assert.True(value("_dd") > y);
+        // After a reset (a new run) the same targets ease in again.
+        distort.reset();
+        distort.CrossFade(500, 1000);
+        distort.Update();
+        Assert.True(value("_dz") > 0f && value("_dd") > 0f);
     }
 }
