@@ -459,7 +459,7 @@ public class PetLogic : LogicBase
 	public void HatchPetFast()
 	{
 		PetInstData petInst = RoleDataManager.Instance().GetPetInst(_curPetIndex);
-		float lastSeconds = petInst.GetCurLastSeconds();
+		float lastSeconds = Math.Max(0, petInst.GetCurLastSeconds());
 		// The cost rounds up to whole gems. 90 seconds at 2 per minute costs ceil(3.0) = 3, and 91
 		// seconds costs ceil(3.03) = 4.
 		int consumerCount = (int)Math.Ceiling(lastSeconds * GlobalValueData.Instance().CostForMinute/60);//向上进位取整

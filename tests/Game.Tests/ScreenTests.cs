@@ -275,4 +275,19 @@ public class ScreenTests
         Assert.Equal(1, Role(game).GetPetInst(0).PetLevel);
         Assert.Equal(0, game.ErrorCount);
     }
+
+    [Fact]
+    public void FastHatchOnAHatchThatRanOutBeforeTheCountdownCaughtUpChargesNothing()
+    {
+        GameSession game = Login();
+        Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnClose");
+        Open(game, "SystemNoticeDialog2(Clone)/BtnClose", Pet + "SpriteInfo/BtnGet");
+        game.Do("click " + Pet + "SpriteInfo/BtnGet");
+        game.Do("click " + Pet + "SpriteInfo/BtnHatch");
+        Role(game).GetPetInst(0).HatchTicks -= 3600 * TimeSpan.TicksPerSecond; // an hour away from the game
+        game.Do("click " + Pet + "SpriteInfo/BtnHatchFast");
+        Assert.Equal(20, Role(game).GetSmoney());
+        Assert.Equal("Lv.1", game.Label(Pet + "SpriteInfo/SpritePetInfo/LabelLevel"));
+        Assert.Equal(0, game.ErrorCount);
+    }
 }
