@@ -271,14 +271,16 @@ public class SpecialOp
 
     void _Invoke()
     {
-        if (_action != null)
-        {
-            // Cleared after calling so a later _Invoke cannot run it twice.
-            _action();
-            _action = null;
-        }
+        // Cleared before calling so a later _Invoke cannot run it twice, and an action that opens
+        // another chain keeps that chain's action and list.
+        FinalAction action = _action;
+        _action = null;
         _popupList.Clear();
         _curPopup = -1;
+        if (action != null)
+        {
+            action();
+        }
     }
 
 #endregion

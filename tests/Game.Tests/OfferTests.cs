@@ -68,4 +68,22 @@ public class OfferTests
             server.Stop();
         }
     }
+
+    [Fact]
+    public void AFinalActionThatOpensAnotherChainKeepsThatChainsAction()
+    {
+        GameSession game = new GameSession().ToLogin();
+        dynamic op = game.Get("SpecialOp");
+        Type final = game.Type("SpecialOp+FinalAction");
+        bool ran = false;
+        Action inner = () => ran = true;
+        Action outer = () => op.PopupSingle(2, (dynamic)Delegate.CreateDelegate(final, inner.Target, inner.Method), true);
+        op.PopupSingle(0, (dynamic)Delegate.CreateDelegate(final, outer.Target, outer.Method), true); // all roles, then VIP
+        Assert.True(game.FramesUntil(() => game.IsActive(Offer + "LabelNotice")));
+        game.Do("click " + Offer + "BtnClose");
+        Assert.Equal(game.Get("GlobalStringData").POPUP_VIP_TITLE, game.Label(Offer + "LabelNotice"));
+        game.Do("click " + Offer + "BtnClose");
+        Assert.True(ran);
+        Assert.Equal(0, game.ErrorCount);
+    }
 }
