@@ -104,6 +104,8 @@ public class LootAward
 
     public string GetIcon()
     {
+        if (IsMagicBox())
+            return "MagicBox";
         return LootTemplate.GetIcon(type, id);
     }
 

@@ -353,4 +353,12 @@ public class RunTests
         UntilRelive(game);
         Assert.Equal(0, game.ErrorCount);
     }
+
+    [Fact]
+    public void AMagicBoxAwardShowsTheBoxIcon()
+    {
+        GameSession game = new GameSession().ToLogin();
+        dynamic box = Activator.CreateInstance(game.Type("LootAward"), 4, 0, 1); // a box, as a distance goal of loot table 4 gives it
+        Assert.Equal("MagicBox", box.GetIcon());
+    }
 }
