@@ -27,6 +27,7 @@ public class MallLogic : LogicBase
 
 	public delegate void NoticeUnconsumeContinueOp();
 	private NoticeUnconsumeContinueOp _unconsumeContinueOp = null;
+	private int _unconsumeItemID = 0;
 
 
 	private int _curMallItemID = 0;
@@ -92,9 +93,10 @@ public class MallLogic : LogicBase
 		// Hides the 3D pet model so it does not draw over the notice or the purchase UI.
 		PetLogic.Instance().ChangeCurDialogPetMode(false);
 
-		// Set before any purchase starts. A later NoticeBuySuccess runs this once, and a cancel or
-		// a missing template drops it.
+		// Set before any purchase starts. The coin or gem grant of this item, or a later
+		// NoticeBuySuccess, runs this once, and a cancel or a missing template drops it.
 		_unconsumeContinueOp = continueOp;
+		_unconsumeItemID = itemID;
 
 		if(!SpecialOp.Instance().UseAlterBuy())
 		{
@@ -376,6 +378,8 @@ public class MallLogic : LogicBase
 			return;
 
 		OnMallItemBuySuccess(itemID);
+		if(itemID == _unconsumeItemID)
+			DoContinueOp();
 	}
 	
 	

@@ -81,6 +81,21 @@ public class ScreenTests
     }
 
     [Fact]
+    public void ATopUpBoughtWithGemsRunsWhatTheShortfallStopped()
+    {
+        GameSession game = Login();
+        bool ran = false;
+        Action then = () => ran = true;
+        dynamic op = Delegate.CreateDelegate(game.Type("MallLogic+NoticeUnconsumeContinueOp"), then.Target, then.Method);
+        game.Get("MallLogic").NoticeUnconsume(1, 5000, op); // a caller short of 5000 coins, with what to do once topped up
+        Assert.True(game.FramesUntil(() => game.IsActive(Notice + "BtnOK"), 120));
+        game.Do("click " + Notice + "BtnOK");
+        Assert.Equal(6000, Role(game).GetMoney());
+        Assert.True(ran);
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
     public void PetIsBrowsedBoughtHatchedFedSummonedAndKeptAfterRestart()
     {
         GameSession game = Login();
