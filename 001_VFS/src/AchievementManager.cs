@@ -228,8 +228,8 @@ public class AchievementManager : MonoBehaviour
 
     /// <summary>
     /// Conditions 5, 7 and 8 keep the best value seen. Every other condition accumulates, so 3 then
-    /// 4 gives 7. The stored value and both lists are saved only after all matching templates are
-    /// checked.
+    /// 4 gives 7. The value is stored before the matching templates are checked, and both lists are
+    /// saved after.
     /// </summary>
     public void NotifyAchievementChange(int ConditionID, int Value = 1)
     {
@@ -258,6 +258,9 @@ public class AchievementManager : MonoBehaviour
                 break;
         }
 
+        // Stored before any reward is granted, so a reward that re-enters (a pet feeding condition
+        // 3) builds on this value and is not overwritten by it.
+        _achievementValues[ConditionID] = CurValue;
         foreach (AchievementTemplate i in tList)
         {
             // Already-finished achievements are skipped, so each reward is granted at most once.
@@ -275,7 +278,6 @@ public class AchievementManager : MonoBehaviour
 
         }
 
-        _achievementValues[ConditionID] = CurValue;
         RoleDataManager.Instance().SaveAchievementValues(_achievementValues);
         RoleDataManager.Instance().SaveAchievementFlags(_achievementFlags);
     }
@@ -299,8 +301,8 @@ public class AchievementManager : MonoBehaviour
                             RoleDataManager.Instance().SavePetInst();
                             SystemNoticeManager.Instance().ShowSystemInfo(FormatString.Instance().Format(GlobalStringData.Instance().PetUnlockFormat, pet.GetTemplate().PetName));
                             // Unlocking a pet feeds condition 3, which re-enters
-                            // NotifyAchievementChange before the outer call saves. That outer call
-                            // then overwrites condition 3 only if it is also handling condition 3.
+                            // NotifyAchievementChange before the outer call saves; the outer call
+                            // has already stored its value, so both increments are kept.
                             Instance().NotifyAchievementChange(3, 1);
                         }
 

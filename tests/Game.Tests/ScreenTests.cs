@@ -194,6 +194,21 @@ public class ScreenTests
     }
 
     [Fact]
+    public void APetWonForOwningAPetCountsAsASecondPetOwned()
+    {
+        GameSession game = Login();
+        dynamic own = game.Get("AchievementData").GetTemplate(9); // "Own a pet", made to win the kitten
+        own.RewardType = 2;
+        own.RewardID = 2;
+        Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnClose");
+        Open(game, "SystemNoticeDialog2(Clone)/BtnClose", Pet + "SpriteInfo/BtnGet");
+        game.Do("click " + Pet + "SpriteInfo/BtnGet");
+        Assert.True(Role(game).GetPetInst(1).GetStatus);
+        Assert.Equal(2, game.Get("AchievementManager").GetAchievementValue(3));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
     public void SoundSwitchesToggleAreSavedAndAppliedAfterRestartAndAboutShowsTheDisclaimer()
     {
         GameSession game = Login();
