@@ -72,8 +72,14 @@ public class AudioManager : MonoBehaviour
     {
         _goldSource.mute = Value;
         _effectSource.mute = Value;
-        _dialogSource.mute = Value;
-        _layeredSource.mute = Value;
+        if (_dialogSource != null)
+        {
+            _dialogSource.mute = Value;
+        }
+        if (_layeredSource != null)
+        {
+            _layeredSource.mute = Value;
+        }
     }
     /// <summary>
     /// Each clip array's first entry becomes the default clip. Update does nothing until this runs.

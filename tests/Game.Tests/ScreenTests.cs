@@ -232,6 +232,18 @@ public class ScreenTests
         Assert.Equal(0, game.ErrorCount);
     }
 
+    [Fact]
+    public void EffectMuteWorksWithOnlyTheThreeRequiredAudioSources()
+    {
+        GameSession game = Login();
+        dynamic go = Activator.CreateInstance(game.Type("UnityEngine.GameObject"), "Audio");
+        for (int i = 0; i < 3; i++) go.AddComponent(game.Type("UnityEngine.AudioSource"));
+        dynamic audio = go.AddComponent(game.Type("AudioManager"));
+        game.Do("frames 1");
+        audio.SetEffectMute(true);
+        Assert.True(audio.GetEffectMute());
+    }
+
     /// <summary>Clicks the gift code dialog's Get with this code; the notice that answers, closed with OK.</summary>
     static string Redeem(GameSession game, string code)
     {
