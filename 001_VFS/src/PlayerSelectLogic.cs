@@ -212,7 +212,8 @@ public class PlayerSelectLogic : LogicBase
             oSwitch.Init(PlayerSwitch.MOVE_NONE);
         }
         oSwitch = m_PlayerList[RoleDataManager.Instance().GetCurRoleIndex()].GetComponent<PlayerSwitch>();
-        if (oSwitch != null)
+        // With one role RoleSelect refuses the move, so the only model stays in place.
+        if (oSwitch != null && m_PlayerList.Count > 1)
         {
             oSwitch.StartMove(right, false);
         }
