@@ -142,6 +142,8 @@ public class PetLogic : LogicBase
 			if(progress >= 1)
 			{
 				AssetBundle _playerBundle = AssetBundleManager.Instance().GetAssetBundle(_petModelBundlePath);
+				if(_objPetPrefab != null)
+					UnityEngine.Object.Destroy(_objPetPrefab);
 				_objPetPrefab = UnityEngine.Object.Instantiate(_playerBundle.mainAsset) as GameObject;
 				_objPetPrefab.SetActive(true);
 				GlobalValueData values = GlobalValueData.Instance();

@@ -375,8 +375,7 @@ public class PlayerSelectLogic : LogicBase
 
                 nCurItemCount -= ConsumeValue;
                 RoleDataManager.Instance().UpdateItem(ConsumeID, nCurItemCount);
-                // This reports the remaining item count after the deduction, not the amount used.
-                Umeng.GA.Use("item" + ConsumeID, nCurItemCount, itemTemp.Price);
+                Umeng.GA.Use("item" + ConsumeID, ConsumeValue, itemTemp.Price);
                 break;
         }
 

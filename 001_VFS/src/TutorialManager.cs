@@ -273,6 +273,7 @@ public class TutorialManager : MonoBehaviour
         SetFlagTutorial(temp.ID, ref playerFlag);
         RoleDataManager.Instance().UpdateTutorialFlag(playerFlag);
         TriggerConditionHappen(4, temp.ID);
+        playerFlag = RoleDataManager.Instance().GetTutorialFlag();
       }
     }
     
