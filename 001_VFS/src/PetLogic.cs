@@ -142,6 +142,8 @@ public class PetLogic : LogicBase
 			if(progress >= 1)
 			{
 				AssetBundle _playerBundle = AssetBundleManager.Instance().GetAssetBundle(_petModelBundlePath);
+				if(_objPetPrefab != null)
+					UnityEngine.Object.Destroy(_objPetPrefab);
 				_objPetPrefab = UnityEngine.Object.Instantiate(_playerBundle.mainAsset) as GameObject;
 				_objPetPrefab.SetActive(true);
 				GlobalValueData values = GlobalValueData.Instance();
@@ -459,7 +461,7 @@ public class PetLogic : LogicBase
 	public void HatchPetFast()
 	{
 		PetInstData petInst = RoleDataManager.Instance().GetPetInst(_curPetIndex);
-		float lastSeconds = petInst.GetCurLastSeconds();
+		float lastSeconds = Math.Max(0, petInst.GetCurLastSeconds());
 		// The cost rounds up to whole gems. 90 seconds at 2 per minute costs ceil(3.0) = 3, and 91
 		// seconds costs ceil(3.03) = 4.
 		int consumerCount = (int)Math.Ceiling(lastSeconds * GlobalValueData.Instance().CostForMinute/60);//向上进位取整

@@ -443,4 +443,12 @@ public class RunTests
         distort.Update();
         Assert.True(value("_dz") > 0f && value("_dd") > 0f);
     }
+
+    [Fact]
+    public void AMagicBoxAwardShowsTheBoxIcon()
+    {
+        GameSession game = new GameSession().ToLogin();
+        dynamic box = Activator.CreateInstance(game.Type("LootAward"), 4, 0, 1); // a box, as a distance goal of loot table 4 gives it
+        Assert.Equal("MagicBox", box.GetIcon());
+    }
 }

@@ -81,6 +81,21 @@ public class ScreenTests
     }
 
     [Fact]
+    public void ATopUpBoughtWithGemsRunsWhatTheShortfallStopped()
+    {
+        GameSession game = Login();
+        bool ran = false;
+        Action then = () => ran = true;
+        dynamic op = Delegate.CreateDelegate(game.Type("MallLogic+NoticeUnconsumeContinueOp"), then.Target, then.Method);
+        game.Get("MallLogic").NoticeUnconsume(1, 5000, op); // a caller short of 5000 coins, with what to do once topped up
+        Assert.True(game.FramesUntil(() => game.IsActive(Notice + "BtnOK"), 120));
+        game.Do("click " + Notice + "BtnOK");
+        Assert.Equal(6000, Role(game).GetMoney());
+        Assert.True(ran);
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
     public void PetIsBrowsedBoughtHatchedFedSummonedAndKeptAfterRestart()
     {
         GameSession game = Login();
@@ -179,6 +194,21 @@ public class ScreenTests
     }
 
     [Fact]
+    public void APetWonForOwningAPetCountsAsASecondPetOwned()
+    {
+        GameSession game = Login();
+        dynamic own = game.Get("AchievementData").GetTemplate(9); // "Own a pet", made to win the kitten
+        own.RewardType = 2;
+        own.RewardID = 2;
+        Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnClose");
+        Open(game, "SystemNoticeDialog2(Clone)/BtnClose", Pet + "SpriteInfo/BtnGet");
+        game.Do("click " + Pet + "SpriteInfo/BtnGet");
+        Assert.True(Role(game).GetPetInst(1).GetStatus);
+        Assert.Equal(2, game.Get("AchievementManager").GetAchievementValue(3));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
     public void SoundSwitchesToggleAreSavedAndAppliedAfterRestartAndAboutShowsTheDisclaimer()
     {
         GameSession game = Login();
@@ -200,6 +230,18 @@ public class ScreenTests
         Assert.Contains("BtnBG [switch_off]", game.UI());
         Assert.False(game.Get("AudioManager").GetBGMMute());
         Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void EffectMuteWorksWithOnlyTheThreeRequiredAudioSources()
+    {
+        GameSession game = Login();
+        dynamic go = Activator.CreateInstance(game.Type("UnityEngine.GameObject"), "Audio");
+        for (int i = 0; i < 3; i++) go.AddComponent(game.Type("UnityEngine.AudioSource"));
+        dynamic audio = go.AddComponent(game.Type("AudioManager"));
+        game.Do("frames 1");
+        audio.SetEffectMute(true);
+        Assert.True(audio.GetEffectMute());
     }
 
     /// <summary>Clicks the gift code dialog's Get with this code; the notice that answers, closed with OK.</summary>
@@ -273,6 +315,21 @@ public class ScreenTests
         Assert.Equal("Lv.1", game.Label(Pet + "SpriteInfo/SpritePetInfo/LabelLevel"));
         Assert.Equal("0/3", game.Label(Pet + "LabelHatchTime"));
         Assert.Equal(1, Role(game).GetPetInst(0).PetLevel);
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void FastHatchOnAHatchThatRanOutBeforeTheCountdownCaughtUpChargesNothing()
+    {
+        GameSession game = Login();
+        Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnClose");
+        Open(game, "SystemNoticeDialog2(Clone)/BtnClose", Pet + "SpriteInfo/BtnGet");
+        game.Do("click " + Pet + "SpriteInfo/BtnGet");
+        game.Do("click " + Pet + "SpriteInfo/BtnHatch");
+        Role(game).GetPetInst(0).HatchTicks -= 3600 * TimeSpan.TicksPerSecond; // an hour away from the game
+        game.Do("click " + Pet + "SpriteInfo/BtnHatchFast");
+        Assert.Equal(20, Role(game).GetSmoney());
+        Assert.Equal("Lv.1", game.Label(Pet + "SpriteInfo/SpritePetInfo/LabelLevel"));
         Assert.Equal(0, game.ErrorCount);
     }
 }
