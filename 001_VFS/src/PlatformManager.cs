@@ -115,8 +115,9 @@ public class PlatformManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets run state and queues maps until the track reaches PlatformMaxRunDistance. Only
-    /// MapInfo is queued here; objects are made in OnFirstLoadCallBack once assets have loaded.
+    /// Resets run state and queues maps until the track reaches PlatformMaxRunDistance or a map
+    /// cannot be queued. Only MapInfo is queued here; objects are made in OnFirstLoadCallBack once
+    /// assets have loaded.
     /// </summary>
     public void StartGame()
     {
@@ -145,7 +146,10 @@ public class PlatformManager : MonoBehaviour
 
         while (_barkDistace < _platformRunDistance)
         {
-            CreateNewMap();
+            if (!CreateNewMap())
+            {
+                break;
+            }
         }
 
         DebugManager.Instance().Log("wait for loading");
@@ -321,9 +325,6 @@ public class PlatformManager : MonoBehaviour
         }
 
         MapConfigTemplate preConfigTemplate = null;
-        // Kept in the same order as the maps are built. Its front entry is the map the player is
-        // running on.
-        mapWillDisappearList.Add(mapResTemplate);
         MapInfo mapInfo = new MapInfo();
         mapInfo._mapIndex = currMapGroupId;
         mapInfo._mapSpeed = mapResTemplate.Speed;;
@@ -351,6 +352,9 @@ public class PlatformManager : MonoBehaviour
             // 地面设置失败
             return false;
         }
+        // Kept in the same order as the maps are built. Its front entry is the map the player is
+        // running on.
+        mapWillDisappearList.Add(mapResTemplate);
         int distanceLong = mapResTemplate.Distance;
         // The map starts where the track currently ends. For example, with _barkDistace 300 and
         // Distance 150 it spans 300 to 450, and the next map starts at 450.

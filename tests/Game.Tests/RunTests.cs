@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Reflection;
+using System.Threading;
 using Xunit;
 
 /// <summary>
@@ -61,6 +64,18 @@ public class RunTests
         return game.Get("PlayerController").GetTransform();
     }
 
+    static object Field(object obj, string name)
+    {
+        return obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
+    }
+
+    /// <summary>Gives a loaded map file other text, as a map config of the data could have.</summary>
+    static void SetMapText(GameSession game, string url, string text)
+    {
+        object entry = ((IDictionary)Field(game.Get("VFS.AssetBundleManager"), "pool"))[url];
+        entry.GetType().GetField("_text").SetValue(entry, text);
+    }
+
     [Fact]
     public void StartLoadsTheRunAndPlaysTheOpening()
     {
@@ -75,6 +90,21 @@ public class RunTests
         Assert.True(game.IsActive(Hud + "PanelLife/BtnStop"));
         game.Do("frames 60");
         Assert.Equal("0", game.Label(Hud + "SpriteScoreInfo/Label"));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void AMapWithoutGroundIsNeitherBuiltNorAwaitedAndTheStartGoesOn()
+    {
+        GameSession game = AtSelect();
+        SetMapText(game, "media/Map/Map_1002.txt", "[]");
+        game.Do("click " + Tutorial + "BtnStart(Clone)");
+        bool started = false;
+        Thread start = new Thread(() => started = game.FramesUntil(() => game.IsActive(Tutorial + "TextureUp"))) { IsBackground = true };
+        start.Start();
+        Assert.True(start.Join(TimeSpan.FromSeconds(60)) && started);
+        // Only the guide's first map was built, so it alone waits to be passed.
+        Assert.Single((ICollection)Field(game.Get("PlatformManager"), "mapWillDisappearList"));
         Assert.Equal(0, game.ErrorCount);
     }
 
