@@ -432,7 +432,7 @@ public class ObstacleManager : MonoBehaviour
         foreach (var v in preObjs)
         {
             List<GameObject> values;
-            if (obstalcleInBuffer.TryGetValue(v.Resource,out values))
+            if (v.Resource != null && obstalcleInBuffer.TryGetValue(v.Resource,out values))
             {
                 foreach(var o in values)
                 {

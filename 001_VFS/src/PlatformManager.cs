@@ -729,7 +729,7 @@ public class PlatformManager : MonoBehaviour
         foreach (var v in preObjs)
         {
             List<GameObject> values;
-            if (platformInBuffer.TryGetValue(v.Resource, out values))
+            if (v.Resource != null && platformInBuffer.TryGetValue(v.Resource, out values))
             {
                 foreach (var o in values)
                 {

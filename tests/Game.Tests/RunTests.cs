@@ -109,6 +109,24 @@ public class RunTests
     }
 
     [Fact]
+    public void UnloadingASceneGoesPastAPreloadRowWithoutAResource()
+    {
+        GameSession game = GuidePause();
+        Type row = game.Type("MapPreLoadTemplate");
+        IList rows = (IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(row));
+        foreach (string resource in new[] { null, "media/Entity/Item/Coin_01.dat" })
+        {
+            object r = Activator.CreateInstance(row);
+            row.GetField("Resource").SetValue(r, resource);
+            rows.Add(r);
+        }
+        game.Get("PlatformManager").UnloadSence((dynamic)rows);
+        game.Get("ObstacleManager").UnloadSence((dynamic)rows);
+        IDictionary pool = (IDictionary)Field(game.Get("ObstacleManager"), "obstalcleInBuffer");
+        Assert.Empty((ICollection)pool["media/Entity/Item/Coin_01.dat"]);
+    }
+
+    [Fact]
     public void RunningRaisesDistanceScoreAndCoinsAndABoxFliesToItsCounter()
     {
         GameSession game = GuidePause();
