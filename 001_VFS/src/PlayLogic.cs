@@ -1210,6 +1210,7 @@ public class PlayLogic : LogicBase
                 if (_CurRole.GetRoleTemplate().IsEffectFly() || (_CurPetInst != null && _CurPetInst.GetTemplate().IsEffectFly()) || _HasFlyOffline)
                 {
                     hasUse = false;
+                    _HasFlyOffline = false;
                 }
                 // Flight time is EffectTime divided by EffectValue2. For example, 30 / 3 gives 10
                 // s.

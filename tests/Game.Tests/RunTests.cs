@@ -209,6 +209,19 @@ public class RunTests
     }
 
     [Fact]
+    public void AFlightEarnedByBreakingBoxesIsFreeOnceWhileFlightsAreHeld()
+    {
+        GameSession game = PastGuide(g => g.Get("RoleDataManager").UpdateItem(4, 2));
+        dynamic logic = game.Get("PlayLogic");
+        dynamic box = ((dynamic)Activator.CreateInstance(game.Type("UnityEngine.GameObject"), "Box")).AddComponent(game.Type("EffectBase"));
+        for (int i = 0; i < 10; i++) logic.OnOtherTrigger(11, 0, box);
+        Assert.Equal(2, game.Get("RoleDataManager").GetItemCount(4));
+        logic.UseSlotItem(10);
+        Assert.Equal(1, game.Get("RoleDataManager").GetItemCount(4));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
     public void StopPausesAndContinueResumes()
     {
         GameSession game = PastGuide();
