@@ -505,8 +505,9 @@ public class PlatformManager : MonoBehaviour
                 BossManager.Instance().StartBoss(mapWillDisappearList[0].NpcID, currMapGroupId);
             }
 
-            // Quest info is shown only when entering a quest map from a map of a different type.
-            if (mapWillDisappearList[0].IsQuestMap() && template.MapType != mapWillDisappearList[0].MapType)
+            // Quest info is shown only when entering a quest map from a map of a different type,
+            // and only while a quest was found for it.
+            if (mapWillDisappearList[0].IsQuestMap() && template.MapType != mapWillDisappearList[0].MapType && QuestLogic.Instance().IsInQuest())
             {
                 QuestLogic.Instance().ShowQuestInfo();
 

@@ -275,7 +275,8 @@ public class QuestLogic : LogicBase
 
 	/// <summary>
 	/// Sister maps pick a quest: a queued NextQuestID is used once and cleared, otherwise one is
-	/// drawn by weight. If none is found, the method returns before loading the dialog.
+	/// drawn by weight. If none is found, the quest is cleared and the method returns before loading
+	/// the dialog.
 	/// </summary>
 	public void InitQuest(MapResourceTemplate mapdata, float _mapTimearrive)
 	{
@@ -297,6 +298,7 @@ public class QuestLogic : LogicBase
 			if (m_questData == null)
 			{
 				DebugManager.Instance().Log("ShowQuestDialog 无任务掉落！");
+				ClearQuest();
 				return; 
 			}
 

@@ -366,6 +366,26 @@ public class RunTests
         Assert.Equal(0, game.ErrorCount);
     }
 
+    [Fact]
+    public void ASisterMapWithoutAQuestToGiveRunsAsAPlainMap()
+    {
+        GameSession game = PastGuide();
+        dynamic quests = game.Get("QuestLogic");
+        quests.NextQuestID = 99;
+        int after = 0;
+        Assert.True(game.FramesUntil(() =>
+        {
+            if (game.IsActive(Relive + "BtnClose"))
+            {
+                game.Get("RoleDataManager").UpdateSmoney(100);
+                game.Do("click " + Relive + "SpriteBG/BtnContinue");
+            }
+            if (quests.NextQuestID == 0) after++;
+            return after > 600;
+        }, 60000));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
     /// <summary>
     /// The puppy at its top level adds 20 percent to the coins and makes the first relive of each run
     /// free; a second relive in the same run costs gems. The test hands the save a hatched puppy.
