@@ -797,8 +797,8 @@ public class PlayLogic : LogicBase
                     {
                         oldvalue += _roletemplate.PowerValue;
                     }
-                    addValue = addValue * (oldvalue / Rate);
                 }
+                addValue = addValue * (oldvalue / Rate);
                 if (BuffTimer[id] <= addValue)
                     BuffTimer[id] = addValue;
                 _magnettime = BuffTimer[id];
