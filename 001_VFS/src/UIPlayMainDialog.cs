@@ -172,7 +172,8 @@ public class UIPlayMainDialog : MonoBehaviour {
 		_tweenAlpha.PlayForward();
         // The fly panel fades out on its own after FlyAlphaTime seconds unless StopFlyAlpha runs
         // first.
-        StartCoroutine(IEStopFlyAlpha());
+        StopCoroutine("IEStopFlyAlpha");
+        StartCoroutine("IEStopFlyAlpha");
 	}
 
     void onBtnPass()
