@@ -82,6 +82,7 @@ public  class Obstacle : MonoBehaviour
             boxColliderHelper = null;
             return;
         }
+        boxColliderHelper = null;
         ChildCheck(this.transform);
     }
 
@@ -94,7 +95,7 @@ public  class Obstacle : MonoBehaviour
             return;
         }
 
-        for(int i=0;i<root.childCount;++i)
+        for(int i=0;i<root.childCount && boxColliderHelper==null;++i)
         {
             ChildCheck(root.GetChild(i));
         }
