@@ -417,6 +417,9 @@ public class BossManager{
         mainAni.Play("attack"); //"attack"
         AudioManager.instance.PlayAudio(GameDef.ࢁ, false, false);
         yield return new WaitForSeconds(0.4f);
+        if (mainBoss == null || hasBossDead){
+            yield break;
+        }
         createObjList();
     }
 
