@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Reflection;
+using System.Threading;
 using Xunit;
 
 /// <summary>
@@ -62,9 +64,16 @@ public class RunTests
         return game.Get("PlayerController").GetTransform();
     }
 
-    static FieldInfo Field(GameSession game, string type, string name)
+    static object Field(object obj, string name)
     {
-        return game.Type(type).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        return obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
+    }
+
+    /// <summary>Gives a loaded map file other text, as a map config of the data could have.</summary>
+    static void SetMapText(GameSession game, string url, string text)
+    {
+        object entry = ((IDictionary)Field(game.Get("VFS.AssetBundleManager"), "pool"))[url];
+        entry.GetType().GetField("_text").SetValue(entry, text);
     }
 
     [Fact]
@@ -82,6 +91,39 @@ public class RunTests
         game.Do("frames 60");
         Assert.Equal("0", game.Label(Hud + "SpriteScoreInfo/Label"));
         Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void AMapWithoutGroundIsNeitherBuiltNorAwaitedAndTheStartGoesOn()
+    {
+        GameSession game = AtSelect();
+        SetMapText(game, "media/Map/Map_1002.txt", "[]");
+        game.Do("click " + Tutorial + "BtnStart(Clone)");
+        bool started = false;
+        Thread start = new Thread(() => started = game.FramesUntil(() => game.IsActive(Tutorial + "TextureUp"))) { IsBackground = true };
+        start.Start();
+        Assert.True(start.Join(TimeSpan.FromSeconds(60)) && started);
+        // Only the guide's first map was built, so it alone waits to be passed.
+        Assert.Single((ICollection)Field(game.Get("PlatformManager"), "mapWillDisappearList"));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
+    [Fact]
+    public void UnloadingASceneGoesPastAPreloadRowWithoutAResource()
+    {
+        GameSession game = GuidePause();
+        Type row = game.Type("MapPreLoadTemplate");
+        IList rows = (IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(row));
+        foreach (string resource in new[] { null, "media/Entity/Item/Coin_01.dat" })
+        {
+            object r = Activator.CreateInstance(row);
+            row.GetField("Resource").SetValue(r, resource);
+            rows.Add(r);
+        }
+        game.Get("PlatformManager").UnloadSence((dynamic)rows);
+        game.Get("ObstacleManager").UnloadSence((dynamic)rows);
+        IDictionary pool = (IDictionary)Field(game.Get("ObstacleManager"), "obstalcleInBuffer");
+        Assert.Empty((ICollection)pool["media/Entity/Item/Coin_01.dat"]);
     }
 
     [Fact]
@@ -164,6 +206,19 @@ public class RunTests
         Assert.Equal(0, game.ErrorCount);
 
         Assert.Equal(2, game.Restart().Get("RoleDataManager").GetItemCount(1));
+    }
+
+    [Fact]
+    public void AFlightEarnedByBreakingBoxesIsFreeOnceWhileFlightsAreHeld()
+    {
+        GameSession game = PastGuide(g => g.Get("RoleDataManager").UpdateItem(4, 2));
+        dynamic logic = game.Get("PlayLogic");
+        dynamic box = ((dynamic)Activator.CreateInstance(game.Type("UnityEngine.GameObject"), "Box")).AddComponent(game.Type("EffectBase"));
+        for (int i = 0; i < 10; i++) logic.OnOtherTrigger(11, 0, box);
+        Assert.Equal(2, game.Get("RoleDataManager").GetItemCount(4));
+        logic.UseSlotItem(10);
+        Assert.Equal(1, game.Get("RoleDataManager").GetItemCount(4));
+        Assert.Equal(0, game.ErrorCount);
     }
 
     [Fact]
@@ -311,6 +366,26 @@ public class RunTests
         Assert.Equal(0, game.ErrorCount);
     }
 
+    [Fact]
+    public void ASisterMapWithoutAQuestToGiveRunsAsAPlainMap()
+    {
+        GameSession game = PastGuide();
+        dynamic quests = game.Get("QuestLogic");
+        quests.NextQuestID = 99;
+        int after = 0;
+        Assert.True(game.FramesUntil(() =>
+        {
+            if (game.IsActive(Relive + "BtnClose"))
+            {
+                game.Get("RoleDataManager").UpdateSmoney(100);
+                game.Do("click " + Relive + "SpriteBG/BtnContinue");
+            }
+            if (quests.NextQuestID == 0) after++;
+            return after > 600;
+        }, 60000));
+        Assert.Equal(0, game.ErrorCount);
+    }
+
     /// <summary>
     /// The puppy at its top level adds 20 percent to the coins and makes the first relive of each run
     /// free; a second relive in the same run costs gems. The test hands the save a hatched puppy.
@@ -366,11 +441,11 @@ public class RunTests
         GameSession game = AtSelect();
         game.Do("click " + Tutorial + "BtnStart(Clone)");
         dynamic player = game.Get("PlayerController");
-        Assert.True(game.FramesUntil(() => (bool)Field(game, "PlayerController", "_openingMoved").GetValue(player)));
+        Assert.True(game.FramesUntil(() => (bool)Field(player, "_openingMoved")));
         // Frames of 75 ms step the walk 0.3 units at a time.
         FieldInfo timeScale = game.Type("UnityEngine.Time").GetField("timeScale");
         timeScale.SetValue(null, 4.5f);
-        bool ended = game.FramesUntil(() => !(bool)Field(game, "PlayerController", "_isInOpening").GetValue(player), 60);
+        bool ended = game.FramesUntil(() => !(bool)Field(player, "_isInOpening"), 60);
         timeScale.SetValue(null, 1f);
         Assert.True(ended);
         Assert.True(game.FramesUntil(() => game.IsActive(Tutorial + "TextureUp")));
@@ -383,7 +458,7 @@ public class RunTests
         // Gravity is 16 units/s/s (a 2-unit jump peaks in 0.5 s), so a 4-unit drop takes about 0.71 s.
         GameSession game = PastGuide();
         dynamic player = game.Get("PlayerController");
-        Field(game, "PlayerController", "_currentPos").SetValue(player, Activator.CreateInstance(game.Type("UnityEngine.Vector3"), 0f, 4f, 0f));
+        game.Type("PlayerController").GetField("_currentPos", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, Activator.CreateInstance(game.Type("UnityEngine.Vector3"), 0f, 4f, 0f));
         game.Do("frames 1");
         int frames = 1;
         while ((float)Runner(game).position.y > 0f && frames < 120)
@@ -427,7 +502,7 @@ public class RunTests
     {
         GameSession game = new GameSession().ToLogin();
         dynamic distort = game.Get("DistortController");
-        Func<string, float> value = name => (float)Field(game, "DistortController", name).GetValue(distort);
+        Func<string, float> value = name => (float)Field(distort, name);
         distort.Init();
         distort.CrossFade(0, 1000);
         distort.Update();
