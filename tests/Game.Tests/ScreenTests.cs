@@ -301,14 +301,21 @@ public class ScreenTests
         Assert.Equal(0, game.ErrorCount);
     }
 
-    [Fact]
-    public void AHatchThatRanOutWhileTheDialogWasClosedEndsWhenThePetIsShownAgain()
+    /// <summary>A new player takes the free egg on the pet screen and starts hatching it.</summary>
+    static GameSession Hatching()
     {
         GameSession game = Login();
         Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnClose");
         Open(game, "SystemNoticeDialog2(Clone)/BtnClose", Pet + "SpriteInfo/BtnGet");
         game.Do("click " + Pet + "SpriteInfo/BtnGet");
         game.Do("click " + Pet + "SpriteInfo/BtnHatch");
+        return game;
+    }
+
+    [Fact]
+    public void AHatchThatRanOutWhileTheDialogWasClosedEndsWhenThePetIsShownAgain()
+    {
+        GameSession game = Hatching();
         game.Do("click " + Pet + "BtnClose");
         Role(game).GetPetInst(0).HatchTicks -= 61 * TimeSpan.TicksPerSecond; // the minute goes by
         Open(game, "LoginSelectDialog(Clone)/BtnPet", Pet + "SpriteInfo/BtnCall");
@@ -321,11 +328,7 @@ public class ScreenTests
     [Fact]
     public void FastHatchOnAHatchThatRanOutBeforeTheCountdownCaughtUpChargesNothing()
     {
-        GameSession game = Login();
-        Open(game, "LoginSelectDialog(Clone)/BtnPet", "SystemNoticeDialog2(Clone)/BtnClose");
-        Open(game, "SystemNoticeDialog2(Clone)/BtnClose", Pet + "SpriteInfo/BtnGet");
-        game.Do("click " + Pet + "SpriteInfo/BtnGet");
-        game.Do("click " + Pet + "SpriteInfo/BtnHatch");
+        GameSession game = Hatching();
         Role(game).GetPetInst(0).HatchTicks -= 3600 * TimeSpan.TicksPerSecond; // an hour away from the game
         game.Do("click " + Pet + "SpriteInfo/BtnHatchFast");
         Assert.Equal(20, Role(game).GetSmoney());
