@@ -35,7 +35,7 @@ public class AudioManager : MonoBehaviour
 
     void Start()
     {
-        AudioSource[] audios = base.GetComponents<AudioSource>();
+        AudioSource[] audios = GetComponents<AudioSource>();
         _bgmSource = audios[0];
         _bgmSource.maxDistance = 1000;
         _goldSource = audios[1];
@@ -145,8 +145,7 @@ public class AudioManager : MonoBehaviour
 
         if (_dialogSource != null)
         {
-            AudioClip newClip = _effectClips[Index];
-            _dialogSource.clip = newClip;
+            _dialogSource.clip = _effectClips[Index];
             _dialogSource.loop = false;
             _dialogSource.Play();
         }
@@ -180,8 +179,7 @@ public class AudioManager : MonoBehaviour
         }
         if (_effectSource != null)
         {
-            AudioClip newClip = _effectClips[Index];
-            _effectSource.clip = newClip;
+            _effectSource.clip = _effectClips[Index];
             _effectSource.loop = loop;
             _effectSource.Play();
             // Background music stops only when it is audible and the caller asks for it.
