@@ -524,7 +524,7 @@ namespace DataSheet
 			}
             else if(type.IsAssignableFrom(typeof(string)))
             {
-                info.SetValue(obj, (string)value);
+                info.SetValue(obj, value);
             }
             else
             {
