@@ -206,7 +206,7 @@ public class LoginLogic : LogicBase {
         if (m_allplayer == null) {
             m_allplayer = new List<GameObject>();
             for (int i = 0; i < m_playerResource.Count; i++) {
-                GameObject obj = Object.Instantiate((AssetBundleManager.Instance().GetAssetBundle(m_playerResource[i]).mainAsset) as GameObject) as GameObject;
+                GameObject obj = Object.Instantiate(AssetBundleManager.Instance().GetAssetBundle(m_playerResource[i]).mainAsset as GameObject);
                 obj.SetActive(false);
                 obj.AddComponent<AnimationController>();
                 obj.AddComponent<PlayerSwitch>();
@@ -364,7 +364,7 @@ public class LoginLogic : LogicBase {
         if (m_allplayer == null) {
             m_allplayer = new List<GameObject>();
             for (int i = 0; i < m_playerResource.Count; i++) {
-                GameObject obj = Object.Instantiate((AssetBundleManager.Instance().GetAssetBundle(m_playerResource[i]).mainAsset) as GameObject) as GameObject;
+                GameObject obj = Object.Instantiate(AssetBundleManager.Instance().GetAssetBundle(m_playerResource[i]).mainAsset as GameObject);
                 obj.SetActive(false);
                 obj.AddComponent<AnimationController>();
                 obj.AddComponent<PlayerSwitch>();
