@@ -33,10 +33,10 @@ public class LogicHelper : MonoBehaviour {
     /// 设置对象及其子对象的层
     /// </summary>
     /// <param name="transform"></param>
-    public  void  SetToLayer(Transform transform, int process) {
-        transform.gameObject.layer = process;
+    public  void  SetToLayer(Transform transform, int layer) {
+        transform.gameObject.layer = layer;
         for (int i = 0; i < transform.childCount; ++i) {
-            SetToLayer(transform.GetChild(i), process);
+            SetToLayer(transform.GetChild(i), layer);
         }
     }
 
