@@ -76,7 +76,7 @@ public class LoadingManager : MonoBehaviour {
             m_LoadingDialog.SetLoadingProcess(process);
             // The star's x offset equals progress: 0 puts it at x = -0.5, 0.5 at x = 0 and 1 at x
             // = 0.5.
-            MoveStar(process * 1.0f);
+            MoveStar(process);
         }
     }
 
