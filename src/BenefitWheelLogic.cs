@@ -65,10 +65,10 @@ public class BenefitWheelLogic : LogicBase
     {
         if (p >= 1)
         {
-            AssetBundle _iconBundle = VFS.AssetBundleManager.Instance().GetAssetBundle(_wheelDialogUrl);
-            if (_iconBundle != null)
+            AssetBundle bundle = VFS.AssetBundleManager.Instance().GetAssetBundle(_wheelDialogUrl);
+            if (bundle != null)
             {
-                GameObject dialog = GUIManager.Instance().AddDialogToUI(_iconBundle, true);
+                GameObject dialog = GUIManager.Instance().AddDialogToUI(bundle, true);
                 _wheelDialog = dialog.AddComponent<UIBenefitWheelDialog>();
                 _wheelDialog.RefreshMoneyInfo();
             }
