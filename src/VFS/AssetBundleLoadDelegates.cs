@@ -2,7 +2,7 @@ namespace VFS
 {
 	public delegate void AssetBundleLoadComplete();
 	/// <summary>
-	/// p0 runs from 0 to 1. The loader treats 1 or more as the end of a batch.
+	/// progress runs from 0 to 1. The loader treats 1 or more as the end of a batch.
 	/// </summary>
-	public delegate void AssetBundleLoadProgress(float p0);
+	public delegate void AssetBundleLoadProgress(float progress);
 }
