@@ -66,25 +66,25 @@ public class GlobalStringData : DataSource
         // The four stage maps share keys 330, 340 and 350, so one key fetches a name and its three
         // phase texts.
         _petStage.Add(330, StrPet);
-        _petStageLetter.Add(330, StrPetPhase01);
-        _petStageColon.Add(330, StrPetPhase02);
-        _petStageDollarSign.Add(330, StrPetPhase03);
+        _petStagePhase01.Add(330, StrPetPhase01);
+        _petStagePhase02.Add(330, StrPetPhase02);
+        _petStagePhase03.Add(330, StrPetPhase03);
         StrEgg = GetValue(340);
         StrEggPhase01 = GetValue(341);
         StrEggPhase02 = GetValue(342);
         StrEggPhase03 = GetValue(343);
         _petStage.Add(340, StrEgg);
-        _petStageLetter.Add(340, StrEggPhase01);
-        _petStageColon.Add(340, StrEggPhase02);
-        _petStageDollarSign.Add(340, StrEggPhase03);
+        _petStagePhase01.Add(340, StrEggPhase01);
+        _petStagePhase02.Add(340, StrEggPhase02);
+        _petStagePhase03.Add(340, StrEggPhase03);
         StrPiper = GetValue(350);
         StrPiperPhase01 = GetValue(351);
         StrPiperPhase02 = GetValue(352);
         StrPiperPhase03 = GetValue(353);
         _petStage.Add(350, StrPiper);
-        _petStageLetter.Add(350, StrPiperPhase01);
-        _petStageColon.Add(350, StrPiperPhase02);
-        _petStageDollarSign.Add(350, StrPiperPhase03);
+        _petStagePhase01.Add(350, StrPiperPhase01);
+        _petStagePhase02.Add(350, StrPiperPhase02);
+        _petStagePhase03.Add(350, StrPiperPhase03);
         StrWait = GetValue(1000);
         STR_TELECUT_1 = GetValue(1001);
         STR_TELECUT_2 = GetValue(1002);
@@ -239,9 +239,9 @@ public class GlobalStringData : DataSource
     public string StrPetPhase02;
     public string StrPetPhase03;
     public Dictionary<int, string> _petStage = new Dictionary<int, string>();
-    public Dictionary<int, string> _petStageLetter = new Dictionary<int, string>();
-    public Dictionary<int, string> _petStageColon = new Dictionary<int, string>();
-    public Dictionary<int, string> _petStageDollarSign = new Dictionary<int, string>();
+    public Dictionary<int, string> _petStagePhase01 = new Dictionary<int, string>();
+    public Dictionary<int, string> _petStagePhase02 = new Dictionary<int, string>();
+    public Dictionary<int, string> _petStagePhase03 = new Dictionary<int, string>();
     public string StrEgg;
     public string StrEggPhase01;
     public string StrEggPhase02;
