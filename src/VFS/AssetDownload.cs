@@ -221,9 +221,9 @@ namespace VFS
 			}
 		}
 
-		public void LoadCurQueue( AssetBundleLoadProgress v )
+		public void LoadCurQueue( AssetBundleLoadProgress callback )
 		{
-			helpher.helper = v;
+			helpher.callback = callback;
 			Assets.Add( helpher );
 			helpher = AssetLoadHelper.FromPool();
 			Load(true);
@@ -239,7 +239,7 @@ namespace VFS
 			foreach (var r in lst) {
 				AssetHelper.AssetNames.Add (r);
 			}
-			AssetHelper.helper = func;
+			AssetHelper.callback = func;
 			Assets.Add (AssetHelper);
 			Load(false);
 		}
@@ -292,17 +292,17 @@ namespace VFS
 			}
 			AssetLoadHelper AssetHelper = Assets[0];
 			if (fPercent >= 1.0f) {
-				AssetBundleLoadProgress helper = AssetHelper.helper;
+				AssetBundleLoadProgress callback = AssetHelper.callback;
 				AssetLoadHelper.ToPool (AssetHelper);
 				Assets.RemoveAt (0);
-				if (helper != null)
-					helper (fPercent);
+				if (callback != null)
+					callback (fPercent);
 				Load ();
 			} else if( AssetHelper != null )
 			{
-				AssetBundleLoadProgress helper = AssetHelper.helper;
-				if( helper != null)
-					helper( fPercent );
+				AssetBundleLoadProgress callback = AssetHelper.callback;
+				if( callback != null)
+					callback( fPercent );
 			}
 		}
 		/// <summary>
@@ -313,7 +313,7 @@ namespace VFS
 		{
 			int keep = manger && manger.IsLoading () ? 1 : 0;
 			if (keep == 1)
-				Assets[0].helper = null;
+				Assets[0].callback = null;
 			Assets.RemoveRange (keep, Assets.Count - keep);
 		}
 	}

@@ -8,7 +8,7 @@ namespace VFS
 	internal class AssetLoadHelper
 	{
 		private List<string> _assets;
-		private AssetBundleLoadProgress _helper;
+		private AssetBundleLoadProgress _callback;
 		public AssetLoadHelper()
 		{
 			_assets = new List<string>();
@@ -19,10 +19,10 @@ namespace VFS
 			get { return _assets; }
 			set { _assets = value; }
 		}
-		public AssetBundleLoadProgress helper
+		public AssetBundleLoadProgress callback
 		{
-			get { return _helper; }
-			set { _helper = value; }
+			get { return _callback; }
+			set { _callback = value; }
 		}
 		public static AssetLoadHelper FromPool()
 		{
@@ -52,7 +52,7 @@ namespace VFS
 		{
 			// Every name matches, so the list is emptied but the same instance is kept.
 			_assets.RemoveAll( _DeleAssets );
-			_helper = null;
+			_callback = null;
 			return this;
 		}
 
