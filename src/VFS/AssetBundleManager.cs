@@ -200,13 +200,13 @@ namespace VFS
 			{
 				info = AssetBundleRef.FromPool();
 				info._path = q._url;
-				info._bundle = _downloader._lastbundle;
-				info._text = _downloader._asset;
-				if (_downloader._bytes != null)
+				info._bundle = _downloader.Bundle;
+				info._text = _downloader.Text;
+				if (_downloader.Data != null)
 				{
-					info._bytes = new byte[_downloader._bytes.Length];
+					info._bytes = new byte[_downloader.Data.Length];
 					// The bytes are copied so that the downloader can reuse its buffer.
-					_downloader._bytes.CopyTo(info._bytes, 0);
+					_downloader.Data.CopyTo(info._bytes, 0);
 				}
 				pool.Add(q._url, info);
 			}

@@ -27,21 +27,6 @@ namespace VFS
 		/// </summary>
 		public string _url;
 
-		public AssetBundle _lastbundle
-		{
-			get { return bundle; }
-		}
-
-		public string _asset
-		{
-			get { return text; }
-		}
-
-		public byte[] _bytes
-		{
-			get { return data; }
-		}
-
 		/// <summary>
 		/// Loads Config.aci + _url through WWW, hands on its text and bytes and, for a bundle file,
 		/// its AssetBundle, then raises completeHandle. A failed load hands on nothing, with WWW's
