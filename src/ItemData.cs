@@ -9,9 +9,6 @@ public class ItemData : DataSource
     public const int ItemTypeMoney = 1;
     public const int ItemTypeSmoney = 2;
     public const int ItemTypeProp = 3;
-    /// <summary>
-    /// Not used anywhere in the code shown.
-    /// </summary>
     public const int ItemMaxCount = 10;
     private static ItemData instance;
     private Dictionary<int, ItemTemplate> itemData;
