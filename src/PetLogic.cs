@@ -114,11 +114,11 @@ public class PetLogic : LogicBase
 
 	public int GetPetIndexByID(int petID)
 	{
-		List<int> curMallItem = PetData.Instance().PetIndexArray;
+		List<int> petIDs = PetData.Instance().PetIndexArray;
 
-		for(int i = 0 ; i < curMallItem.Count ; i ++)
+		for(int i = 0 ; i < petIDs.Count ; i ++)
 		{
-			if(petID == curMallItem[i])
+			if(petID == petIDs[i])
 				return i;
 		}
 		return -1;
@@ -141,10 +141,10 @@ public class PetLogic : LogicBase
 		{
 			if(progress >= 1)
 			{
-				AssetBundle _playerBundle = AssetBundleManager.Instance().GetAssetBundle(_petModelBundlePath);
+				AssetBundle petBundle = AssetBundleManager.Instance().GetAssetBundle(_petModelBundlePath);
 				if(_objPetPrefab != null)
 					UnityEngine.Object.Destroy(_objPetPrefab);
-				_objPetPrefab = UnityEngine.Object.Instantiate(_playerBundle.mainAsset) as GameObject;
+				_objPetPrefab = UnityEngine.Object.Instantiate(petBundle.mainAsset) as GameObject;
 				_objPetPrefab.SetActive(true);
 				GlobalValueData values = GlobalValueData.Instance();
 				Vector3 scale = new Vector3(values.PetModelScale, values.PetModelScale, values.PetModelScale);
@@ -207,14 +207,14 @@ public class PetLogic : LogicBase
 	{
 		if(_isNetworking) return;
 
-		List<int> curMallItem = PetData.Instance().PetIndexArray;
-		if(curMallItem.Count <= 1)
+		List<int> petIDs = PetData.Instance().PetIndexArray;
+		if(petIDs.Count <= 1)
 		{
 			return;
 		}
 		// Adding Count keeps the result non-negative when stepping left from 0. With 5 pets, index
 		// 0 goes left to 4, and index 4 goes right to 0.
-		_curPetIndex = (_curPetIndex + curMallItem.Count + (isLeft ? -1 : 1)) % curMallItem.Count;
+		_curPetIndex = (_curPetIndex + petIDs.Count + (isLeft ? -1 : 1)) % petIDs.Count;
 		ShowPetInfo(_curPetIndex);
 	}
 
