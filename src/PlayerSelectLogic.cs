@@ -111,12 +111,12 @@ public class PlayerSelectLogic : LogicBase
 
     void loadUIAnd3DAsset()
     {
-        List<string> List = new List<string>();
-        List.Add(GlobalStringData.Instance().mAssetBounldPath);
-        List.Add(m_SelectDialogFileName);
-        List.Add(m_StarUpDialogFileName);
+        List<string> assets = new List<string>();
+        assets.Add(GlobalStringData.Instance().mAssetBounldPath);
+        assets.Add(m_SelectDialogFileName);
+        assets.Add(m_StarUpDialogFileName);
         // The bundle path is queued first so the two dialog files can be resolved from it.
-        AssetLoadManager.Instance().LoadAssets(ref List, HandleLoadFinished);
+        AssetLoadManager.Instance().LoadAssets(ref assets, HandleLoadFinished);
         load = true;
     }
 
