@@ -175,8 +175,7 @@ public class UIPetDialog : MonoBehaviour
         // state stops the countdown.
         if (_hatchFlag == true)
         {
-            float deltaTime = Time.deltaTime;
-            _timeHelpValue += deltaTime;
+            _timeHelpValue += Time.deltaTime;
             if (_timeHelpValue >= 1f)
             {
                 // Reset to 0 rather than subtracting 1, so time beyond one second in a long frame
