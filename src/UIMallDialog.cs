@@ -179,8 +179,8 @@ public class UIMallDialog : MonoBehaviour
         // in creation order.
         int count = _GridMallItemCommon.transform.childCount;
 
-        AssetBundle a = VFS.AssetBundleManager.Instance().GetAssetBundle("media/UI/MallItem.dat");
-        GameObject item = NGUITools.AddChild(_GridMallItemCommon.gameObject, (GameObject)a.mainAsset);
+        AssetBundle itemBundle = VFS.AssetBundleManager.Instance().GetAssetBundle("media/UI/MallItem.dat");
+        GameObject item = NGUITools.AddChild(_GridMallItemCommon.gameObject, (GameObject)itemBundle.mainAsset);
         item.name = "MallItem" + count;
 
 
