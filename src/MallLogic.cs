@@ -118,7 +118,7 @@ public class MallLogic : LogicBase
 			}
 			else
 			{
-				price = (double)template.Price;
+				price = template.Price;
 			}
 
 			string[] param = { price.ToString() , template.Introduction };
