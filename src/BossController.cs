@@ -10,8 +10,8 @@ public class BossController : MonoBehaviour
 	private Animation _animation;
 	private bool _isObstacle;
 	private bool _cashCast;
-	private float _currDistance;
-	private float _playTime;
+	private float _inSpeed;
+	private float _targetX;
 	private float _aniTime;
 	private GameObject _pkEff;
 
@@ -21,18 +21,18 @@ public class BossController : MonoBehaviour
 	private Transform _bossTransform;
 	private float _lerp;
 
-	private Vector3 tt=new Vector3(0,20,0);
+	private Vector3 arcDrop=new Vector3(0,20,0);
 
 	/// <summary>
-	/// Must be called before the first Update, which dereferences the object set here. playTime is
+	/// Must be called before the first Update, which dereferences the object set here. targetX is
 	/// the lateral x the bomb reaches after its one second entry.
 	/// </summary>
-	public void SetObject(GameObject obj,bool isObstacle, float currDistance,float playTime=0)
+	public void SetObject(GameObject obj,bool isObstacle, float inSpeed,float targetX=0)
 	{
-		_playTime=playTime;
+		_targetX=targetX;
 		_isObstacle = isObstacle;
 		_mainObj = obj;
-		_currDistance = currDistance;
+		_inSpeed = inSpeed;
 		mFirstHit=true;
 		
 		_mainObj.layer=11;
@@ -75,7 +75,7 @@ public class BossController : MonoBehaviour
 			// Dropping the arc centre 20 units below the midpoint and slerping the offsets makes a
 			// raised arc. _lerp*2 reaches the boss in 0.5 s, and later values go past the end.
 			Vector3 middle=(_startPos+_bossTransform.position)*0.5f;
-			middle-=tt;
+			middle-=arcDrop;
 			Vector3 s=_startPos-middle;
 			Vector3 e=_bossTransform.position-middle;
 
@@ -92,17 +92,17 @@ public class BossController : MonoBehaviour
 		_aniTime+=Time.deltaTime;
 		Vector3 currPos = _mainObj.transform.position;
 
-		// For the first second the bomb slides to playTime in x and bounces |cos| times 0.9, five
+		// For the first second the bomb slides to targetX in x and bounces |cos| times 0.9, five
 		// half bounces in all.
 		if (!_isObstacle&&_aniTime<=1)
 		{
-			currPos.x = Mathf.Lerp(0, _playTime, _aniTime);
+			currPos.x = Mathf.Lerp(0, _targetX, _aniTime);
 			currPos.y = Mathf.Abs(Mathf.Cos(_aniTime * 2.5f * Mathf.PI)) * 0.9f;
 		}
 
 
 		currPos.z -= Time.deltaTime *
-			(PlatformManager.Instance().GetBaseSpeed() + _currDistance);
+			(PlatformManager.Instance().GetBaseSpeed() + _inSpeed);
 		
 		_mainObj.transform.position = currPos;
 		
@@ -127,12 +127,12 @@ public class BossController : MonoBehaviour
 			return;
 		}
 		
-		// Layer 9 contact counts once per SetObject, because mFirstHit is cleared below.
-		if( col.gameObject.layer==9&&mFirstHit)
+		// Character contact counts once per SetObject, because mFirstHit is cleared below.
+		if( col.gameObject.layer==GameDef.LAYER_CHARACTER&&mFirstHit)
 		{
 			if(_isObstacle)
 			{
-				PlayLogic.Instance().OnOtherTrigger(1,1);
+				PlayLogic.Instance().OnOtherTrigger(GameDef.TYPE_HIT_TRAP,1);
 			}
 			else
 			{
