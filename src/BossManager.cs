@@ -225,17 +225,17 @@ public class BossManager{
         hasBossDead = false;
     }
 
-    private void startBossLoad(int v){
+    private void startBossLoad(int level){
         timer = 0;
         assertHs = new List<string>();
         // Life comes from the NPC template of bossId; the field's default of 5 applies only before
         // this runs.
         bossLife = NpcData.Instance().GetTemplate(bossId).EffectValue1;
 
-        assetString = GlobalStringData.Instance().xj[v];
-        playerString = GlobalStringData.Instance().ࢷ[v];
-        rideString = GlobalStringData.Instance().ࡿ[v];
-        bossIdleString = GlobalStringData.Instance().xk[v];
+        assetString = GlobalStringData.Instance().xj[level];
+        playerString = GlobalStringData.Instance().ࢷ[level];
+        rideString = GlobalStringData.Instance().ࡿ[level];
+        bossIdleString = GlobalStringData.Instance().xk[level];
 
         assertHs.Add(assetString);
         assertHs.Add(playerString);
@@ -273,13 +273,13 @@ public class BossManager{
             for (int i = 0; i < 8; i++){
                 GameObject go = (GameObject)GameObject.Instantiate(firstObstacle);
                 go.SetActive(false);
-                BossController pc = go.AddComponent<BossController>();
+                go.AddComponent<BossController>();
                 stoneGos.Add(go);
             }
             for (int i = 0; i < 4; i++){
                 GameObject go = (GameObject)GameObject.Instantiate(bigObstacle);
                 go.SetActive(false);
-                BossController pc = go.AddComponent<BossController>();
+                go.AddComponent<BossController>();
                 dogGos.Add(go);
             }
             BossEnterScene();
@@ -573,14 +573,14 @@ public class BossManager{
     /// <summary>
     /// Depth-first search that returns the first match by name, or null if none is found.
     /// </summary>
-    Transform FindChild(Transform parent, string v)  {
+    Transform FindChild(Transform parent, string name)  {
         for (int i = 0; i < parent.childCount; i++) {
-            if (parent.GetChild(i).name == v) {
+            if (parent.GetChild(i).name == name) {
                 return parent.GetChild(i);
             }
-            Transform r = FindChild(parent.GetChild(i), v);
-            if (r != null) {
-                return r;
+            Transform found = FindChild(parent.GetChild(i), name);
+            if (found != null) {
+                return found;
             }
         }
         return null;
