@@ -81,7 +81,7 @@ public class PlayerController
     private int _slotIndex = _initState;
 
     //地面检测层
-    private int _collectAreaCount;
+    private int _groundLayerMask;
 
     //可用车道标记
     private int slotSet = 7;
@@ -151,7 +151,7 @@ public class PlayerController
     private JumpType _jumpType = JumpType.jump_type_normal;
     private bool _jumpWithSpeed = false;
     private bool _isInRide = false;
-    private bool _inAirPortalInCometComet = false;
+    private bool _inAirPortal = false;
     private float _fallingTime = 0.0f;
     private float _idleActionCheckTimer;
     private float _idlePetTimer;
@@ -222,9 +222,9 @@ public class PlayerController
         {
             ClearPet();
             _petName = prefabName;
-            List<string> dic = new List<string>();
-            dic.Add(_petName);
-            AssetLoadManager.Instance().LoadAssets(ref dic, OnPetLoaded);
+            List<string> assets = new List<string>();
+            assets.Add(_petName);
+            AssetLoadManager.Instance().LoadAssets(ref assets, OnPetLoaded);
         }
     }
     public void ClearPet()
@@ -271,7 +271,7 @@ public class PlayerController
     private void Start()
     {
         // Raycast layer mask. The value 0x100 selects layer 8 only.
-        _collectAreaCount = 0x100;
+        _groundLayerMask = 0x100;
         _playerAnimation.Init();
         _playerAnimation.setRunSpeed(1.0f);
         if (InfiniteAssetManager.Instance().IsInSelect() == false)
@@ -293,9 +293,9 @@ public class PlayerController
         _jump1HighSpeedY = _upSpeed * 2.2f;
         slideCnt = GlobalValueData.Instance().slideTime;
         SetupGO();
-        List<string> dic = new List<string>();
-        dic.Add("media/Entity/Hero/Ride_01.dat");
-        AssetLoadManager.Instance().LoadAssets(ref dic, OnSkateboardLoaded);
+        List<string> assets = new List<string>();
+        assets.Add("media/Entity/Hero/Ride_01.dat");
+        AssetLoadManager.Instance().LoadAssets(ref assets, OnSkateboardLoaded);
         // Clears all movement flags and effects left over from a previous run.
         Clear();
     }
@@ -680,7 +680,7 @@ public class PlayerController
         // Jumping cancels a slide without replaying the run animation.
         StopSlide();
     }
-    public void Dead(DeadType type = 0)
+    public void Dead(DeadType type = DeadType.type_normal)
     {
         _deadStatus = -1;
         AudioManager.instance.PlayAudio(GameDef.SOUND_DIE, false, false);
@@ -696,17 +696,17 @@ public class PlayerController
     {
         // Only a height equal to that template value counts as the portal flight, which switches
         // the scene and skips the speed-up effect.
-        this._inAirPortalInCometComet = cmh == NpcData.Instance().GetTemplate(18).EffectValue1;
-        if (_inAirPortalInCometComet)
+        this._inAirPortal = cmh == NpcData.Instance().GetTemplate(18).EffectValue1;
+        if (_inAirPortal)
         {
             DisplayManager.Instance().SwitchScene(GameDef.SCENE_KEY_DESSERT);
         }
         // Target height is cmh/100 above the current ground. For example, cmh 500 rises 5 units.
         _maxFlyHeight = cmh / 100.0f + _rayHitFootY;
         _flyPrefabName = prefabName;
-        List<string> dic = new List<string>();
-        dic.Add(prefabName);
-        AssetLoadManager.Instance().LoadAssets(ref dic, OnFlyLoaded);
+        List<string> assets = new List<string>();
+        assets.Add(prefabName);
+        AssetLoadManager.Instance().LoadAssets(ref assets, OnFlyLoaded);
         DebugManager.Instance().Log("开始飞行" + PlatformManager.Instance().GetCurRunDistance());
         AudioManager.instance.PlayAudio(GameDef.SOUND_TAKE_OFF_WITH_FLAY, false, false);
     }
@@ -726,12 +726,12 @@ public class PlayerController
             // the runner.
             _transform.parent = trans;
             _transform.localPosition = Vector3.zero;
-            _playerAnimation.StartFly(_inAirPortalInCometComet);
+            _playerAnimation.StartFly(_inAirPortal);
             _isFly = true;
             _flyTargetHeightArrive = false;
             _isGounding = false;
             _jumpAgainStatus = false;
-            if (!_inAirPortalInCometComet)
+            if (!_inAirPortal)
             {
                 PlaySpeedUp();
             }
@@ -754,12 +754,12 @@ public class PlayerController
         _playerAnimation.EndRide();
         _playerAnimation.jump();
         _fallingTime = 0;
-        if (_inAirPortalInCometComet)
+        if (_inAirPortal)
         {
             PlatformManager.Instance().UnloadSence(MapPreLoadData.Instance().GetDataByGroup(GameDef.SCENE_GROUP_DESSERT));
             ObstacleManager.Instance().UnloadSence(MapPreLoadData.Instance().GetDataByGroup(GameDef.SCENE_GROUP_DESSERT));
         }
-        if (!_inAirPortalInCometComet)
+        if (!_inAirPortal)
         {
             StopSpeedUp();
         }
@@ -909,7 +909,7 @@ public class PlayerController
     {
         // The ray starts 14 units above the runner and casts downward with no range limit, so
         // ground under the runner is found even during high jumps.
-        if (Physics.Raycast(_transform.position + _raycheckOffset, -_transform.up, out _getHit, float.PositiveInfinity, _collectAreaCount))
+        if (Physics.Raycast(_transform.position + _raycheckOffset, -_transform.up, out _getHit, float.PositiveInfinity, _groundLayerMask))
         {
             _currentY = _getHit.distance;
             _rayHitFootY = _getHit.point.y;
@@ -931,9 +931,9 @@ public class PlayerController
             }
         }
     }
-    public void SetCloseFloor(bool b1)
+    public void SetCloseFloor(bool closeFloor)
     {
-        _closeFloor = b1;
+        _closeFloor = closeFloor;
         if (_closeFloor)
         {
             _playerAnimation.slide(true);
@@ -1025,7 +1025,7 @@ public class PlayerController
             }
         }
         CheckGround();
-        float timerInterval = _turnSpeed * Time.deltaTime;
+        float turnStep = _turnSpeed * Time.deltaTime;
         if (_jumpAgainStatus)
         {
             _fallingTime += Time.deltaTime;
@@ -1082,13 +1082,13 @@ public class PlayerController
             float diff = _currentPos.x - _specPos.x;
             // When the remaining distance is within one frame's step, the runner snaps to the
             // target. The exact equality check below can then end the lane change.
-            if (diff <= timerInterval)
+            if (diff <= turnStep)
             {
                 _currentPos.x = _specPos.x;
             }
             else
             {
-                _currentPos.x -= timerInterval;
+                _currentPos.x -= turnStep;
             }
             if (_currentPos.x == _specPos.x)
             {
@@ -1098,13 +1098,13 @@ public class PlayerController
         else if (_isTurnRight)
         {
             float diff = _specPos.x - _currentPos.x;
-            if (diff <= timerInterval)
+            if (diff <= turnStep)
             {
                 _currentPos.x = _specPos.x;
             }
             else
             {
-                _currentPos.x += timerInterval;
+                _currentPos.x += turnStep;
             }
             if (_currentPos.x == _specPos.x)
             {
@@ -1194,11 +1194,11 @@ public class PlayerController
             _goShadowTransform.position = _goShadowInitialPosition;
             // The shadow shrinks by 0.1 per unit of height, down to a minimum of 0.5. At y = 3 the
             // scale is 0.7, and from y = 5 up it stays 0.5.
-            float f1 = 1f - _currentPos.y * 0.1f;
-            f1 = Mathf.Max(0.5f, f1);
-            _goShadowInitialLocalScale.x = f1;
-            _goShadowInitialLocalScale.y = f1;
-            _goShadowInitialLocalScale.z = f1;
+            float scale = 1f - _currentPos.y * 0.1f;
+            scale = Mathf.Max(0.5f, scale);
+            _goShadowInitialLocalScale.x = scale;
+            _goShadowInitialLocalScale.y = scale;
+            _goShadowInitialLocalScale.z = scale;
             _goShadowTransform.localScale = _goShadowInitialLocalScale;
         }
 
@@ -1341,10 +1341,10 @@ public class PlayerController
             }
             else
             {
-                Transform cul = GetChild(parent.GetChild(i), name);
-                if (cul != null)
+                Transform found = GetChild(parent.GetChild(i), name);
+                if (found != null)
                 {
-                    return cul;
+                    return found;
                 }
             }
         }
