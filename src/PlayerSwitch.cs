@@ -151,8 +151,8 @@ public class PlayerSwitch : MonoBehaviour
 				SwitchComplete();
 			}
 			
-			float fc = Mathf.Max((m_maxSwitchLen - Mathf.Abs(m_position.x)) / m_maxSwitchLen, 0);
-			m_localScale.x = m_localScale.y = m_localScale.z = fc;
+			float scale = Mathf.Max((m_maxSwitchLen - Mathf.Abs(m_position.x)) / m_maxSwitchLen, 0);
+			m_localScale.x = m_localScale.y = m_localScale.z = scale;
 			m_transform.localScale = m_localScale;
 		}
 		else if (m_moveState == MOVE_RIGHT)
@@ -172,8 +172,8 @@ public class PlayerSwitch : MonoBehaviour
 				SwitchComplete();
 			}
 			
-			float fc = Mathf.Max((m_maxSwitchLen - Mathf.Abs(m_position.x)) / m_maxSwitchLen, 0);
-			m_localScale.x = m_localScale.y = m_localScale.z = fc;
+			float scale = Mathf.Max((m_maxSwitchLen - Mathf.Abs(m_position.x)) / m_maxSwitchLen, 0);
+			m_localScale.x = m_localScale.y = m_localScale.z = scale;
 			m_transform.localScale = m_localScale;
 		}
 		else
