@@ -171,8 +171,8 @@ public class MapResourceData : DataSource
 		List<string> result = new List<string>();
 		foreach (MapResourceTemplate template in m_resource)
 		{
-			int num = result.IndexOf(template.ResourceName);
-			if (num >= 0)
+			int index = result.IndexOf(template.ResourceName);
+			if (index >= 0)
 			{
 			}
 			else
