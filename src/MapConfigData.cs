@@ -47,12 +47,12 @@ public class MapConfigData
     }
 
      
-    public List<MapConfigTemplate> GetConfigTemplate(string id)
+    public List<MapConfigTemplate> GetConfigTemplate(string json)
     {
 
         // The argument is the JSON text itself, not a lookup id. Malformed JSON makes LitJson
         // throw.
-        List<MapConfigTemplate> jsonContent = LitJson.JsonMapper.ToObject<List<MapConfigTemplate>>(id);
+        List<MapConfigTemplate> jsonContent = LitJson.JsonMapper.ToObject<List<MapConfigTemplate>>(json);
        
         return jsonContent;
     }
