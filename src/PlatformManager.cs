@@ -191,7 +191,7 @@ public class PlatformManager : MonoBehaviour
             Transform tf = obj.transform.Find("DeathBox");
             if (tf && tf.gameObject.GetComponent<EffectDeathArea>() == null)
             {
-                EffectDeathArea deathEffect = tf.gameObject.AddComponent<EffectDeathArea>();
+                tf.gameObject.AddComponent<EffectDeathArea>();
             }
 
             tf = obj.transform.Find("EnterC");
@@ -327,7 +327,7 @@ public class PlatformManager : MonoBehaviour
         MapConfigTemplate preConfigTemplate = null;
         MapInfo mapInfo = new MapInfo();
         mapInfo._mapIndex = currMapGroupId;
-        mapInfo._mapSpeed = mapResTemplate.Speed;;
+        mapInfo._mapSpeed = mapResTemplate.Speed;
         //分离对象
         for (int i = 0; i < objs.Count; i++)
         {
