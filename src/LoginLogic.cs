@@ -79,10 +79,10 @@ public class LoginLogic : LogicBase {
 
     void LoadAsset() {
         // Preview resources are gathered only once, using the level-1 template of each role in
-        // RoleOrder, so the index of each entry matches the role index.
+        // JobList, so the index of each entry matches the role index.
         if (m_playerResource == null) {
              m_playerResource = new List<string>();
-             List<int> playerlist = RoleData.Instance().RoleOrder;
+             List<int> playerlist = RoleData.Instance().JobList;
             for (int i = 0; i < playerlist.Count; i++) {
                 RoleTemplate rolet = RoleData.Instance().GetRoleTemp(playerlist[i], 1);
                 m_playerResource.Add(rolet.ResourceName);
@@ -214,7 +214,7 @@ public class LoginLogic : LogicBase {
             }
         }
         // The current role index must be within range of m_playerResource, which follows
-        // RoleOrder.
+        // JobList.
         m_curplayer = m_allplayer[RoleDataManager.Instance().GetCurRoleIndex()];
         m_curplayer.SetActive(true);
         // When the list already exists, earlier models are not deactivated here, so switching

@@ -207,7 +207,6 @@ public class RoleData : DataSource
 
 		public List<int> m_roleKey;  // 编辑器里面的列表用
 		public List<int> JobList { get { return m_roleKey; } }
-		public List<int> RoleOrder { get { return m_roleKey; } }
 
 		List<RoleTemplate> m_guideTemplate;
 
@@ -294,7 +293,6 @@ public class PetData : DataSource
 
 		public List<int> m_petKey;  // 编辑器里面的列表用
 		public List<int> PetIDList { get { return m_petKey; } }
-		public List<int> PetIndexArray { get { return m_petKey; } }
 
 		List<PetTemplate> m_GuideStage;
 

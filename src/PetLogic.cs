@@ -114,7 +114,7 @@ public class PetLogic : LogicBase
 
 	public int GetPetIndexByID(int petID)
 	{
-		List<int> petIDs = PetData.Instance().PetIndexArray;
+		List<int> petIDs = PetData.Instance().PetIDList;
 
 		for(int i = 0 ; i < petIDs.Count ; i ++)
 		{
@@ -207,7 +207,7 @@ public class PetLogic : LogicBase
 	{
 		if(_isNetworking) return;
 
-		List<int> petIDs = PetData.Instance().PetIndexArray;
+		List<int> petIDs = PetData.Instance().PetIDList;
 		if(petIDs.Count <= 1)
 		{
 			return;
