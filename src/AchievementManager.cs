@@ -240,9 +240,9 @@ public class AchievementManager : MonoBehaviour
         // Uses a running max, so a lower later value never reduces progress.
         switch (ConditionID)
         {
-            case 5:
-            case 7:
-            case 8:
+            case AchievementType.Distance:
+            case AchievementType.BoxGet:
+            case AchievementType.ScoreTotal:
                 {
                     if (CurValue < Value)
                     {
