@@ -199,8 +199,8 @@ public class AchievementManager : MonoBehaviour
             }
         }
 
-        int file = (1 << offset) & _achievementFlags[index];
-        return (file != 0);
+        int bit = (1 << offset) & _achievementFlags[index];
+        return (bit != 0);
     }
     public bool IsGiftGot(int ID)
     {
@@ -261,19 +261,19 @@ public class AchievementManager : MonoBehaviour
         // Stored before any reward is granted, so a reward that re-enters (a pet feeding condition
         // 3) builds on this value and is not overwritten by it.
         _achievementValues[ConditionID] = CurValue;
-        foreach (AchievementTemplate i in tList)
+        foreach (AchievementTemplate template in tList)
         {
             // Already-finished achievements are skipped, so each reward is granted at most once.
-            if (IsAchievementFinish(i.AchievementID))
+            if (IsAchievementFinish(template.AchievementID))
             {
                 continue;
             }
 
-            DebugManager.Instance().Log(i.ConditionDisc + " 当前:" + CurValue);
+            DebugManager.Instance().Log(template.ConditionDisc + " 当前:" + CurValue);
 
-            if (i.ConditionValue <= CurValue)
+            if (template.ConditionValue <= CurValue)
             {
-                GrantReward(i);
+                GrantReward(template);
             }
 
         }
