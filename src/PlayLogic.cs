@@ -879,10 +879,10 @@ public class PlayLogic : LogicBase
                     return;
                 }
                 //免伤状态
-                if (IsBuffWorking((ItemType.immune)))
+                if (IsBuffWorking(ItemType.immune))
                 {
                     // The shield absorbs exactly one hit and then ends.
-                    OnBuffEnd((ItemType.immune));
+                    OnBuffEnd(ItemType.immune);
                     PlayerController.Instance().PlaySheildBreak();
                     AudioManager.instance.PlayAudio(GameDef.AUDIO_DROPSHIELD, false, false);
                     DebugManager.Instance().Log("免伤");
@@ -1214,7 +1214,7 @@ public class PlayLogic : LogicBase
                 }
                 // Flight time is EffectTime divided by EffectValue2. For example, 30 / 3 gives 10
                 // s.
-                effecttime = (float)npctemp.EffectTime / (float)npctemp.EffectValue2;
+                effecttime = (float)npctemp.EffectTime / npctemp.EffectValue2;
                 OnBuffTrigger(ItemType.magnet, effecttime, npctemp.EffectValue1, npctemp.Resource, npctemp.EffectValue2, true);
                 OnOtherTrigger(ItemType.magnet, npctemp.EffectValue1);
             }
@@ -1237,7 +1237,7 @@ public class PlayLogic : LogicBase
                 {
                     NpcTemplate npctemp = NpcData.Instance().GetTemplate(itemtemp.EffeceValue);
                     _PlayMainDlg.StopFlyAlpha();
-                    float effecttime = (float)npctemp.EffectTime / (float)npctemp.EffectValue2;
+                    float effecttime = (float)npctemp.EffectTime / npctemp.EffectValue2;
                     _HasFlyOffline = false;
                     OnBuffTrigger(npctemp.Class, effecttime, npctemp.EffectValue1, npctemp.Resource, npctemp.EffectValue2, false);
                     OnOtherTrigger(npctemp.Class, npctemp.EffectValue1);
