@@ -1346,14 +1346,14 @@ public class PlayLogic : LogicBase
         {
             return;
         }
-        // A local Rate that hides the constant here. It is a roll spent down by each weight.
-        int Rate = LootData.Instance().GetLootRateValue(LootAwardList[0].GetLootLevelRate());
-        DebugManager.Instance().Log("DistanceLoot:" + Rate);
+        // The roll is spent down by each weight.
+        int rate = LootData.Instance().GetLootRateValue(LootAwardList[0].GetLootLevelRate());
+        DebugManager.Instance().Log("DistanceLoot:" + rate);
         for (int i = 0; i < LootAwardList.Count; i++)
         {
             LootTemplate lt = LootAwardList[i];
-            Rate -= lt.LootRate;
-            if (Rate <= 0)
+            rate -= lt.LootRate;
+            if (rate <= 0)
             {
                 _NextDistanceLoot = new LootAward(lt.LootType,lt.LootItemID,LootData.Instance().GetLootValueByTemp(lt));                
                 return;
