@@ -98,7 +98,7 @@ public class QuestLogic : LogicBase
 		// if null here.
 		if (m_mapData.IsSister())
 		{
-			m_remainTime = (float)m_questData.FinishTime;
+			m_remainTime = m_questData.FinishTime;
 			m_curTime = m_remainTime;
 
 			m_dialog.ShowSisterQuest( this.m_questData, (int)m_remainTime );

@@ -211,8 +211,8 @@ public class UIQuestDialog : MonoBehaviour {
     /// gives names like "num_-1", so the sprite atlas must cover whatever range callers pass.
     /// </summary>
     private void SetTimeInfo(int time){
-        int ten = (int)(time/10);
-        int one = (int)(time%10);
+        int ten = time/10;
+        int one = time%10;
 
         _spriteTen.spriteName = "num_" + ten;
         _spriteOne.spriteName = "num_" + one;
