@@ -18,7 +18,7 @@ public class QuestLogic : LogicBase
 	/// <summary>
 	/// Collected count per target slot, indexed 0..2 to match TargetID1..3 and TargetCount1..3.
 	/// </summary>
-	private int[] m_itemIds = new int[3];
+	private int[] m_itemCounts = new int[3];
 
 	private MapResourceTemplate m_mapData;
 	
@@ -232,11 +232,11 @@ public class QuestLogic : LogicBase
 		{
 			paras.Clear();
 			paras.Add(m_questData.Desc1);
-			paras.Add(m_itemIds[0].ToString());
+			paras.Add(m_itemCounts[0].ToString());
 			paras.Add(m_questData.TargetCount1.ToString());
 			strQuest1 = FormatString.Instance().Format(origString, paras);
 			// Exact equality is enough because OnQuestItemGet clamps counts to MaxCount.
-			if ( m_itemIds[0] == m_questData.TargetCount1)
+			if ( m_itemCounts[0] == m_questData.TargetCount1)
 			{
 				strQuest1 = QuestLogic.RedText( strQuest1 );
 			}
@@ -246,10 +246,10 @@ public class QuestLogic : LogicBase
 		{
 			paras.Clear();
 			paras.Add(m_questData.Desc2);
-			paras.Add(m_itemIds[1].ToString());
+			paras.Add(m_itemCounts[1].ToString());
 			paras.Add(m_questData.TargetCount2.ToString());
 			strQuest2 = FormatString.Instance().Format(origString, paras);
-			if ( m_itemIds[1] == m_questData.TargetCount2)
+			if ( m_itemCounts[1] == m_questData.TargetCount2)
 			{
 				strQuest2 = QuestLogic.RedText( strQuest2 );
 			}
@@ -259,10 +259,10 @@ public class QuestLogic : LogicBase
 		{
 			paras.Clear();
 			paras.Add(m_questData.Desc3);
-			paras.Add(m_itemIds[2].ToString());
+			paras.Add(m_itemCounts[2].ToString());
 			paras.Add(m_questData.TargetCount3.ToString());
 			strQuest3 = FormatString.Instance().Format(origString, paras);
-			if ( m_itemIds[2] == m_questData.TargetCount3)
+			if ( m_itemCounts[2] == m_questData.TargetCount3)
 			{
 				strQuest3 = QuestLogic.RedText( strQuest3 );
 			}
@@ -304,9 +304,9 @@ public class QuestLogic : LogicBase
 
 			m_lootList = LootData.Instance().GetDataByID(m_questData.LootID);
 
-			for (int i = 0; i < m_itemIds.Length; i++ )
+			for (int i = 0; i < m_itemCounts.Length; i++ )
 			{
-				m_itemIds[i] = 0;
+				m_itemCounts[i] = 0;
 			}
 		}
 
@@ -399,19 +399,19 @@ public class QuestLogic : LogicBase
 		}
 
 		// index is the slot returned by IsTargetID and must be within 0..2.
-		m_itemIds[index]++;
+		m_itemCounts[index]++;
 
-		if( m_itemIds[index] > m_questData.MaxCount(index) )
+		if( m_itemCounts[index] > m_questData.MaxCount(index) )
 		{
-			m_itemIds[index] = m_questData.MaxCount(index);
+			m_itemCounts[index] = m_questData.MaxCount(index);
 		}
 
 		RefreshQuestInfoText();
 
 		// An unused slot passes only if its TargetCount is 0 or less, since its counter stays 0.
-		if( m_itemIds[0] >= m_questData.TargetCount1 && 
-			m_itemIds[1] >= m_questData.TargetCount2 && 
-			m_itemIds[2] >= m_questData.TargetCount3 )
+		if( m_itemCounts[0] >= m_questData.TargetCount1 && 
+			m_itemCounts[1] >= m_questData.TargetCount2 && 
+			m_itemCounts[2] >= m_questData.TargetCount3 )
 		{
 			//清空当前掉落道具
 			PlatformManager.Instance().SetQuestEnd();
