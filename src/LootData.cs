@@ -143,7 +143,7 @@ public class LootData : DataSource
 
 		public List<int> m_lootKey;  // 编辑器里面的列表用
 
-		List<LootTemplate> m_GuideLoot;
+		List<LootTemplate> m_lootList;
 
 		public static LootData Instance ()
 		{
@@ -156,7 +156,7 @@ public class LootData : DataSource
 		public override void Init ()
 		{
 				url = "media/Data/Loot_Template.csv";
-				m_GuideLoot = new List<LootTemplate>();
+				m_lootList = new List<LootTemplate>();
 
 				m_loot = new Dictionary<int, List<LootTemplate>> ();
 
@@ -176,12 +176,12 @@ public class LootData : DataSource
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);
 				mCsvFile.ParseHeader ();				
-				mCsvFile.Serialize (m_GuideLoot);
+				mCsvFile.Serialize (m_lootList);
 				m_lootKey = new List<int> ();
 
 				// TryGetValue sets list to null when the key is missing, so the new list allocated
 				// above is never used; a null list marks the first row of a new LootID.
-				foreach (LootTemplate temp in m_GuideLoot) {
+				foreach (LootTemplate temp in m_lootList) {
 						int key = temp.LootID;
 						List<LootTemplate> list = new List<LootTemplate> ();
 						m_loot.TryGetValue (key, out list);
@@ -196,7 +196,7 @@ public class LootData : DataSource
 
 		public List<LootTemplate> GetData ()
 		{
-				return m_GuideLoot;
+				return m_lootList;
 		}
 
 		/// <summary>
