@@ -116,17 +116,17 @@ public class LootAward
 
     public bool IsItem()
     {
-        return type == 2;
+        return type == LootType.slotitem;
     }
 
     public bool IsMoney()
     {
-        return type == 1;
+        return type == LootType.money;
     }
 
     public bool IsSmoney()
     {
-        return type == 3;
+        return type == LootType.diamond;
     }
 }
 
