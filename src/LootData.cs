@@ -205,8 +205,7 @@ public class LootData : DataSource
 		public List<LootTemplate> GetDataByID (int id)
 		{
 				List<LootTemplate> list;
-				bool ret = m_loot.TryGetValue (id, out list);
-				if (ret)
+				if (m_loot.TryGetValue (id, out list))
 						return list;
 				return null;
 		}
