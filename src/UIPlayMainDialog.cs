@@ -251,7 +251,7 @@ public class UIPlayMainDialog : MonoBehaviour {
 
     void onBtnFlyClick()
     {
-        PlayLogic.Instance().UseSlotItem(10);
+        PlayLogic.Instance().UseSlotItem(ItemType.fly);
     }
 
     public void UpdateLife(int count)
