@@ -73,8 +73,8 @@ public class TutorialManager : MonoBehaviour
       AssetBundle bundle = VFS.AssetBundleManager.Instance().GetAssetBundle(_TutorialDialogUrl);
       if (bundle != null)
       {
-        GameObject obj = GUIManager.Instance().AddDialogToUI(bundle, true);
-        _TutorialDialog = obj.AddComponent<UITutorialDialog>();
+        GameObject dialog = GUIManager.Instance().AddDialogToUI(bundle, true);
+        _TutorialDialog = dialog.AddComponent<UITutorialDialog>();
         DebugManager.Instance().Log("TutorialDialog CreatCompelete");
         GuideTriggerTemplate temp = GuideTriggerData.Instance().GetTemplate(_ActiveTutorialGuidance);
         if (temp == null)
