@@ -199,7 +199,7 @@ public class PlayerController
         if (_playerAnimation == null) _playerAnimation = _rootBody.AddComponent<AnimationController>();
         _playerAnimation.Init();
         // Resets the position to the checkpoint and picks the lane from the checkpoint's x.
-        InitInitializePosition();
+        InitPosition();
         UpdateShadowPosAndRotation();
     }
     /// <summary>
@@ -470,7 +470,7 @@ public class PlayerController
     /// Snaps the runner to the checkpoint with z forced to 0. Negative x selects the left lane,
     /// positive x the right lane, and 0 the middle lane.
     /// </summary>
-    private void InitInitializePosition()
+    private void InitPosition()
     {
         _transform.localPosition = Vector3.zero;
         _transform.localRotation = Quaternion.identity;
@@ -591,7 +591,7 @@ public class PlayerController
             _goShadow.SetActive(true);
         }
         LogicHelper.Instance().StartCoroutine(RemovePower());
-        InitInitializePosition();
+        InitPosition();
         run();
         CameraController.instance.SetConfig(GameDef.CAMARE_CONFIG_LOBBY);
         CameraController.instance.lookAtPlayer = false;
