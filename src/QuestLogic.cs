@@ -28,7 +28,7 @@ public class QuestLogic : LogicBase
 	/// Distance still to travel before the quest dialog opens; 0 means show it as soon as the
 	/// dialog asset is ready.
 	/// </summary>
-	private float _mapTimearrive;
+	private float _mapArriveDistance;
 
 	public QuestLogic()
 	{
@@ -138,7 +138,7 @@ public class QuestLogic : LogicBase
 		{
 			// Reopening reuses the loaded dialog; if distance remains, UpdateTime opens it when
 			// the distance runs out.
-			if (_mapTimearrive == 0.0f)
+			if (_mapArriveDistance == 0.0f)
 			{
 				ShowQuestDialog();
 			}
@@ -167,7 +167,7 @@ public class QuestLogic : LogicBase
 				// Kept hidden until ShowQuestDialog, which may run later from UpdateTime.
 				m_dialog.gameObject.SetActive(false);
 
-				if (_mapTimearrive == 0.0f)
+				if (_mapArriveDistance == 0.0f)
 				{
 					ShowQuestDialog();
 				}
@@ -278,9 +278,9 @@ public class QuestLogic : LogicBase
 	/// drawn by weight. If none is found, the quest is cleared and the method returns before loading
 	/// the dialog.
 	/// </summary>
-	public void InitQuest(MapResourceTemplate mapdata, float _mapTimearrive)
+	public void InitQuest(MapResourceTemplate mapdata, float _mapArriveDistance)
 	{
-		this._mapTimearrive = _mapTimearrive;
+		this._mapArriveDistance = _mapArriveDistance;
 		this.m_mapData = mapdata;
 
 		if (this.m_mapData.IsSister())
@@ -313,13 +313,13 @@ public class QuestLogic : LogicBase
 
 		// Subtracts the configured lead distance; if the map arrives within it, the dialog shows
 		// immediately.
-		if (this._mapTimearrive > GlobalValueData.Instance().QUEST_SHOWMAP_DELAY)
+		if (this._mapArriveDistance > GlobalValueData.Instance().QUEST_SHOWMAP_DELAY)
 		{
-			this._mapTimearrive -= GlobalValueData.Instance().QUEST_SHOWMAP_DELAY;
+			this._mapArriveDistance -= GlobalValueData.Instance().QUEST_SHOWMAP_DELAY;
 		}
 		else
 		{
-			this._mapTimearrive = 0.0f;
+			this._mapArriveDistance = 0.0f;
 		}
 		LoadAssetBundle();
 	}
@@ -490,12 +490,12 @@ public class QuestLogic : LogicBase
 		}
 
 
-		if(this._mapTimearrive > 0.0f)
+		if(this._mapArriveDistance > 0.0f)
 		{
-			this._mapTimearrive -= PlatformManager.Instance().GetBaseSpeed() * diffTime;
-			if (this._mapTimearrive <= 0.0f)
+			this._mapArriveDistance -= PlatformManager.Instance().GetBaseSpeed() * diffTime;
+			if (this._mapArriveDistance <= 0.0f)
 			{
-				this._mapTimearrive = 0.0f;
+				this._mapArriveDistance = 0.0f;
 				ShowQuestDialog();
 			}
 		}
@@ -547,7 +547,7 @@ public class QuestLogic : LogicBase
 	public void ClearQuest()
 	{
 		m_remainTime = 0.0f;
-		_mapTimearrive = 0.0f;
+		_mapArriveDistance = 0.0f;
 		m_mapData = null;
 		m_questData = null;
 		// m_remainTime was just zeroed, so this always logs 0.
