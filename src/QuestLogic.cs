@@ -515,18 +515,18 @@ public class QuestLogic : LogicBase
 		
 		switch( m_questData.RewardType )
 		{
-		case 1: 
+		case LootType.money: 
 			PlayLogic.Instance().AddCoinCount(m_questData.RewardCount); 
 			msg = GlobalStringData.Instance().KEEP_COIN + "X" + m_questData.RewardCount;
 			break;
 			
-		case 3:
+		case LootType.diamond:
 			int curSmoney = RoleDataManager.Instance().GetSmoney();
 			RoleDataManager.Instance().UpdateSmoney(curSmoney + m_questData.RewardCount);
 			msg = GlobalStringData.Instance().KEEP_BEAN + "X" + m_questData.RewardCount;
 			break;
 
-		case 2: 
+		case LootType.slotitem: 
 			int curItemCount = RoleDataManager.Instance().GetItemCount(m_questData.RewardID);
 			RoleDataManager.Instance().UpdateItem( m_questData.RewardID, curItemCount+m_questData.RewardCount ); 
 			msg = GlobalStringData.Instance().KEEP_ITEM + name;
