@@ -37,7 +37,7 @@ public class UIAchievementGiftDialog : MonoBehaviour
     for(int i = 0; i < 6; i ++)
     {
       obj = transform.FindChild("PanelItem" + i);
-      UIEventListener.Get(obj.gameObject).onClick = onBoxClickedClick;
+      UIEventListener.Get(obj.gameObject).onClick = onBoxClick;
       _ListPanel.Add(obj.GetComponent<UIPanel>());
 
       obj = transform.FindChild("PanelItem" + i +"/SpriteFinishNotice");
@@ -87,7 +87,7 @@ public class UIAchievementGiftDialog : MonoBehaviour
     GUIManager.Instance().SetGray(panel, isGotGift);
   }
 
-  void onBoxClickedClick(GameObject obj)
+  void onBoxClick(GameObject obj)
   {
     UIPanel panel = obj.GetComponent<UIPanel>();
     int index = _ListPanel.IndexOf(panel);
