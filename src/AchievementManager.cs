@@ -117,20 +117,20 @@ public class AchievementManager : MonoBehaviour
 
     void CreateGiftDialog()
     {
-        AssetBundle _iconBundle = VFS.AssetBundleManager.Instance().GetAssetBundle(_giftDialogUrl);
-        if (_iconBundle != null)
+        AssetBundle dialogBundle = VFS.AssetBundleManager.Instance().GetAssetBundle(_giftDialogUrl);
+        if (dialogBundle != null)
         {
-            GameObject dialog = GUIManager.Instance().AddDialogToUI(_iconBundle, false);
+            GameObject dialog = GUIManager.Instance().AddDialogToUI(dialogBundle, false);
             _giftDialog = dialog.AddComponent<UIAchievementGiftDialog>();
             _giftDialog.gameObject.SetActive(false);
         }
     }
     void CreateAchievementDialog()
     {
-        AssetBundle _iconBundle = VFS.AssetBundleManager.Instance().GetAssetBundle(_achievementDialogUrl);
-        if (_iconBundle != null)
+        AssetBundle dialogBundle = VFS.AssetBundleManager.Instance().GetAssetBundle(_achievementDialogUrl);
+        if (dialogBundle != null)
         {
-            GameObject dialog = GUIManager.Instance().AddDialogToUI(_iconBundle, false);
+            GameObject dialog = GUIManager.Instance().AddDialogToUI(dialogBundle, false);
             _achievementDialog = dialog.AddComponent<UIAchievementDialog>();
             _achievementDialog.InitInfo();
         }
