@@ -59,7 +59,7 @@ public class UISpriteFlyBox : MonoBehaviour
     }
 
     /// <summary>
-    /// Called after the dialogs, and the boxes under them, were destroyed.
+    /// Empties the pool, for when the dialogs and the boxes under them have been destroyed.
     /// </summary>
     public static void ClearPool()
     {
