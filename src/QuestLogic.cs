@@ -110,7 +110,7 @@ public class QuestLogic : LogicBase
 			m_remainTime = m_mapData.NpcID;
 			float baseSpeed = PlatformManager.Instance().GetBaseSpeed();
 			// Distance already past the last section boundary. Example: 10 s at speed 20 with 50
-			// barked and length 100 gives (200 - 50) % 100 = 50.
+			// of track loaded and length 100 gives (200 - 50) % 100 = 50.
 			float remainCurrentSection = (m_remainTime*baseSpeed - PlatformManager.Instance()._barkDistace) % GlobalValueData.Instance().RESOURCE_LENGTH;
 			// Adds time to reach the end of two more sections so the exit shows on a boundary: 10
 			// + (200 - 50) / 20 = 17.5 s.
