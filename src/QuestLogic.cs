@@ -28,7 +28,7 @@ public class QuestLogic : LogicBase
 	/// Distance still to travel before the quest dialog opens; 0 means show it as soon as the
 	/// dialog asset is ready.
 	/// </summary>
-	private float _mapTimearrive;
+	private float _mapArriveDistance;
 
 	public QuestLogic()
 	{
@@ -110,7 +110,7 @@ public class QuestLogic : LogicBase
 			m_remainTime = m_mapData.NpcID;
 			float baseSpeed = PlatformManager.Instance().GetBaseSpeed();
 			// Distance already past the last section boundary. Example: 10 s at speed 20 with 50
-			// barked and length 100 gives (200 - 50) % 100 = 50.
+			// of track loaded and length 100 gives (200 - 50) % 100 = 50.
 			float remainCurrentSection = (m_remainTime*baseSpeed - PlatformManager.Instance()._barkDistace) % GlobalValueData.Instance().RESOURCE_LENGTH;
 			// Adds time to reach the end of two more sections so the exit shows on a boundary: 10
 			// + (200 - 50) / 20 = 17.5 s.
@@ -138,7 +138,7 @@ public class QuestLogic : LogicBase
 		{
 			// Reopening reuses the loaded dialog; if distance remains, UpdateTime opens it when
 			// the distance runs out.
-			if (_mapTimearrive == 0.0f)
+			if (_mapArriveDistance == 0.0f)
 			{
 				ShowQuestDialog();
 			}
@@ -167,7 +167,7 @@ public class QuestLogic : LogicBase
 				// Kept hidden until ShowQuestDialog, which may run later from UpdateTime.
 				m_dialog.gameObject.SetActive(false);
 
-				if (_mapTimearrive == 0.0f)
+				if (_mapArriveDistance == 0.0f)
 				{
 					ShowQuestDialog();
 				}
@@ -278,9 +278,9 @@ public class QuestLogic : LogicBase
 	/// drawn by weight. If none is found, the quest is cleared and the method returns before loading
 	/// the dialog.
 	/// </summary>
-	public void InitQuest(MapResourceTemplate mapdata, float _mapTimearrive)
+	public void InitQuest(MapResourceTemplate mapdata, float _mapArriveDistance)
 	{
-		this._mapTimearrive = _mapTimearrive;
+		this._mapArriveDistance = _mapArriveDistance;
 		this.m_mapData = mapdata;
 
 		if (this.m_mapData.IsSister())
@@ -313,13 +313,13 @@ public class QuestLogic : LogicBase
 
 		// Subtracts the configured lead distance; if the map arrives within it, the dialog shows
 		// immediately.
-		if (this._mapTimearrive > GlobalValueData.Instance().QUEST_SHOWMAP_DELAY)
+		if (this._mapArriveDistance > GlobalValueData.Instance().QUEST_SHOWMAP_DELAY)
 		{
-			this._mapTimearrive -= GlobalValueData.Instance().QUEST_SHOWMAP_DELAY;
+			this._mapArriveDistance -= GlobalValueData.Instance().QUEST_SHOWMAP_DELAY;
 		}
 		else
 		{
-			this._mapTimearrive = 0.0f;
+			this._mapArriveDistance = 0.0f;
 		}
 		LoadAssetBundle();
 	}
@@ -490,12 +490,12 @@ public class QuestLogic : LogicBase
 		}
 
 
-		if(this._mapTimearrive > 0.0f)
+		if(this._mapArriveDistance > 0.0f)
 		{
-			this._mapTimearrive -= PlatformManager.Instance().GetBaseSpeed() * diffTime;
-			if (this._mapTimearrive <= 0.0f)
+			this._mapArriveDistance -= PlatformManager.Instance().GetBaseSpeed() * diffTime;
+			if (this._mapArriveDistance <= 0.0f)
 			{
-				this._mapTimearrive = 0.0f;
+				this._mapArriveDistance = 0.0f;
 				ShowQuestDialog();
 			}
 		}
@@ -515,18 +515,18 @@ public class QuestLogic : LogicBase
 		
 		switch( m_questData.RewardType )
 		{
-		case 1: 
+		case LootType.money: 
 			PlayLogic.Instance().AddCoinCount(m_questData.RewardCount); 
 			msg = GlobalStringData.Instance().KEEP_COIN + "X" + m_questData.RewardCount;
 			break;
 			
-		case 3:
+		case LootType.diamond:
 			int curSmoney = RoleDataManager.Instance().GetSmoney();
 			RoleDataManager.Instance().UpdateSmoney(curSmoney + m_questData.RewardCount);
 			msg = GlobalStringData.Instance().KEEP_BEAN + "X" + m_questData.RewardCount;
 			break;
 
-		case 2: 
+		case LootType.slotitem: 
 			int curItemCount = RoleDataManager.Instance().GetItemCount(m_questData.RewardID);
 			RoleDataManager.Instance().UpdateItem( m_questData.RewardID, curItemCount+m_questData.RewardCount ); 
 			msg = GlobalStringData.Instance().KEEP_ITEM + name;
@@ -547,7 +547,7 @@ public class QuestLogic : LogicBase
 	public void ClearQuest()
 	{
 		m_remainTime = 0.0f;
-		_mapTimearrive = 0.0f;
+		_mapArriveDistance = 0.0f;
 		m_mapData = null;
 		m_questData = null;
 		// m_remainTime was just zeroed, so this always logs 0.
