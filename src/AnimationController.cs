@@ -39,7 +39,7 @@ public class AnimationController : MonoBehaviour {
 	public int ACT_OPEN_TURN_01=19;
 
 	public int _animationCount=20;	
-	private Dictionary< int , float > _morphWeightTable=new Dictionary<int , float>();
+	private Dictionary< int , float > _fadeTimeTable=new Dictionary<int , float>();
 	private Dictionary< string , float > _pausedSpeeds=new Dictionary<string , float>();
 	private string runActName="Act_Run_01";
 	private float runAnimSpeed;
@@ -101,12 +101,12 @@ public class AnimationController : MonoBehaviour {
                 _animaiton[temp.FileName].wrapMode = GetWrapMode(temp.WrapMode);
                 _animaiton[temp.FileName].layer = temp.Layer;
                 float time;
-                if (_morphWeightTable.TryGetValue(i, out time))
+                if (_fadeTimeTable.TryGetValue(i, out time))
                 {
                     continue;
                 }
 
-                _morphWeightTable.Add(i, temp.FadeTime / 1000.0f + 0.01f);
+                _fadeTimeTable.Add(i, temp.FadeTime / 1000.0f + 0.01f);
             }
         }
     }
@@ -156,7 +156,7 @@ public class AnimationController : MonoBehaviour {
 		{
 			// Plays the fixed run clip with the run entry's fade time, so that id must have a loaded
 			// clip.
-			_animaiton.CrossFade(runActName, _morphWeightTable[ACT_RUN_01], PlayMode.StopAll);
+			_animaiton.CrossFade(runActName, _fadeTimeTable[ACT_RUN_01], PlayMode.StopAll);
 		}
 	}
 
@@ -168,7 +168,7 @@ public class AnimationController : MonoBehaviour {
 		
 		if (!useMecanim)
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_APPEAR_01), _morphWeightTable[ACT_APPEAR_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_APPEAR_01), _fadeTimeTable[ACT_APPEAR_01]);
 		}
 	}
 
@@ -180,7 +180,7 @@ public class AnimationController : MonoBehaviour {
 		
 		if (!useMecanim)
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_LEAVE_01), _morphWeightTable[ACT_LEAVE_01], PlayMode.StopAll);
+			_animaiton.CrossFade(GetRandomActName(ACT_LEAVE_01), _fadeTimeTable[ACT_LEAVE_01], PlayMode.StopAll);
 		}
 	}
 	public  void SpecRun(){
@@ -191,7 +191,7 @@ public class AnimationController : MonoBehaviour {
 
 		if (!useMecanim)
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_SPECRUN_01), _morphWeightTable[ACT_SPECRUN_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_SPECRUN_01), _fadeTimeTable[ACT_SPECRUN_01]);
 		}
 	}
 
@@ -228,7 +228,7 @@ public class AnimationController : MonoBehaviour {
 			// Stopping first restarts the jump even if it is already playing, instead of blending
 			// into the running copy.
 			_animaiton.Stop();
-			_animaiton.CrossFade(GetRandomActName(ACT_JUMP_01), _morphWeightTable[ACT_JUMP_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_JUMP_01), _fadeTimeTable[ACT_JUMP_01]);
 		}
 	}
 
@@ -245,7 +245,7 @@ public class AnimationController : MonoBehaviour {
 		else
 		{
 			_animaiton.Stop();
-			_animaiton.CrossFade(GetRandomActName(ACT_BOUNCE_01), _morphWeightTable[ACT_BOUNCE_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_BOUNCE_01), _fadeTimeTable[ACT_BOUNCE_01]);
 		}
 	}
 
@@ -261,7 +261,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_LEFTMOVE_01), _morphWeightTable[ACT_LEFTMOVE_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_LEFTMOVE_01), _fadeTimeTable[ACT_LEFTMOVE_01]);
 		}
 	}
 
@@ -277,7 +277,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_RIGHTMOVE_01), _morphWeightTable[ACT_RIGHTMOVE_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_RIGHTMOVE_01), _fadeTimeTable[ACT_RIGHTMOVE_01]);
 		}
 	}
 
@@ -293,7 +293,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_ROLL_01), _morphWeightTable[ACT_ROLL_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_ROLL_01), _fadeTimeTable[ACT_ROLL_01]);
 			if (closeDust)
 			{
 				StartCoroutine(closeDustLater());
@@ -322,7 +322,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_OPEN_STAND_01), _morphWeightTable[ACT_OPEN_STAND_01], PlayMode.StopAll);
+			_animaiton.CrossFade(GetRandomActName(ACT_OPEN_STAND_01), _fadeTimeTable[ACT_OPEN_STAND_01], PlayMode.StopAll);
 		}
 	}
 
@@ -347,7 +347,7 @@ public class AnimationController : MonoBehaviour {
 		{
 			// The wait is the length of the clip that plays.
 			string actName = GetRandomActName(ACT_OPEN_TURN_01);
-			_animaiton.CrossFade(actName, _morphWeightTable[ACT_OPEN_TURN_01], PlayMode.StopAll);
+			_animaiton.CrossFade(actName, _fadeTimeTable[ACT_OPEN_TURN_01], PlayMode.StopAll);
 			StartCoroutine(ExecAfter(_animaiton[actName].length));
 
 		}
@@ -378,7 +378,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_STAND_01), _morphWeightTable[ACT_STAND_01], PlayMode.StopAll);
+			_animaiton.CrossFade(GetRandomActName(ACT_STAND_01), _fadeTimeTable[ACT_STAND_01], PlayMode.StopAll);
 		}
 	}
 
@@ -394,7 +394,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_WOUND_01), _morphWeightTable[ACT_WOUND_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_WOUND_01), _fadeTimeTable[ACT_WOUND_01]);
 		}
 	}
 	public  void SpecStand(){
@@ -410,7 +410,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_SPEC_STAND_01), _morphWeightTable[ACT_SPEC_STAND_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_SPEC_STAND_01), _fadeTimeTable[ACT_SPEC_STAND_01]);
 		}
 	}
 
@@ -426,7 +426,7 @@ public class AnimationController : MonoBehaviour {
 		else
 		{
 			Debug.Log(GetRandomActName(ACT_RIDE_01));
-			_animaiton.CrossFade(GetRandomActName(ACT_RIDE_01), _morphWeightTable[ACT_RIDE_01]);
+			_animaiton.CrossFade(GetRandomActName(ACT_RIDE_01), _fadeTimeTable[ACT_RIDE_01]);
 
 		}
 	}
@@ -442,11 +442,11 @@ public class AnimationController : MonoBehaviour {
 		}
 		else if(nopose)
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_STAND_01), _morphWeightTable[ACT_STAND_01], PlayMode.StopAll);
+			_animaiton.CrossFade(GetRandomActName(ACT_STAND_01), _fadeTimeTable[ACT_STAND_01], PlayMode.StopAll);
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(ACT_RIDE_02), _morphWeightTable[ACT_RIDE_02]);
+			_animaiton.CrossFade(GetRandomActName(ACT_RIDE_02), _fadeTimeTable[ACT_RIDE_02]);
 		}
 	}
 
@@ -479,7 +479,7 @@ public class AnimationController : MonoBehaviour {
 		}
 		else
 		{
-			_animaiton.CrossFade(GetRandomActName(actionIndex), _morphWeightTable[actionIndex]);
+			_animaiton.CrossFade(GetRandomActName(actionIndex), _fadeTimeTable[actionIndex]);
 		}
 	}
 	
