@@ -9,7 +9,7 @@ public class BossController : MonoBehaviour
 	private GameObject _mainObj;
 	private Animation _animation;
 	private bool _isObstacle;
-	private bool _cashCast;
+	private bool _isHitBack;
 	private float _inSpeed;
 	private float _targetX;
 	private float _aniTime;
@@ -67,13 +67,13 @@ public class BossController : MonoBehaviour
 	{
 		// After being hit back, the projectile only follows the arc and no longer scrolls toward
 		// the player.
-		if(_cashCast&&!mFirstHit)
+		if(_isHitBack&&!mFirstHit)
 		{
 
 			_lerp+=Time.deltaTime;
 
 			// Dropping the arc centre 20 units below the midpoint and slerping the offsets makes a
-			// raised arc. _lerp*2 reaches the boss in 0.5 s, and later values go past the end.
+			// raised arc. _lerp*2 reaches the boss in 0.5 s, and later values hold it at the end.
 			Vector3 middle=(_startPos+_bossTransform.position)*0.5f;
 			middle-=arcDrop;
 			Vector3 s=_startPos-middle;
@@ -136,7 +136,7 @@ public class BossController : MonoBehaviour
 			}
 			else
 			{
-				_cashCast=true;
+				_isHitBack=true;
 				// Moving to the boss layer lets the later boss-layer contact count as the return
 				// hit.
 				_mainObj.layer=GameDef.LAYER_BOSS;
