@@ -4,7 +4,7 @@ using DataSheet;
 using VFS;
 
 /// <summary>
-/// Camera poses keyed by ID; GetTemplate's parameter is looked up against that ID.
+/// Camera poses keyed by ID.
 /// </summary>
 public class CameraConfigData : DataSource
 {
@@ -41,12 +41,12 @@ public class CameraConfigData : DataSource
     }
 
     /// <summary>
-    /// Returns null with no log when the level has no row, unlike the other tables.
+    /// Returns null with no log when the id has no row, unlike the other tables.
     /// </summary>
-    public CameraConfigTemplate GetTemplate(int level)
+    public CameraConfigTemplate GetTemplate(int id)
     {
         CameraConfigTemplate temp;
-        if (m_temp.TryGetValue(level, out temp))
+        if (m_temp.TryGetValue(id, out temp))
         {
             return temp;
         }
