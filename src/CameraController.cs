@@ -12,7 +12,7 @@ public class CameraController : MonoBehaviour
     float smoothTime = 0.1f;
 
 
-    float minGameOverTime = 0.4f;
+    float moveSpeed = 0.4f;
     float rotateSpeed = 6;
 
     private bool m_bFirstInit = true;
@@ -216,7 +216,7 @@ public class CameraController : MonoBehaviour
             if ((tr.position - currPos).sqrMagnitude > 0.001)
             {
                 cameraStop = false;
-                tr.position = Vector3.MoveTowards(tr.position, currPos, minGameOverTime);
+                tr.position = Vector3.MoveTowards(tr.position, currPos, moveSpeed);
             }
             if (Quaternion.Angle(tr.rotation, newRotation) > 0.001)
             {
