@@ -26,8 +26,8 @@ public class MapResourceTemplate
     // 是否是Boss地图
     public bool IsBossMap()
     {
-        // Boss map means MapType 2 with no NPC.
-        return MapType == 2 && NpcID == 0;
+        // Boss map means the boss map type with no NPC.
+        return MapType == GameDef.GAME_TYPE_BOSS && NpcID == 0;
     }
 
     public bool IsQuestMap()

@@ -383,7 +383,7 @@ public class PlatformManager : MonoBehaviour
             }
         }
 
-        // End and sister ids wrap. A type-2 map flagged as boss repeats the same group, and quest
+        // End and sister ids wrap. A boss-type map flagged as boss repeats the same group, and quest
         // maps repeat the group until SetQuestEnd advances it.
         if(currMapGroupId == GlobalValueData.Instance().EndMapId || currMapGroupId == GlobalValueData.Instance().SisterMapId)
         {
@@ -391,7 +391,7 @@ public class PlatformManager : MonoBehaviour
         }
         else
         {
-            if (mapResTemplate.MapType == 2 && IsBossMap)
+            if (mapResTemplate.MapType == GameDef.GAME_TYPE_BOSS && IsBossMap)
             {
                 // 当前新加的地图是鸡鸭鱼地图 并且这个地图被标记为boss地图的话，
                 // 则不增加CurrMapTemplateGroupID
