@@ -106,8 +106,8 @@ public class MapPreLoadData : DataSource
 		}
 
     /// <summary>
-    /// Despite the names, this returns the StartLoad list and GetStartLoad returns the PreLoad
-    /// list; callers rely on this crossing.
+    /// Rows with StartLoad 1, which a run loads and pools before it starts; GetStartLoad returns
+    /// the rows with PreLoad 1, which the login screen loads.
     /// </summary>
     public List<MapPreLoadTemplate> GetPreLoadData()
     {
