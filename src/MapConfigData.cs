@@ -50,8 +50,7 @@ public class MapConfigData
     public List<MapConfigTemplate> GetConfigTemplate(string json)
     {
 
-        // The argument is the JSON text itself, not a lookup id. Malformed JSON makes LitJson
-        // throw.
+        // Malformed JSON makes LitJson throw.
         List<MapConfigTemplate> jsonContent = LitJson.JsonMapper.ToObject<List<MapConfigTemplate>>(json);
        
         return jsonContent;
