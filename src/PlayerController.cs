@@ -62,7 +62,7 @@ public class PlayerController
     //上一次跳跃时的地面高度
     private float _lastFallY;
 
-    //현재 飞行 했는지
+    //是否在飞行
     private bool _isFly = false;
 
     //车道间距
