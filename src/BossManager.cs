@@ -41,7 +41,7 @@ public class BossManager{
     bool hasBossDead;
     bool isBossOpening;
     bool bossWaited;
-    int isBossinitPhase;
+    int bossInitPhase;
     float initTimer;
     public float baseSpeed;
 
@@ -118,7 +118,7 @@ public class BossManager{
             openingHero.GetComponent<Animation>().Play(GameDef.np);
             isBossOpening = true;
             initTimer = 0;
-            isBossinitPhase = initstate;
+            bossInitPhase = initstate;
         }
     }
     GameObject openingHero;
@@ -161,9 +161,9 @@ public class BossManager{
         hasBossDead = false;
         obstacleFrequency = obstacleParam;
         startBossLoad(level);
-        // Load order matters: startBossLoad fills assertHs, which Controller then hands to the
+        // Load order matters: startBossLoad fills assertHs, which LoadBossAssets then hands to the
         // loader.
-        Controller();
+        LoadBossAssets();
     }
     ////对Boss造成伤害
     public void BossHurt() {
@@ -254,7 +254,7 @@ public class BossManager{
         endBossSpawn();
     }
 
-    private void Controller(){
+    private void LoadBossAssets(){
         AssetLoadManager.Instance().LoadAssets(ref assertHs, OnFinish);
 
     }
@@ -320,12 +320,12 @@ public class BossManager{
 
     public void Update(){
         if (isBossOpening) {
-            if (isBossinitPhase == initstate) {
+            if (bossInitPhase == initstate) {
                 initTimer += Time.deltaTime;
                 // Each phase moves the mount toward its target z at initSpeed; for example, going
                 // from -30 to -8 at 8 units per second takes about 2.75 s.
                 if (player1Pos.z >= bossReachPos.z) {
-                    isBossinitPhase = movestate;
+                    bossInitPhase = movestate;
                     mainAni.Play(GameDef.ࡶ);
                 }
                 else {
@@ -334,7 +334,7 @@ public class BossManager{
                 }
 
             }
-            else if (isBossinitPhase == movestate) {
+            else if (bossInitPhase == movestate) {
                 initTimer += Time.deltaTime;
                 if (player1Pos.z >= bossRidePos.z) {
                     Transform mount = FindChild(playerGameObj.transform, GameDef.ࣈ);
@@ -343,7 +343,7 @@ public class BossManager{
                     openingHero.GetComponent<Animation>().Play(GameDef.ࢃ);
                     mainAni.Play(GameDef.nl);
                     initTimer = 0;
-                    isBossinitPhase = ridestate;
+                    bossInitPhase = ridestate;
                     LogicHelper.Instance().StartCoroutine(PlayOpeningIdle());
                     LogicHelper.Instance().StartCoroutine(PlayerController.Instance().TurnStage2());
                 }
@@ -353,12 +353,12 @@ public class BossManager{
                 }
             }
             //// ride
-            else if (isBossinitPhase == ridestate) {
+            else if (bossInitPhase == ridestate) {
                 initTimer += Time.deltaTime;
                 if (player1Pos.z >= bossWinPos.z) {
                     mainAni.Play(GameDef.ࡶ);
                     initTimer = 0;
-                    isBossinitPhase = stopstate;
+                    bossInitPhase = stopstate;
                 }
                 else {
                     // The ride phase runs 1.5 times faster; from -6 to 40 at 12 units per second
