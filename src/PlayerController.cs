@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using VFS;
 
 /// <summary>
-/// Singleton that drives the runner. Its Update and FixedUpdate are called by the caller, because
-/// the class is not a MonoBehaviour.
+/// Singleton that drives the runner. Its Update and FixedUpdate are called by PlatformManager,
+/// because the class is not a MonoBehaviour.
 /// </summary>
 public class PlayerController
 {
