@@ -58,14 +58,10 @@ public class ItemTemplate
 /// </summary>
 public class CComparer : IComparer<ItemTemplate>
 {
-		/// <summary>
-		/// The parameters are named in reverse (b first), but the result is still b.ShopSlot
-		/// compared with a.ShopSlot.
-		/// </summary>
-		public int Compare (ItemTemplate b ,ItemTemplate a)
+		public int Compare (ItemTemplate a ,ItemTemplate b)
 		{
-				if (b.ShopSlot > a.ShopSlot) return 1;
-				else if (b.ShopSlot == a.ShopSlot) return 0;
+				if (a.ShopSlot > b.ShopSlot) return 1;
+				else if (a.ShopSlot == b.ShopSlot) return 0;
 				else return -1;
 		}
 }
