@@ -39,8 +39,7 @@ public class ItemTemplate
     public bool IsRoleLevelUp() { return EffeceType == 10; }        // 角色 升级 只能出现一次
 
     /// <summary>
-    /// Effect types treated as one-time purchases; type 10 is included even though the field
-    /// comment lists only 1 to 9.
+    /// Effect types treated as one-time purchases.
     /// </summary>
     public bool IsSpecialEffect() { return IsVIP() || IsRoleLevelUp() || IsRoleLevelMax() || IsRoleUnlock() || IsUnlockAllPet() || IsUnlockAllRole(); }      // 特殊效果 只能买1次
 
