@@ -51,26 +51,26 @@ public class ItemData : DataSource
     }
 
     //根据地图槽去查找对应Item数据
-    public ItemTemplate GetTemplateByMapSlot(int tempID)
+    public ItemTemplate GetTemplateByMapSlot(int mapSlot)
     {
         foreach (KeyValuePair<int, ItemTemplate> item in itemData)
         {
-            if (item.Value.MapSlot == tempID)
+            if (item.Value.MapSlot == mapSlot)
                 return item.Value;
         }
         return null;
     }
 
     /// <summary>
-    /// Clears outList first. Items need a positive ShopSlot and a ShopID equal to shopSlotID; the
+    /// Clears outList first. Items need a positive ShopSlot and a ShopID equal to shopID; the
     /// result is sorted by CComparer.
     /// </summary>
-    public void GetMallItem(ref List<ItemTemplate> outList, int shopSlotID)
+    public void GetMallItem(ref List<ItemTemplate> outList, int shopID)
     {
         outList.Clear();
         foreach (KeyValuePair<int, ItemTemplate> item in itemData)
         {
-            if (item.Value.ShopSlot > 0 && item.Value.ShopID == shopSlotID)
+            if (item.Value.ShopSlot > 0 && item.Value.ShopID == shopID)
                 outList.Add(item.Value);
         }
         outList.Sort(new CComparer());
