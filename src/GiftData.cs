@@ -110,17 +110,17 @@ public class GiftItem
 
     public bool IsItem()
     {
-        return m_type == 3;
+        return m_type == ItemData.ItemTypeProp;
     }
 
     public bool IsMoney()
     {
-        return m_type == 1;
+        return m_type == ItemData.ItemTypeMoney;
     }
 
     public bool IsSmoney()
     {
-        return m_type == 2;
+        return m_type == ItemData.ItemTypeSmoney;
     }
 
     public bool IsRole()
@@ -140,11 +140,11 @@ public class GiftItem
 	{
 		switch (m_type) 
 		{
-		case 1:
+		case ItemData.ItemTypeMoney:
 			return GlobalStringData.Instance().IconDx[0];
-		case 2:
+		case ItemData.ItemTypeSmoney:
 			return GlobalStringData.Instance().IconDx[1];
-		case 3:
+		case ItemData.ItemTypeProp:
 			ItemTemplate itemTem = ItemData.Instance().GetTemplate (m_id);
 			return itemTem.Icon;
 		default:
