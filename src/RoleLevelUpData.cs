@@ -49,11 +49,11 @@ public class RoleLevelUpData : DataSource
 		foreach(RoleLevelUp item in _data)
 		{
 			int keyItem = item.Job;
-			List<RoleLevelUp> ids;
-			// TryGetValue leaves ids null for a missing key, which is what the check below relies
+			List<RoleLevelUp> list;
+			// TryGetValue leaves list null for a missing key, which is what the check below relies
 			// on.
-			_dic.TryGetValue(keyItem, out ids);
-			if(ids == null)
+			_dic.TryGetValue(keyItem, out list);
+			if(list == null)
 			{
 				_dic.Add(keyItem, new List<RoleLevelUp>());
 			}
@@ -79,10 +79,10 @@ public class RoleLevelUpData : DataSource
 	/// </summary>
 	public RoleLevelUp GetRoleUpTemp(int job, int level, int type)
 	{
-		List<RoleLevelUp> ids = GetDataByJob(job);
-		for(int i = 0; i < ids.Count; ++i)
+		List<RoleLevelUp> list = GetDataByJob(job);
+		for(int i = 0; i < list.Count; ++i)
 		{
-			var temp = ids[i];
+			var temp = list[i];
 			if(temp.Level == level && temp.LevelUpType == type)
 				return temp;
 		}
