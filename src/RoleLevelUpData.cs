@@ -38,8 +38,8 @@ public class RoleLevelUpData : DataSource
 
 	public override void Load()
 	{
-		// GetText returns null when the package is not loaded yet; LoadFromBuffer then ignores it
-		// and ParseHeader fails, leaving the lists empty.
+		// GetText returns null when the package is not loaded yet; LoadFromBuffer then ignores it,
+		// ParseHeader fails and Serialize throws.
 		string text = AssetBundleManager.Instance().GetText(url);
 
 		CSVFile file = new CSVFile();
