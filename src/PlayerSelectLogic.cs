@@ -318,7 +318,7 @@ public class PlayerSelectLogic : LogicBase
         }
     }
     //材料不足返回false
-    private bool PackAndBuyManager(int ConsumeType, int ConsumeID, int ConsumeValue, string itemName, bool alert = false)
+    private bool PackAndBuyManager(int ConsumeType, int ConsumeID, int ConsumeValue, string itemName, bool silent = false)
     {
         // Returns true only when the cost was actually deducted. Type 1 is money and type 2 is
         // gems; both check the balance before deducting. Type 3 never pays, it only opens the mall
@@ -331,7 +331,7 @@ public class PlayerSelectLogic : LogicBase
                 int nCurMoney = RoleDataManager.Instance().GetMoney();
                 if (nCurMoney < ConsumeValue)
                 {
-                    if (!alert)
+                    if (!silent)
                         MallLogic.Instance().NoticeUnconsume(1, ConsumeValue, null);
                     return false;
                 }
