@@ -9,8 +9,8 @@ using UnityEngine;
 public class RoleDataManager : MonoBehaviour
 {
     /// <summary>
-    /// Written into every saved record's "__VER__" field by the ISerializable types, so a reader
-    /// can tell which field layout it is looking at.
+    /// Version of the save data; the ISerializable types each write their own VERSION into
+    /// "__VER__".
     /// </summary>
     public const int DATA_VERSION = 1;
 
