@@ -234,8 +234,8 @@ public class RoleData : DataSource
 				mCsvFile.Serialize (m_guideTemplate);
 				m_roleKey = new List<int> ();
 
-				// As in LootData, the new list gets overwritten with null for an unseen job, which
-				// triggers the add.
+				// The new list gets overwritten with null for an unseen job, which triggers the
+				// add.
 				foreach (RoleTemplate temp in m_guideTemplate) {
 						int key = temp.Job;
 						List<RoleTemplate> list = new List<RoleTemplate> ();
