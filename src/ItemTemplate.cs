@@ -39,8 +39,7 @@ public class ItemTemplate
     public bool IsRoleLevelUp() { return EffeceType == 10; }        // 角色 升级 只能出现一次
 
     /// <summary>
-    /// Effect types treated as one-time purchases; type 10 is included even though the field
-    /// comment lists only 1 to 9.
+    /// Effect types treated as one-time purchases.
     /// </summary>
     public bool IsSpecialEffect() { return IsVIP() || IsRoleLevelUp() || IsRoleLevelMax() || IsRoleUnlock() || IsUnlockAllPet() || IsUnlockAllRole(); }      // 特殊效果 只能买1次
 
@@ -58,14 +57,10 @@ public class ItemTemplate
 /// </summary>
 public class CComparer : IComparer<ItemTemplate>
 {
-		/// <summary>
-		/// The parameters are named in reverse (b first), but the result is still b.ShopSlot
-		/// compared with a.ShopSlot.
-		/// </summary>
-		public int Compare (ItemTemplate b ,ItemTemplate a)
+		public int Compare (ItemTemplate a ,ItemTemplate b)
 		{
-				if (b.ShopSlot > a.ShopSlot) return 1;
-				else if (b.ShopSlot == a.ShopSlot) return 0;
+				if (a.ShopSlot > b.ShopSlot) return 1;
+				else if (a.ShopSlot == b.ShopSlot) return 0;
 				else return -1;
 		}
 }
