@@ -208,7 +208,7 @@ public class RoleData : DataSource
 		public List<int> m_roleKey;  // 编辑器里面的列表用
 		public List<int> JobList { get { return m_roleKey; } }
 
-		List<RoleTemplate> m_guideTemplate;
+		List<RoleTemplate> m_roleList;
 
 		public static RoleData Instance ()
 		{
@@ -221,7 +221,7 @@ public class RoleData : DataSource
 		public override void Init ()
 		{
 				url = "media/Data/Role_Template.csv";
-				m_guideTemplate = new  List<RoleTemplate> ();
+				m_roleList = new  List<RoleTemplate> ();
 				m_role = new Dictionary<int, List<RoleTemplate>> ();
 		}
 
@@ -231,12 +231,12 @@ public class RoleData : DataSource
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);
 				mCsvFile.ParseHeader ();				
-				mCsvFile.Serialize (m_guideTemplate);
+				mCsvFile.Serialize (m_roleList);
 				m_roleKey = new List<int> ();
 
 				// The new list gets overwritten with null for an unseen job, which triggers the
 				// add.
-				foreach (RoleTemplate temp in m_guideTemplate) {
+				foreach (RoleTemplate temp in m_roleList) {
 						int key = temp.Job;
 						List<RoleTemplate> list = new List<RoleTemplate> ();
 						m_role.TryGetValue (key, out list);
@@ -251,7 +251,7 @@ public class RoleData : DataSource
 
 		public List<RoleTemplate> GetData ()
 		{
-				return m_guideTemplate;
+				return m_roleList;
 		}
 
 		/// <summary>
@@ -294,7 +294,7 @@ public class PetData : DataSource
 		public List<int> m_petKey;  // 编辑器里面的列表用
 		public List<int> PetIDList { get { return m_petKey; } }
 
-		List<PetTemplate> m_GuideStage;
+		List<PetTemplate> m_petList;
 
 		public static PetData Instance ()
 		{
@@ -307,7 +307,7 @@ public class PetData : DataSource
 		public override void Init ()
 		{
 				url = "media/Data/Pet_Template.csv";
-				m_GuideStage = new  List<PetTemplate> ();
+				m_petList = new  List<PetTemplate> ();
 				m_pet = new Dictionary<int, List<PetTemplate>> ();
 		}
 
@@ -317,10 +317,10 @@ public class PetData : DataSource
 				CSVFile mCsvFile = new CSVFile ();
 				mCsvFile.LoadFromBuffer (text);
 				mCsvFile.ParseHeader ();				
-				mCsvFile.Serialize (m_GuideStage);
+				mCsvFile.Serialize (m_petList);
 				m_petKey = new List<int> ();
 
-				foreach (PetTemplate temp in m_GuideStage) {
+				foreach (PetTemplate temp in m_petList) {
 						int key = temp.PetTemplateID;
 						List<PetTemplate> list = new List<PetTemplate> ();
 						m_pet.TryGetValue (key, out list);
@@ -335,7 +335,7 @@ public class PetData : DataSource
 
 		public List<PetTemplate> GetData ()
 		{
-				return m_GuideStage;
+				return m_petList;
 		}
 
 		/// <summary>

@@ -30,7 +30,7 @@ public class RoleActData : DataSource
 	
     Dictionary<int, int> m_totalWeight;
 	
-    List<RoleActTemplate> m_guideTemplate;
+    List<RoleActTemplate> m_actList;
 		
 		System.Random m_random;
 
@@ -46,7 +46,7 @@ public class RoleActData : DataSource
     public override void Init()
     {
         url = "media/Data/Role_Act.csv";
-        m_guideTemplate = new List<RoleActTemplate>();
+        m_actList = new List<RoleActTemplate>();
         m_acts = new Dictionary<int, List<RoleActTemplate>>();
         m_totalWeight = new Dictionary<int, int>();
 
@@ -60,9 +60,9 @@ public class RoleActData : DataSource
         CSVFile mCsvFile = new CSVFile();
         mCsvFile.LoadFromBuffer(text);
         mCsvFile.ParseHeader();
-        mCsvFile.Serialize(m_guideTemplate);
+        mCsvFile.Serialize(m_actList);
 
-        foreach (RoleActTemplate temp in m_guideTemplate)
+        foreach (RoleActTemplate temp in m_actList)
         {
             int key = temp.ActType;
             List<RoleActTemplate> list;
@@ -80,7 +80,7 @@ public class RoleActData : DataSource
 
     public List<RoleActTemplate> GetData()
     {
-        return m_guideTemplate;
+        return m_actList;
     }
 
     public List<RoleActTemplate> GetDataByType(int type)
