@@ -132,21 +132,21 @@ public class BenefitWheelLogic : LogicBase
         {
             switch (_pendingLoot.LootType)
             {
-                case 1:
+                case LootType.money:
                     {
                         int cVlaue = RoleDataManager.Instance().GetMoney();
                         RoleDataManager.Instance().UpdateMoney(cVlaue + _pendingLoot.LootValueMax);
                         SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().MoneyRewardText + "X" + _pendingLoot.LootValueMax);
                     }
                     break;
-                case 3:
+                case LootType.diamond:
                     {
                         int cVlaue = RoleDataManager.Instance().GetSmoney();
                         RoleDataManager.Instance().UpdateSmoney(cVlaue + _pendingLoot.LootValueMax);
                         SystemNoticeManager.Instance().ShowSystemInfo(GlobalStringData.Instance().SmoneyRewardText + "X" + _pendingLoot.LootValueMax);
                     }
                     break;
-                case 2:
+                case LootType.slotitem:
                     {
                         int cVlaue = RoleDataManager.Instance().GetItemCount(_pendingLoot.LootItemID);
                         ItemTemplate tp = ItemData.Instance().GetTemplate(_pendingLoot.LootItemID);
