@@ -246,9 +246,8 @@ namespace VFS
 			{
 				if (AssetHelper.AssetNames.Count > 0)
 				{
-					List<string> tmp = AssetHelper.AssetNames;
 					//加入队列
-					foreach (var e in tmp)
+					foreach (var e in AssetHelper.AssetNames)
 					{
 						if (manger.IsExisted(e))
 							continue;
