@@ -19,7 +19,7 @@ public class AudioManager : MonoBehaviour
     private bool _initialized;
     /// <summary>
     /// The gold combo pitch scale climbs 0.03 per collect, capped near 1.3. It resets to 1.0 after
-    /// 0.6 seconds without a collect. Nothing in this file applies the scale to a source.
+    /// 0.6 seconds without a collect.
     /// </summary>
     private float _goldComboScale = 1.0f;
     private float _goldComboStep = 0.03f;
