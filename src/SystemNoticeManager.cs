@@ -38,7 +38,7 @@ public class SystemNoticeManager : MonoBehaviour
     string          _price = string.Empty;
     string          _price_icon = string.Empty;
 
-    int             _price_icon_count = 1;
+    int             _button_count = 1;
 
 	void Awake()
 	{
@@ -51,13 +51,13 @@ public class SystemNoticeManager : MonoBehaviour
                (m_noticeDialog2 != null && m_noticeDialog2.gameObject.activeSelf);
 	}
 	
-	public void ShowNotice(string info, BuyConfirmFun bcf = null, int coin_icon_count = 1 /*金币或豆之类的*/)
+	public void ShowNotice(string info, BuyConfirmFun bcf = null, int button_count = 1)
 	{
 		m_confirm = bcf;
         // Runs the text through the formatter with an empty parameter.
         m_info = FormatString.Instance().Format(info, string.Empty);
         
-        _price_icon_count = coin_icon_count;
+        _button_count = button_count;
 		
 		// The first call loads the asset, and the dialog fills in when loading finishes. Later
 		// calls reuse the same dialog.
@@ -74,12 +74,12 @@ public class SystemNoticeManager : MonoBehaviour
 		else
 		{
 			m_noticeDialog.SetNoticeInfo(m_info);
-            m_noticeDialog.SetButtonCount(_price_icon_count);
+            m_noticeDialog.SetButtonCount(_button_count);
             m_noticeDialog.gameObject.SetActive(true);
 		}
 	}
 	
-	/// <summary> Loads the asset finish01. </summary>
+	/// <summary> Adds the notice dialog once its asset has loaded. </summary>
 	private void LoadAssetFinish01(float progress)
 	{
 		if(progress>=1.0f)
@@ -93,7 +93,7 @@ public class SystemNoticeManager : MonoBehaviour
 				m_noticeDialog = clone.AddComponent<UISystemNoticeDialog>();
 
                 m_noticeDialog.SetNoticeInfo(m_info);
-                m_noticeDialog.SetButtonCount(_price_icon_count);
+                m_noticeDialog.SetButtonCount(_button_count);
 			}
 		}
 	}
