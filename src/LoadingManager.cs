@@ -45,7 +45,7 @@ public class LoadingManager : MonoBehaviour {
     /// <summary>
     /// 显示加职进度条对话框
     /// </summary>
-    public void ShowLoadingDialog(bool isLevelLoad) {
+    public void ShowLoadingDialog(bool isTip) {
         // The dialog is built lazily on first show. If its asset bundle is not loaded yet,
         // CreateLoadingDialog leaves the field null and nothing is shown.
         if (m_LoadingDialog == null) {
@@ -54,7 +54,7 @@ public class LoadingManager : MonoBehaviour {
                 return;
             }
         }
-        m_LoadingDialog.InitInfo(isLevelLoad);      // 初始化进度条界面
+        m_LoadingDialog.InitInfo(isTip);      // 初始化进度条界面
         m_LoadingDialog.gameObject.SetActive(true); // 显示进度条界面
         // Progress restarts at 0 on every show, so a reused dialog does not keep the last bar
         // value.
@@ -120,8 +120,8 @@ public class LoadingManager : MonoBehaviour {
         }
     }
 
-    public string GetRandomTipsStr(bool isLanguage) {
-        if (isLanguage == true) {
+    public string GetRandomTipsStr(bool isTip) {
+        if (isTip == true) {
             // Random.Range with int arguments excludes the max, so the key maxcounttips itself is
             // never picked; the range must not be empty.
             return GlobalStringData.Instance().GetValue(Random.Range(GlobalValueData.Instance().mincounttips, GlobalValueData.Instance().maxcounttips));

@@ -18,9 +18,9 @@ public class UILoadingDialog : MonoBehaviour {
     /// <summary>
     /// The boot load shows a tip, a run's load a joke.
     /// </summary>
-    public void InitInfo(bool isLevelLoad)
+    public void InitInfo(bool isTip)
     {
-        _LabelTips.text = LoadingManager.Instance().GetRandomTipsStr(isLevelLoad);
+        _LabelTips.text = LoadingManager.Instance().GetRandomTipsStr(isTip);
     }
 
     /// <summary>
