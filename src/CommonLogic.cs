@@ -6,7 +6,7 @@ public class CommonLogic
     /// <summary>
     /// Layer of the player's runner, compared with a collider's layer.
     /// </summary>
-    public const int LAYERMASK_PLAYER = GameDef.LAYER_CHARACTER;
+    public const int LAYER_PLAYER = GameDef.LAYER_CHARACTER;
 
     /// <summary>
     /// Whether this build is set for the common test server, where purchases are granted without a

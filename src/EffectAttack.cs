@@ -17,7 +17,7 @@ public class EffectAttack : EffectBase {
 		if(!working)
 			return;
 
-		if(other.gameObject.layer == CommonLogic.LAYERMASK_PLAYER)
+		if(other.gameObject.layer == CommonLogic.LAYER_PLAYER)
 		{
 			PlayLogic.Instance().OnOtherTrigger((int)GlobalV.OtherTriggerType.OTT_Effect,effectValue1, this);
 			working = false;
