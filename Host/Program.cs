@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +11,10 @@ using UnityEngine;
 /// </summary>
 public static class GameHost
 {
+    /// <summary>Set by Main only: each frame then takes at least 1/60 s of wall time, as on a device; tests run frames at once.</summary>
+    static Stopwatch s_pace;
+    static TimeSpan s_nextFrame;
+
     /// <summary>Builds the scene and wakes its scripts; the first frame starts them, as the engine's scene load does.</summary>
     public static GameObject BuildScene(string streamingAssetsPath, string persistentDataPath)
     {
@@ -93,8 +99,20 @@ public static class GameHost
                 output.WriteLine("commands: frames N | click PATH | key NAME | type PATH TEXT | ui | quit");
                 break;
         }
-        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++) EngineLoop.Frame();
+        for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++)
+        {
+            if (s_pace != null) Pace();
+            EngineLoop.Frame();
+        }
         return !EngineLoop.QuitRequested;
+    }
+
+    /// <summary>Waits until 1/60 s has passed since the last frame began, so that frames start at the engine's pace.</summary>
+    static void Pace()
+    {
+        TimeSpan now = s_pace.Elapsed;
+        if (now < s_nextFrame) { Thread.Sleep(s_nextFrame - now); now = s_nextFrame; }
+        s_nextFrame = now + TimeSpan.FromSeconds(1.0 / 60);
     }
 
     static GameObject Find(string[] parts, int count, TextWriter output)
@@ -131,6 +149,7 @@ public static class GameHost
     {
         string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "EndlessRunner");
         BuildScene(Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), data);
+        s_pace = Stopwatch.StartNew();
         string line;
         while ((line = Console.ReadLine()) != null)
         {
