@@ -112,7 +112,7 @@ public static class GameHost
     {
         TimeSpan now = s_pace.Elapsed;
         if (now < s_nextFrame) { Thread.Sleep(s_nextFrame - now); now = s_nextFrame; }
-        s_nextFrame = now + TimeSpan.FromSeconds(1.0 / 60);
+        s_nextFrame = now + TimeSpan.FromSeconds(Time.FrameSeconds);
     }
 
     static GameObject Find(string[] parts, int count, TextWriter output)
